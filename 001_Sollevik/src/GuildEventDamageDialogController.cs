@@ -1,0 +1,27 @@
+using System.Collections;
+using App.Controller;
+using App.Global;
+using App.Model.Feature;
+using App.Util;
+using App.View.Common;
+using UnityEngine;
+
+public class GuildEventDamageDialogController : ControllerBase
+{
+	[SerializeField]
+	private ScrollView listview;
+
+	/// <summary>
+	/// Opens first, then waits for the damage log of the current area and leaderCid before the list
+	/// is filled.
+	/// </summary>
+	public IEnumerator OnClickDialog(ControllerRequest request)
+	{
+		base.gameObject.SetActive(true);
+		int leaderCid = request.Get<int>("leaderCid");
+		GuildEventArea area = FeatureService.guildEventArea;
+		yield return CoroutineWrapper.BeginCoroutine(FeatureService.RequestGuildEventDamageLog(leaderCid, area.id), this);
+		GuildEventDamageLog damageLog = FeatureService.guildEventDamageLog;
+		listview.UpdateView(damageLog.damages);
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using DungeonMap;
+using Party;
+using Quest.Model;
+using Quest.Model.Process;
+using Schedule.Model;
+using App.Model;
+using Event.Model;
+using BattleServer.Shared.Model;
+using SkillModule.Module;
+using SkillModule.Model;
+using BattleServer.Shared.Message;
+using MonsterPaletteRecord = MonsterPaletteMasterData.MonsterPaletteMasterDataRecord;
