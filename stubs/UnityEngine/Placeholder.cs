@@ -1,0 +1,1 @@
+// Stand-in for Unity (UnityEngine): see README.
