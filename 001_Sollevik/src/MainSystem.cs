@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using BriveRel;
-using ExitGames.Client.Photon;
 
 public class MainSystem : MainSystemCore
 {

@@ -3,8 +3,6 @@ using System;
 using System.IO;
 
 using AppDataType = System.Int32;
-using ChatStringType = BriveRel.ChatString<System.Int32>;
-using ChatTextWrapperType = BriveRel.ChatTextWrapper<System.Int32>;
 
 /// <summary>
 /// 画像オブジェクト用機能拡張
@@ -585,7 +583,7 @@ public class OtherObjectAction : BriveRel.OtherObjectActionCore
 			                    	//コレは改行文字ですので、落とします。
 			                    	MessageSystem targetSystem = getMessageSystemHandle( this.gameObject );
 									if( targetSystem != null ){
-				                    	if( targetSystem.formFeed == MessageSystem.EnumFormFeed.No ){
+				                    	if( targetSystem.formFeed == MessageSystem.FormFeedType.CR_LF ){
 					                    	textBoxStrCount++;
 					                    }
 					                }
@@ -728,7 +726,7 @@ public class OtherObjectAction : BriveRel.OtherObjectActionCore
 			                    	//コレは改行文字ですので、落とします。
 			                    	MessageSystem targetSystem = getMessageSystemHandle( this.gameObject );
 									if( targetSystem != null ){
-				                    	if( targetSystem.formFeed == MessageSystem.EnumFormFeed.No ){
+				                    	if( targetSystem.formFeed == MessageSystem.FormFeedType.CR_LF ){
 					                    	textBoxStrCount++;
 					                    }
 					                }
@@ -858,7 +856,7 @@ public class OtherObjectAction : BriveRel.OtherObjectActionCore
 								//コレは改行文字ですので、落とします。
 								MessageSystem targetSystem = getMessageSystemHandle( this.gameObject );
 								if( targetSystem != null ){
-			                    	if( targetSystem.formFeed == MessageSystem.EnumFormFeed.No ){
+			                    	if( targetSystem.formFeed == MessageSystem.FormFeedType.CR_LF ){
 			                    		textBoxStrCount++;
 			                    	}
 			                    }

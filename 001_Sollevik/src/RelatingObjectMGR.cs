@@ -233,7 +233,7 @@ public class RelatingInfo {
                     tagOffset.y = mesh.gameObject.transform.localPosition.y * targetObj.transform.localScale.y * size * 0.4f;
                 }
                 tagDim.x *= 0.6f;
-                tagDim.x *= 0.6f;
+                tagDim.y *= 0.6f;
             }
 
             if( !fUseNGUICamera ) {

@@ -8,13 +8,16 @@ namespace BriveRel{
 public enum ActionTrigger
 {
 	None					= 0				,
+	Touch					= None			,
 	
 	CollideEnter			= 1	,
 	CollideStay		 		= 2	,
 	CollideExit				= 3	,
 	ObjectDispose			= 4	,
+	LeaveCrossHairPoint		= ObjectDispose	,
 
 	TouchAll				= 5	,
+	SHIT					= TAP	,
 	TAP						= 6	,
 	DOUBLE_TAP				= 7	,
 	DRAG					= 8	,

@@ -287,9 +287,9 @@ namespace BriveRel
 		{
 			// With fFixed, spd is a duration: speed = 1 / spd, so spd 2 gives 0.5 and a timed
 			// motion lasts 2 seconds. Without it, spd is used directly as a rate.
-			if (speed <= 0.0f)
+			if (spd <= 0.0f)
 			{
-				speed = 1.0f;
+				spd = 1.0f;
 			}
 			if (fFixed)
 			{

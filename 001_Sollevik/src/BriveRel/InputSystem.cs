@@ -17,7 +17,7 @@ namespace BriveRel
         public const int KEY_FIRE2 = 0x0040;
         public const int KEY_FIRE3 = 0x0080;
         public const int KEY_FIRE4 = 0x0100;
-        public const int KEY_FIRE5 = 0x0100;
+        public const int KEY_FIRE5 = 0x0200;
         public const int KEY_FIRE6 = 0x0400;
         public const int KEY_FIRE7 = 0x0800;
 

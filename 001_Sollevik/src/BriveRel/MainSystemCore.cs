@@ -2,9 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using BattleServer.Shared.App.Util;
-using BattleServer.Shared.Net.Shm.IO;
-using App.Shm.Serialize;
 using App.Util;
 
 using BattleServer.Shared.UnityWrap;
@@ -686,11 +683,13 @@ namespace BriveRel
         public void setLoadingObjectView(GameObject obj)
         {
             loadingView = obj;
+            loadingViewObj = obj;
         }
 
         public void setLoadingBarObject(GameObject obj)
         {
             loadingBar = obj;
+            loadingBarObj = obj;
         }
 
         public void setMain(MonoBehaviour obj)

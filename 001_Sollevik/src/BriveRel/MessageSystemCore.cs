@@ -9,6 +9,8 @@ namespace BriveRel
 {
 public class MessageSystemCore : MonoBehaviour
 {
+	public enum FormFeedType { CR_LF, Scroll, AlphaClear }
+
 	private const float SCROLL_TIME = 0.18f;
 	
 	public Vector2 textBoxOrigin = new Vector2(-10000.0f, -10000.0f);

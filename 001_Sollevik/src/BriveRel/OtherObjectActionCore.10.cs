@@ -8,17 +8,11 @@ using BriveRel;
 
 using UnityEngine;
 
-using Mude;
 
-using FieldDataTable;
 
-using battleneko;
 
-using BattleServer.Definition;
 
-using Cozmo.UI;
 
-using SecuredPlayerPrefs;
 using BattleServer.Shared.UnityWrap;
 
 namespace BriveRel {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Elibu.Lib;
 using System.Collections.Generic;
 using System.IO;
 using System;

@@ -44,7 +44,7 @@ namespace BriveRel
 			return false;
 		}
 
-        public bool setTextBoxMessage(string mess, int offset, bool noWait = false)
+        public bool setTextBoxMessage(string mess, int offset = 0, bool noWait = false)
         {
 			
 			if (mess == null)

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using WidgetBuilder;
 using App;
 
 namespace BriveRel
@@ -735,7 +734,7 @@ namespace BriveRel
 									fTextStatus = TextBoxSatus.End;
 								} else if(textBoxOffset + textBoxStrCount < textBoxStr.Length && textBoxStr[textBoxOffset + textBoxStrCount] == '\n') {
 									MessageSystem cs = getMessageSystemHandle(gameObject);
-									if(cs != null && cs.formFeed == (char)0) {
+									if(cs != null && cs.formFeed == 0) {
 										textBoxStrCount++;
 									}
 								}

@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using RenderSettingsUtil;
-using Holoville.HOTween;
-using Holoville.HOTween.Plugins;
 
 namespace BriveRel
 {

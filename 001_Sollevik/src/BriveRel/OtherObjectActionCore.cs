@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Holoville.HOTween;
 namespace BriveRel
 {
     public partial class OtherObjectActionCore : MonoBehaviour

@@ -1,0 +1,16 @@
+namespace BriveRel
+{
+	public enum GameObjectKind
+	{
+		None,
+		Object,
+		Camera,
+		UICamera,
+		UI,
+		UIEmpty,
+		TextBox,
+		Charactor,
+		Item,
+		Ground
+	}
+}

@@ -1,0 +1,21 @@
+namespace BriveRel
+{
+	public enum GaugeType
+	{
+		None,
+		Horizontal,
+		Vertical
+	}
+
+	public enum GaugeHolizontalAnchor
+	{
+		Left,
+		Right
+	}
+
+	public enum GaugeVertivcalAnchor
+	{
+		Bottom,
+		Top
+	}
+}

@@ -1,0 +1,10 @@
+namespace BriveRel
+{
+	public enum ScreenAnchor
+	{
+		Center,
+		Left,
+		Right,
+		Wide
+	}
+}

@@ -1,0 +1,5 @@
+using BriveRel;
+
+public class MessageObject : MessageObjectCore
+{
+}
