@@ -1,5 +1,4 @@
 using System;
-using Generated;
 using UnityEngine;
 using Sollevik.App.Util;
 

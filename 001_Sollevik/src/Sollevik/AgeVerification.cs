@@ -1,0 +1,5 @@
+namespace Sollevik {
+	public class AgeVerification {
+		public AgeVerification() {}
+	}
+} // namespace Sollevik

@@ -1,0 +1,10 @@
+using JsonFx;
+
+namespace Sollevik {
+	public class Agreement {
+		public Agreement() {}
+
+		[JsonName("type")]
+		public string Type { get; set; }
+	}
+} // namespace Sollevik

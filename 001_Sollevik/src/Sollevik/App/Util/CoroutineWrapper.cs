@@ -1,0 +1,13 @@
+using System.Collections;
+using UnityEngine;
+
+namespace Sollevik.App.Util
+{
+	public static class CoroutineWrapper
+	{
+		public static Coroutine BeginCoroutine(IEnumerator routine, MonoBehaviour owner)
+		{
+			return owner.StartCoroutine(routine);
+		}
+	}
+}

@@ -1,0 +1,5 @@
+namespace Sollevik {
+	public class Balance {
+		public Balance() {}
+	}
+} // namespace Sollevik

@@ -1,0 +1,5 @@
+namespace Sollevik {
+	public class InheritCode {
+		public InheritCode() {}
+	}
+} // namespace Sollevik

@@ -1,0 +1,5 @@
+namespace Sollevik {
+	public class Model {
+		public Model() {}
+	}
+} // namespace Sollevik

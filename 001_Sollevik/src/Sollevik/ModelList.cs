@@ -1,0 +1,10 @@
+using JsonFx;
+
+namespace Sollevik {
+	public class ModelList<T> {
+		public ModelList() {}
+
+		[JsonName("list")]
+		public T[] List { get; set; }
+	}
+} // namespace Sollevik

@@ -1,0 +1,5 @@
+namespace Sollevik {
+	public class Terms {
+		public Terms() {}
+	}
+} // namespace Sollevik

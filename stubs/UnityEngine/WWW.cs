@@ -1,0 +1,56 @@
+// Stand-in for Unity (UnityEngine): WWW, an HTTP GET (or POST with a body) sent through System.Net.Http; a coroutine yielding it waits until it is done.
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public class WWW : CustomYieldInstruction
+	{
+		static readonly HttpClient client = new HttpClient();
+		readonly Task task;
+		byte[] data;
+		string failure;
+
+		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+		{
+			task = Send(url, postData, headers);
+		}
+
+		async Task Send(string url, byte[] postData, Dictionary<string, string> headers)
+		{
+			try
+			{
+				var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
+				if (postData != null)
+				{
+					request.Content = new ByteArrayContent(postData);
+					request.Content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
+				}
+				if (headers != null)
+					foreach (var pair in headers)
+						if (!request.Headers.TryAddWithoutValidation(pair.Key, pair.Value) && request.Content != null)
+						{
+							request.Content.Headers.Remove(pair.Key);
+							request.Content.Headers.TryAddWithoutValidation(pair.Key, pair.Value);
+						}
+				using (var response = await client.SendAsync(request).ConfigureAwait(false))
+				{
+					data = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+					if (!response.IsSuccessStatusCode)
+						failure = (int)response.StatusCode + " " + response.ReasonPhrase;
+				}
+			}
+			catch (Exception e)
+			{
+				failure = e.Message;
+			}
+		}
+
+		public override bool keepWaiting { get { return !task.IsCompleted; } }
+		public string error { get { return task.IsCompleted ? failure : null; } }
+		public string text { get { return task.IsCompleted && data != null ? Encoding.UTF8.GetString(data) : ""; } }
+	}
+}
