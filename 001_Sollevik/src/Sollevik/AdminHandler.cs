@@ -17,7 +17,7 @@ namespace Sollevik
 			// cannot fire on the next call.
 			if(didDeleteUserEvent == null)
 			{
-				UnityEngine.Debug.Log("No delegate for Admin#didDelegateUser");
+				UnityEngine.Debug.Log("No delegate for Admin#didDeleteUser");
 				didDeleteUserFailEvent = null;
 				return;
 			}

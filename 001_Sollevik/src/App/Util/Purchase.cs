@@ -26,7 +26,7 @@ namespace App.Util
 		public static void LoadProductList()
 		{
 			Begin();
-			Service.GetService<IPurchaseService>().GetProductList(list =>
+			Sollevik.Service.GetService<IPurchaseService>().GetProductList(list =>
 			{
 				ShopAppProducts.FromPurchaseProductList(list);
 				answered = true;
@@ -39,7 +39,7 @@ namespace App.Util
 		public static void Execute(string productId, Action<CurrencyInfo> onPurchased)
 		{
 			Begin();
-			Service.GetService<IPurchaseService>().Create(productId, info =>
+			Sollevik.Service.GetService<IPurchaseService>().Create(productId, info =>
 			{
 				answered = true;
 				onPurchased(info);
