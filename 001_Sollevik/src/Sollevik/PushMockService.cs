@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Sollevik.App.Util;
 
 namespace Sollevik
 {

@@ -1,7 +1,5 @@
 using System;
-using Generated;
 using UnityEngine;
-using Sollevik.App.Util;
 
 
 namespace Sollevik

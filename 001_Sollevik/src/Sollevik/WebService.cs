@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 using JsonFx;
-using Sollevik.App.Util;
+using App.Util;
 
 namespace Sollevik
 {

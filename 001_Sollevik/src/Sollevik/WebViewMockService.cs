@@ -1,4 +1,3 @@
-using Sollevik.App.Util;
 
 
 
