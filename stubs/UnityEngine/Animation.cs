@@ -124,15 +124,14 @@ namespace UnityEngine
 
 	public struct AnimatorStateInfo
 	{
-		internal float start, stateLength, stateSpeed;
+		internal float stateLength, stateTime;
 		internal bool looping;
 		public int nameHash { get; internal set; }
 		public int fullPathHash { get { return nameHash; } }
 		public int shortNameHash { get; internal set; }
 		public float length { get { return stateLength; } }
 		public bool loop { get { return looping; } }
-		public float speed { get { return stateSpeed; } }
-		public float normalizedTime { get { return stateLength > 0f ? (Time.time - start) * stateSpeed / stateLength : 0f; } }
+		public float normalizedTime { get { return stateLength > 0f ? stateTime / stateLength : 0f; } }
 		public bool IsName(string name) { return Animator.StringToHash(name) == nameHash || Animator.StringToHash(name) == shortNameHash; }
 	}
 
@@ -147,8 +146,21 @@ namespace UnityEngine
 		readonly Dictionary<int, AnimatorStateInfo> states = new Dictionary<int, AnimatorStateInfo>();
 		readonly Dictionary<int, AnimatorStateInfo> current = new Dictionary<int, AnimatorStateInfo>();
 		readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
+		float animatorSpeed = 1f, stamp;
 
-		public float speed { get; set; } = 1f;
+		/// <summary>The states' clocks run at this rate from now on.</summary>
+		public float speed { get { return animatorSpeed; } set { Advance(); animatorSpeed = value; } }
+
+		void Advance()
+		{
+			foreach (var layer in new List<int>(current.Keys))
+			{
+				var info = current[layer];
+				info.stateTime += (Time.time - stamp) * animatorSpeed;
+				current[layer] = info;
+			}
+			stamp = Time.time;
+		}
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 		public int layerCount { get { return layers.Count; } }
 		public string GetLayerName(int layerIndex) { return layers[layerIndex]; }
@@ -179,17 +191,18 @@ namespace UnityEngine
 		public void Play(string stateName, int layer) { Play(StringToHash(layers[layer] + "." + stateName), layer, 0f); }
 		public void Play(int stateNameHash, int layer, float normalizedTime)
 		{
+			Advance();
 			AnimatorStateInfo info;
 			if (!states.TryGetValue(stateNameHash, out info))
 				info = new AnimatorStateInfo { nameHash = stateNameHash, shortNameHash = stateNameHash };
-			info.stateSpeed = speed;
-			info.start = Time.time - normalizedTime * info.stateLength / (speed == 0f ? 1f : speed);
+			info.stateTime = normalizedTime * info.stateLength;
 			current[layer < 0 ? 0 : layer] = info;
 		}
 		public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
+			Advance();
 			AnimatorStateInfo info;
 			current.TryGetValue(layerIndex, out info);
 			return info;
