@@ -76,8 +76,7 @@ namespace App.Model.Master
 			// シリーズ対象の装備が装着されているか
 			for (int i = 0, n = artifacts.Count; i < n; i++)
 			{
-				// Compares artifactId, not artifactMasterId.
-				if(artifact.artifactId == artifacts[i])
+				if(artifact.artifactMasterId == artifacts[i])
 				{
 					return true;
 				}

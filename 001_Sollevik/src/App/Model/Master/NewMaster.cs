@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
-using App.Chat;
 using App.Model.Artifact;
-using App.Model.NetworkDefine;
 using App.Util;
 using BattleServer.Shared.Logic;
-using CommonMessage;
 using JsonFx;
 using UnityEngine;
 

@@ -257,8 +257,7 @@ namespace BattleServer.Shared.Model{
 
 		public virtual int UpdateParam(Abilities abilities)
 		{
-			// Without fixedBaseParam the current stats stay as they are, and only the resist
-			// mirroring below is applied.
+			// Without fixedBaseParam the current stats stay as they are.
 			if (this.fixedBaseParam != null) {
 				this.MaxHp = this.fixedBaseParam.MaxHp;
 				this.MaxMp = this.fixedBaseParam.MaxMp;
@@ -288,24 +287,6 @@ namespace BattleServer.Shared.Model{
 			{
 				abilities.OnUpdateParam(this);
 			}
-
-			// This runs after the abilities, so each lowering type mirrors the resist its source
-			// ended with, ability changes included. Moved above OnUpdateParam, it would copy
-			// pre-ability values.
-			this.StatusResist[(int)StatusType.DefenceLower] = this.StatusResist[(int)StatusType.ATKLower];
-			// Chained assignment: ATKAndDefLower and DefAndMDefLower both take the PhyResistLower
-			// value.
-			this.StatusResist[(int)StatusType.ATKAndDefLower] = this.StatusResist[(int)StatusType.DefAndMDefLower] = this.StatusResist[(int)StatusType.PhyResistLower];
-			this.StatusResist[(int)StatusType.MDefenceLower] = this.StatusResist[(int)StatusType.MATKLower];
-			this.StatusResist[(int)StatusType.SpeedLower] = this.StatusResist[(int)StatusType.AllLower] = this.StatusResist[(int)StatusType.TechLower] = this.StatusResist[(int)StatusType.TPLower] = this.StatusResist[(int)StatusType.MagResistLower];
-			this.StatusResist[(int)StatusType.DodgeLower] = this.StatusResist[(int)StatusType.CriticalLower];
-
-			this.StatusResist[(int)StatusType.NearLower] = this.StatusResist[(int)StatusType.NearResistLower];
-			this.StatusResist[(int)StatusType.MiddleLower] = this.StatusResist[(int)StatusType.MiddleResistLower];
-			this.StatusResist[(int)StatusType.FarLower] = this.StatusResist[(int)StatusType.FarResistLower];
-			this.StatusResist[(int)StatusType.AccuracyLower] = this.StatusResist[(int)StatusType.MagAccuracyLower];
-
-			this.StatusResist[(int)StatusType.HealDisable] = this.StatusResist[(int)StatusType.GenHealUp];
 
 			return 0;
 		}
@@ -518,11 +499,11 @@ namespace BattleServer.Shared.Model{
 			float Correct = 1;
 			if( isMagic )
 			{
-				Correct -= defParam.StatusResist[(int)StatusType.AwakeResistMulti];
+				Correct -= defParam.StatusResist[(int)StatusType.ResMag];
 			}
 			else
 			{
-				Correct -= defParam.StatusResist[(int)StatusType.AwakeResistPhy];
+				Correct -= defParam.StatusResist[(int)StatusType.ResPhy];
 			}
 			
 			damage *= Correct;
@@ -554,28 +535,28 @@ namespace BattleServer.Shared.Model{
 			switch (element)
 			{
 				case ElementType.Fire:
-					DefenceElement = defParam.StatusResist[(int)StatusType.FireRes];
+					DefenceElement = defParam.StatusResist[(int)StatusType.ResFire];
 					break;
 				case ElementType.Water:
-					DefenceElement = defParam.StatusResist[(int)StatusType.WaterRes];
+					DefenceElement = defParam.StatusResist[(int)StatusType.ResWater];
 					break;
 				case ElementType.Earth:
-					DefenceElement = defParam.StatusResist[(int)StatusType.EarthRes];
+					DefenceElement = defParam.StatusResist[(int)StatusType.ResEarth];
 					break;
 				case ElementType.Wind:
-					DefenceElement = defParam.StatusResist[(int)StatusType.WindRes];
+					DefenceElement = defParam.StatusResist[(int)StatusType.ResWind];
 					break;
 				case ElementType.Cold:
-					DefenceElement = defParam.StatusResist[(int)StatusType.ColdRes];
+					DefenceElement = defParam.StatusResist[(int)StatusType.ResCold];
 					break;
 				case ElementType.Thunder:
-					DefenceElement = defParam.StatusResist[(int)StatusType.ThunderRes];
+					DefenceElement = defParam.StatusResist[(int)StatusType.ResThunder];
 					break;
 				case ElementType.Light:
-					DefenceElement = defParam.StatusResist[(int)StatusType.LightRes];
+					DefenceElement = defParam.StatusResist[(int)StatusType.ResLight];
 					break;
 				case ElementType.Dark:
-					DefenceElement = defParam.StatusResist[(int)StatusType.DarkRes];
+					DefenceElement = defParam.StatusResist[(int)StatusType.ResDark];
 					break;
 			}
 

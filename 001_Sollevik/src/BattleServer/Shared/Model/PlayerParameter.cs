@@ -230,7 +230,7 @@ namespace BattleServer.Shared.Model
             // LevelUp look levels up by JobId.
             this.Exp = status.CurrentJob.exp;
             // Role and base hate come from the master row of the current job.
-            Job job_master = MasterCacher<JobCacher, Job>.Instance().FindFromID(status.CurrentJob.job_id);
+            App.Model.Master.Job job_master = MasterCacher<JobCacher, App.Model.Master.Job>.Instance().FindFromID(status.CurrentJob.job_id);
             this.Role = job_master.role;
             this.BaseHate = job_master.hate;
             // An empty slot (id 0) becomes null instead of being dropped, so list positions keep

@@ -56,6 +56,20 @@ namespace BattleServer.Shared.Model
         }
 
         /// <summary>
+        /// What a damage module's fixed_add is added as: 0 adds nothing, Fixed adds it as it is,
+        /// the others as a share of the defender's HP or MP.
+        /// </summary>
+        public enum UpperRateType
+        {
+            None = 0,
+            Fixed = 1,
+            MaximumHP = 2,
+            CurrentHP = 3,
+            MaximumMP = 4,
+            CurrentMP = 5,
+        }
+
+        /// <summary>
         /// Each JsonName string is the key read from skill data, so rename fields freely but keep
         /// the Name. When a key is absent the initializer applies, which here is 4.
         /// </summary>

@@ -210,7 +210,7 @@ namespace BattleServer.Shared.Model
             /// <summary>
             /// エフェクト再生時間
             /// </summary>
-			[JsonFx.JsonName(Name = " eff_time")]
+			[JsonFx.JsonName(Name = "eff_time")]
             public float EffectTime;
             /// <summary>
             /// SE名

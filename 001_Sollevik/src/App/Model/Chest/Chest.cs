@@ -1,0 +1,7 @@
+namespace App.Model.Chest
+{
+	[System.Serializable]
+	public class Chest : ModelBase
+	{
+	}
+}

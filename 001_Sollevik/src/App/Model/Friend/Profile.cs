@@ -1,0 +1,7 @@
+namespace App.Model.Friend
+{
+	[System.Serializable]
+	public class Profile : ModelBase
+	{
+	}
+}

@@ -1,0 +1,13 @@
+using System;
+using BattleServer.Shared.Model;
+
+namespace App.Model.Master
+{
+	[Serializable]
+	public class CastTimeBoost
+	{
+		public float pow;
+		public CastTimeTargetType target;
+		public int[] skills;
+	}
+}

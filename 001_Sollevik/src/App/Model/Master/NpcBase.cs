@@ -1,0 +1,9 @@
+using System;
+
+namespace App.Model.Master
+{
+	[Serializable]
+	public class NpcBase : Monster
+	{
+	}
+}

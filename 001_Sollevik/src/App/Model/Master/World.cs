@@ -1,0 +1,11 @@
+using System;
+
+namespace App.Model.Master
+{
+	[Serializable]
+	public class World : ModelBase
+	{
+		public int id;
+		public string name;
+	}
+}

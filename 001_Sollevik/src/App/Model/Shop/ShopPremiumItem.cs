@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+
+namespace App.Model.Shop
+{
+	[System.Serializable]
+	public class ShopPremiumItem : ShopItem
+	{
+		public string name;
+		public string detail;
+		public int price;
+		public int quantity;
+		public int addition;
+		public int remain_count;
+		public int buy_limit_quantity;
+		public List<BonusContent> package = new List<BonusContent>();
+
+		public override ShopItemType type
+		{
+			get { return ShopItemType.premium; }
+		}
+
+		/// <summary>
+		/// Sold out, or bought up to the limit.
+		/// </summary>
+		public bool IsOver
+		{
+			get { return remain_count <= 0 || buy_limit_quantity <= 0; }
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace App.Model
+{
+	[System.Serializable]
+	public class SnsPost : ModelBase
+	{
+	}
+}

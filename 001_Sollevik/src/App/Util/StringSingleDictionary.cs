@@ -1,0 +1,7 @@
+namespace App.Util
+{
+	[System.Serializable]
+	public class StringSingleDictionary : ScriptableDictionary<string, float>
+	{
+	}
+}

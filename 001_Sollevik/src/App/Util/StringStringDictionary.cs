@@ -1,0 +1,7 @@
+namespace App.Util
+{
+	[System.Serializable]
+	public class StringStringDictionary : ScriptableDictionary<string, string>
+	{
+	}
+}

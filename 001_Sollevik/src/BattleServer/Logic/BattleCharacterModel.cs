@@ -1,0 +1,9 @@
+using BattleServer.Shared.Model;
+
+namespace BattleServer.Logic
+{
+	public class BattleCharacterModel
+	{
+		public FinalParameter Param;
+	}
+}

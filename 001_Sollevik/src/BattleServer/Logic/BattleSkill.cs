@@ -1,0 +1,6 @@
+namespace BattleServer.Logic
+{
+	public class BattleSkill
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace BattleServer.Shared.Ai
+{
+	[System.Serializable]
+	public class ResistCondition
+	{
+	}
+}

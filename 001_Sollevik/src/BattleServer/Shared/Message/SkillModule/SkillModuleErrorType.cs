@@ -1,0 +1,7 @@
+namespace BattleServer.Shared.Message.SkillModule
+{
+	public enum SkillModuleErrorType
+	{
+		None = 0,
+	}
+}

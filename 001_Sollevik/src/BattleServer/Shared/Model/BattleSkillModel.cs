@@ -1,0 +1,6 @@
+namespace BattleServer.Shared.Model
+{
+	public class BattleSkillModel
+	{
+	}
+}

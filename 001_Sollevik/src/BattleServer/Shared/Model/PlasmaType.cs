@@ -1,0 +1,8 @@
+namespace BattleServer.Shared.Model
+{
+	public enum PlasmaType
+	{
+		give = 0,
+		receive,
+	}
+}

@@ -1,0 +1,9 @@
+namespace BattleServer.Shared.Model
+{
+	public enum RarityType
+	{
+		none = 0,
+		normal,
+		rare,
+	}
+}

@@ -1,0 +1,9 @@
+namespace BattleServer.Shared.Model
+{
+    public class StageAbilityColdUp : StageAbilityElementUp
+    {
+        public StageAbilityColdUp(Model.StageAbilityModule module) : base(module, ElementType.Cold)
+        {
+        }
+    }
+}

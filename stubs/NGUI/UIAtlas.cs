@@ -1,0 +1,4 @@
+// Stand-in for NGUI: UIAtlas, the type only.
+public class UIAtlas
+{
+}
