@@ -133,6 +133,35 @@ namespace Game.Tests
 			Assert.True(attacker.JudgeStatus(StatusType.ResSleep, 1.3f, true, null, defender));
 		}
 
+		static int Hit(FinalParameter attacker, FinalParameter defender, ElementType element, RaceType race, int maxDamage = 0, int metalAdd = 0)
+		{
+			return attacker.GetAttackDamage(false, SkillModule.ReferencedParameterType.Default, 0, 1, 0, 0, maxDamage, element, 1, race, 1, 0, 0, 0, 1, 0, false, false, metalAdd, new Abilities(), defender, null, true);
+		}
+
+		[Fact]
+		public void AttackDamageRules()
+		{
+			var attacker = Fighter(300, 0);
+			var defender = Fighter(0, 100);
+			defender.StatusResist[(int)StatusType.ResFire] = 0.5f;
+			// a stacked element of the same kind raises its level (table 1.5) and is spent
+			attacker.InstantElement = ElementType.Fire;
+			Assert.Equal(187, Hit(attacker, defender, ElementType.Fire, RaceType.None));
+			Assert.Equal(ElementType.None, attacker.InstantElement);
+			Assert.Equal(100, Hit(attacker, defender, ElementType.Fire, RaceType.None, maxDamage: 100));
+			// a race the defender has multiplies by the race table
+			defender.Race = RaceType.Beast | RaceType.Bird;
+			Assert.Equal(325, Hit(attacker, defender, ElementType.None, RaceType.Beast));
+			Assert.Equal(250, Hit(attacker, defender, ElementType.None, RaceType.Plant));
+			// the defender resists the attacker's own race
+			attacker.Race = RaceType.Bird;
+			defender.StatusResist[(int)StatusType.RaceBird] = 0.2f;
+			Assert.Equal(200, Hit(attacker, defender, ElementType.None, RaceType.Plant));
+			// a metal monster takes 1 + metalAdd from a normal hit
+			var slime = new MonsterParameter(MonsterCacher.Instance().FindFromLevelId(5003), RarityType.none);
+			Assert.Equal(3, Hit(attacker, slime, ElementType.None, RaceType.None, metalAdd: 2));
+		}
+
 		[Fact]
 		public void StageAbilitiesTakeEffect()
 		{

@@ -3,89 +3,89 @@ using BattleServer.Shared.Model;
 
 namespace BattleServer.Logic
 {
-	/// <summary>
-	/// A status effect held by a battle character. Each hook leaves its value unchanged unless a
-	/// subclass overrides it.
-	/// </summary>
-	public class Ability
-	{
-		public StatusType Type;
-		public int Value;
-		public object Source;
+    /// <summary>
+    /// A status effect held by a battle character. Each hook leaves its value unchanged unless a
+    /// subclass overrides it.
+    /// </summary>
+    public class Ability
+    {
+        public StatusType Type;
+        public int Value;
+        public object Source;
 
-		public Ability(StatusType type, int value, object source)
-		{
-			Type = type;
-			Value = value;
-			Source = source;
-		}
+        public Ability(StatusType type, int value, object source)
+        {
+            Type = type;
+            Value = value;
+            Source = source;
+        }
 
-		public virtual bool isGood
-		{
-			get { return false; }
-		}
+        public virtual bool isGood
+        {
+            get { return false; }
+        }
 
-		public virtual float TimeLimit
-		{
-			get { return 0; }
-		}
+        public virtual float TimeLimit
+        {
+            get { return 0; }
+        }
 
-		public virtual bool IsStage
-		{
-			get { return false; }
-		}
+        public virtual bool IsStage
+        {
+            get { return false; }
+        }
 
-		public virtual int GroupId
-		{
-			get { return (int)Type; }
-		}
+        public virtual int GroupId
+        {
+            get { return (int)Type; }
+        }
 
-		public virtual string NameStringKey
-		{
-			get { return "StatusType" + Type; }
-		}
+        public virtual string NameStringKey
+        {
+            get { return "StatusType" + Type; }
+        }
 
-		public virtual void OnUpdateParam(FinalParameter param)
-		{
-		}
+        public virtual void OnUpdateParam(FinalParameter param)
+        {
+        }
 
-		public virtual float OnCalcHitProbability(float probability)
-		{
-			return probability;
-		}
+        public virtual float OnCalcHitProbability(float probability)
+        {
+            return probability;
+        }
 
-		public virtual float OnCalcCriticalProbability(float probability)
-		{
-			return probability;
-		}
+        public virtual float OnCalcCriticalProbability(float probability)
+        {
+            return probability;
+        }
 
-		public virtual float OnCalcResistProbability(float probability)
-		{
-			return probability;
-		}
+        public virtual float OnCalcResistProbability(float probability)
+        {
+            return probability;
+        }
 
-		public virtual float OnCalcAutoAttackInterval(float interval)
-		{
-			return interval;
-		}
+        public virtual float OnCalcAutoAttackInterval(float interval)
+        {
+            return interval;
+        }
 
-		public virtual float OnCalcCoolTimeSavingRate(float savingRate, BattleSkillModel skill)
-		{
-			return savingRate;
-		}
+        public virtual float OnCalcCoolTimeSavingRate(float savingRate, BattleSkillModel skill)
+        {
+            return savingRate;
+        }
 
-		public virtual int OnHeal(int heal, BattleCharacter character)
-		{
-			return heal;
-		}
+        public virtual int OnHeal(int heal, BattleCharacter character)
+        {
+            return heal;
+        }
 
-		public virtual SkillModuleErrorType OnSkillCast(BattleCharacter character, BattleSkill skill)
-		{
-			return SkillModuleErrorType.None;
-		}
+        public virtual SkillModuleErrorType OnSkillCast(BattleCharacter character, BattleSkill skill)
+        {
+            return SkillModuleErrorType.None;
+        }
 
-		public virtual void OnAutoAttackInterval(BattleCharacter character)
-		{
-		}
-	}
+        public virtual void OnAutoAttackInterval(BattleCharacter character)
+        {
+        }
+    }
 }

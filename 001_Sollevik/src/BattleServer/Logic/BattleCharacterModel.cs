@@ -2,8 +2,8 @@ using BattleServer.Shared.Model;
 
 namespace BattleServer.Logic
 {
-	public class BattleCharacterModel
-	{
-		public FinalParameter Param;
-	}
+    public class BattleCharacterModel
+    {
+        public FinalParameter Param;
+    }
 }

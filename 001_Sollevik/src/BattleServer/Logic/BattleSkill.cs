@@ -1,6 +1,6 @@
 namespace BattleServer.Logic
 {
-	public class BattleSkill
-	{
-	}
+    public class BattleSkill
+    {
+    }
 }

@@ -1,6 +1,6 @@
 namespace BattleServer.Logic
 {
-	public class WaveResult
-	{
-	}
+    public class WaveResult
+    {
+    }
 }

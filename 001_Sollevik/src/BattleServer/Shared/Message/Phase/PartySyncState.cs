@@ -1,7 +1,7 @@
 namespace BattleServer.Shared.Message.Phase
 {
-	public enum PartySyncState
-	{
-		None = 0,
-	}
+    public enum PartySyncState
+    {
+        None = 0,
+    }
 }

@@ -1,7 +1,7 @@
 namespace BattleServer.Shared.Message.SkillModule
 {
-	public enum SkillModuleErrorType
-	{
-		None = 0,
-	}
+    public enum SkillModuleErrorType
+    {
+        None = 0,
+    }
 }
