@@ -13,6 +13,7 @@ namespace UnityEngine
 		readonly Task task;
 		byte[] data;
 		string failure;
+		readonly Dictionary<string, string> headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
@@ -39,6 +40,8 @@ namespace UnityEngine
 				using (var response = await client.SendAsync(request).ConfigureAwait(false))
 				{
 					data = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+					foreach (var header in response.Headers)
+						headers[header.Key.ToUpperInvariant()] = string.Join(", ", header.Value);
 					if (!response.IsSuccessStatusCode)
 						failure = (int)response.StatusCode + " " + response.ReasonPhrase;
 				}
@@ -51,6 +54,8 @@ namespace UnityEngine
 
 		public override bool keepWaiting { get { return !task.IsCompleted; } }
 		public string error { get { return task.IsCompleted ? failure : null; } }
+		/// <summary>The reply's headers, names in capitals as Unity gives them.</summary>
+		public Dictionary<string, string> responseHeaders { get { return task.IsCompleted ? headers : new Dictionary<string, string>(); } }
 		public string text { get { return task.IsCompleted && data != null ? Encoding.UTF8.GetString(data) : ""; } }
 	}
 }

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using App.Model;
 using App.Util;
-using Facebook.MiniJSON;
 using JsonFx;
 
 

@@ -193,13 +193,13 @@ namespace App.Service
 			var client = new VoidHttpClient(url);
 			yield return client.Execute(data);
 
-			RequestOwnUser(false);
+			yield return RequestOwnUser(false);
 
 			var artifactService = new ArtifactService();
-			artifactService.RequestList(false);
+			yield return artifactService.RequestList(false);
 
 			var skillService = new SkillService();
-			skillService.RequestSkillList(false);
+			yield return skillService.RequestSkillList(false);
 		}
 
 		private class ResponseRequestOrbBalance

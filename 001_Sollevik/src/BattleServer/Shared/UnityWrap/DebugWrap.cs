@@ -7,8 +7,16 @@ namespace BattleServer.Shared.UnityWrap
 	/// </summary>
 	public static class DebugWrap
 	{
-		public static void Log(object message)
+		/// <summary>
+		/// An error goes to the error log.
+		/// </summary>
+		public static void Log(object message, bool error = false)
 		{
+			if (error)
+			{
+				LogError(message);
+				return;
+			}
 			UnityEngine.Debug.Log(message);
 		}
 

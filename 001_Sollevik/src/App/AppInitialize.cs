@@ -1,0 +1,15 @@
+namespace App
+{
+	public static class AppInitialize
+	{
+		/// <summary>
+		/// Makes the shared managers and services anew.
+		/// </summary>
+		public static void InitializeFields()
+		{
+			Global.SceneManager = new Util.SceneManager();
+			Global.UserService = new Service.UserService();
+			Global.ScenarioManager = new Util.ScenarioManager();
+		}
+	}
+}

@@ -1,0 +1,6 @@
+namespace App.Service
+{
+	public class ServiceBase
+	{
+	}
+}

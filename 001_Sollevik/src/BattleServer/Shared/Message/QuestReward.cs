@@ -1,0 +1,9 @@
+namespace BattleServer.Shared.Message
+{
+	/// <summary>
+	/// What a quest or the tutorial gives.
+	/// </summary>
+	public class QuestReward
+	{
+	}
+}
