@@ -44,7 +44,7 @@ public class OtherObjectAction : BriveRel.OtherObjectActionCore
 		Vector3[] tmp_actionTriggerActionVector = null;
 		int[] tmp_actionTriggerActionDataLabelDst = null;
 
-		int paramSize = this.paramSize;
+		int bakSize = actionTriggerSize;
 
 		if( actionTriggerSize > 0 ){
 
@@ -117,7 +117,7 @@ public class OtherObjectAction : BriveRel.OtherObjectActionCore
         actionTriggerTailingCheck = new bool[ actionTriggerSize ];
 
 		//値をコピー
-		for( int i=0; i<paramSize; i++ ){
+		for( int i=0; i<bakSize; i++ ){
 		    actionTrigger[i] = tmp_actionTrigger[i];
 		    actionTriggerObject[i] = tmp_actionTriggerObject[i];
 		    actionTriggerType[i] = tmp_actionTriggerType[i];

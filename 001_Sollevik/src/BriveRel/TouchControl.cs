@@ -30,6 +30,7 @@ namespace BriveRel
 
 	public enum IconMoveAndSetType
 	{
+		None,
 		Move,
 		Slot,
 		Source
