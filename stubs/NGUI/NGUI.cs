@@ -79,4 +79,9 @@ public static class NGUITools
 		var c = go.GetComponent<T>();
 		return c != null ? c : go.AddComponent<T>();
 	}
+
+	public static bool GetActive(this GameObject go)
+	{
+		return go != null && go.activeInHierarchy;
+	}
 }

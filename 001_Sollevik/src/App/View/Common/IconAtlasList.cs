@@ -1,4 +1,7 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace App.View.Common
 {
@@ -14,6 +17,20 @@ namespace App.View.Common
 			UIAtlas atlas;
 			atlases.TryGetValue(name, out atlas);
 			return atlas;
+		}
+
+		/// <summary>
+		/// Gathers the atlases under the resource path and hands the list on.
+		/// </summary>
+		public static IEnumerator LoadAtlasList(string path, Action<IconAtlasList> onLoaded)
+		{
+			var list = new IconAtlasList();
+			foreach (var atlas in Resources.LoadAll<UIAtlas>(path))
+			{
+				list.atlases[atlas.name] = atlas;
+			}
+			onLoaded(list);
+			yield break;
 		}
 	}
 }

@@ -1,0 +1,14 @@
+namespace App.View.Common.Animation
+{
+	/// <summary>
+	/// The indicator shown while a panel changes.
+	/// </summary>
+	public class Indicator
+	{
+		public enum Type
+		{
+			Transition,
+			TipsBattle,
+		}
+	}
+}
