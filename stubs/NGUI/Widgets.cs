@@ -41,6 +41,10 @@ public class UIWidget : MonoBehaviour
 		widgetWidth = w;
 		widgetHeight = h;
 	}
+
+	// Not NGUI's own API; the battle's damage spawner asks for the size this way.
+	public int GetWidth() { return width; }
+	public int GetHeight() { return height; }
 }
 
 public class UIBasicSprite : UIWidget
@@ -48,6 +52,9 @@ public class UIBasicSprite : UIWidget
 	public enum Flip { Nothing, Horizontally, Vertically, Both }
 
 	public Flip flip = Flip.Nothing;
+	float fill = 1f;
+
+	public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
 }
 
 public class UIAtlas : MonoBehaviour
@@ -80,8 +87,15 @@ public static class NGUIText
 
 public class UILabel : UIWidget
 {
+	public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
+
 	public int fontSize = 16;
 	public NGUIText.Alignment alignment = NGUIText.Alignment.Automatic;
+	public Overflow overflowMethod = Overflow.ShrinkContent;
+	public int spacingX;
+	public bool applyGradient;
+	public Color gradientTop = Color.white;
+	public Color gradientBottom = new Color(0.7f, 0.7f, 0.7f);
 	string labelText = "";
 	Vector2 printed;
 
@@ -91,16 +105,26 @@ public class UILabel : UIWidget
 		set { labelText = value ?? ""; ProcessText(); }
 	}
 
-	/// <summary>The size the text takes: half the font size a character, the font size a line.</summary>
+	/// <summary>The size the text takes: half the font size and spacingX a character, the font size a line.
+	/// ResizeHeight wraps the lines at the width and fits the height to them; ResizeFreely fits both.</summary>
 	public Vector2 printedSize { get { return printed; } }
 
 	public void ProcessText()
 	{
 		var lines = labelText.Split('\n');
-		int longest = 0;
+		float advance = fontSize * 0.5f + spacingX;
+		int perLine = overflowMethod == Overflow.ResizeHeight && advance > 0f ? Mathf.Max(1, (int)(width / advance)) : int.MaxValue;
+		int longest = 0, count = 0;
 		foreach (var line in lines)
-			longest = Mathf.Max(longest, line.Length);
-		printed = new Vector2(longest * fontSize * 0.5f, lines.Length * fontSize);
+		{
+			longest = Mathf.Max(longest, Mathf.Min(line.Length, perLine));
+			count += line.Length <= perLine ? 1 : (line.Length + perLine - 1) / perLine;
+		}
+		printed = new Vector2(longest * advance, count * fontSize);
+		if (overflowMethod == Overflow.ResizeFreely)
+			SetDimensions(Mathf.CeilToInt(printed.x), Mathf.CeilToInt(printed.y));
+		else if (overflowMethod == Overflow.ResizeHeight)
+			height = Mathf.CeilToInt(printed.y);
 	}
 
 	public override Vector4 drawingDimensions

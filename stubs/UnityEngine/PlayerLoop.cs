@@ -165,7 +165,7 @@ namespace UnityEngine
 		internal static void StopCoroutine(MonoBehaviour owner, object which)
 		{
 			foreach (var co in coroutines.ToArray())
-				if (co.owner == owner && (which == null || co == which || co.routine == which))
+				if (co.owner == owner && (which == null || co == which || co.routine == which || (which is string && co.methodName == (string)which)))
 					co.Stop();
 		}
 
@@ -315,6 +315,7 @@ namespace UnityEngine
 	{
 		internal readonly MonoBehaviour owner;
 		internal readonly IEnumerator routine;
+		internal string methodName;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		object waitingOn;
 		int advancedFrame;

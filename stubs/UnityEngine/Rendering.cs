@@ -23,7 +23,11 @@ namespace UnityEngine
 
 	public class MeshRenderer : Renderer { }
 
-	public class SkinnedMeshRenderer : Renderer { }
+	public class SkinnedMeshRenderer : Renderer
+	{
+		public Transform[] bones { get; set; } = new Transform[0];
+		public Mesh sharedMesh { get; set; }
+	}
 
 	public class Shader : Object
 	{
@@ -71,7 +75,7 @@ namespace UnityEngine
 		public TextureWrapMode wrapMode { get; set; }
 	}
 
-	public class Texture2D : Texture
+	public partial class Texture2D : Texture
 	{
 		Color32[] pixels;
 

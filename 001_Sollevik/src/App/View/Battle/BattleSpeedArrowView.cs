@@ -1,4 +1,3 @@
-using App.Controller.Battle;
 using App.Controller.Quest;
 using UnityEngine;
 using App.Util;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using App.Controller.Battle;
 using App.View.Common.Button;
 
 namespace App.View.Battle

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using App.Controller.Quest;
-using App.Model.Master.Skill;
+using static App.Model.Master.Skill;
 using App.Util;
 using App.View.Common;
 using Sy.Util;
