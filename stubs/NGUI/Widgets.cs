@@ -1,7 +1,7 @@
 // Stand-in for NGUI (global namespace): the widgets — they keep their text, colour, alpha, depth and size; nothing is drawn.
 using UnityEngine;
 
-public class UIWidget : MonoBehaviour
+public partial class UIWidget : UIRect
 {
 	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
 

@@ -133,12 +133,13 @@ namespace UnityEngine
 				foreach (var co in coroutines.ToArray())
 					if (co.owner != null && co.owner.gameObject != null && co.owner.transform.IsChildOf(go.transform))
 						co.Stop();
-			Walk(go, active);
+			Walk(go, active, true);
 		}
 
-		static void Walk(GameObject go, bool active)
+		// The object switched itself gets the messages whatever its own flag now says; its children only when active themselves.
+		static void Walk(GameObject go, bool active, bool top = false)
 		{
-			if (!go.activeSelf)
+			if (!go.activeSelf && !top)
 				return;
 			foreach (var c in go.components.ToArray())
 			{

@@ -188,10 +188,10 @@ namespace App.View.Battle
 			{
 				// チャットと分けて処理するため、アクション中のみ改行を排除
 				this.labelText.text = currentObject.text.Replace("\r", string.Empty).Replace("\n", string.Empty);
-				if (currentObject.isSound)
-				{
-					SyAudio.PlaySystemSE("sys_talk_balloon_a");
-				}
+			}
+			if (currentObject.isSound)
+			{
+				SyAudio.PlaySystemSE("sys_talk_balloon_a");
 			}
 
 			// 何も起きなかった時に正しい描画が行われるよう、そのまま流す
