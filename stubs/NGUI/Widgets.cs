@@ -12,7 +12,7 @@ public partial class UIWidget : UIRect
 	int widgetHeight = 100;
 
 	public float alpha { get { return color.a; } set { color.a = value; } }
-	public int width { get { return widgetWidth; } set { widgetWidth = value; } }
+	public int width { get { return widgetWidth; } set { widgetWidth = value; MarkAsChanged(); } }
 	public int height { get { return widgetHeight; } set { widgetHeight = value; } }
 
 	/// <summary>Where the pivot sits in the widget, from the bottom-left (0..1).</summary>
@@ -41,6 +41,8 @@ public partial class UIWidget : UIRect
 		widgetWidth = w;
 		widgetHeight = h;
 	}
+
+	public virtual void MarkAsChanged() { }
 
 	// Not NGUI's own API; the battle's damage spawner asks for the size this way.
 	public int GetWidth() { return width; }
@@ -124,7 +126,13 @@ public class UILabel : UIWidget
 		if (overflowMethod == Overflow.ResizeFreely)
 			SetDimensions(Mathf.CeilToInt(printed.x), Mathf.CeilToInt(printed.y));
 		else if (overflowMethod == Overflow.ResizeHeight)
-			height = Mathf.CeilToInt(printed.y);
+			SetDimensions(width, Mathf.CeilToInt(printed.y));
+	}
+
+	public override void MarkAsChanged()
+	{
+		if (overflowMethod == Overflow.ResizeHeight)
+			ProcessText();
 	}
 
 	public override Vector4 drawingDimensions
