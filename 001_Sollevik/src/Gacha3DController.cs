@@ -10,7 +10,7 @@ using BattleServer.Shared.Logic;
 using BattleServer.Shared.Util;
 using App.Model;
 using JsonFx;
-using App.Global;
+using static App.Global;
 using App.Model.Master;
 using App.View.Common;
 using App.Model.Feature;

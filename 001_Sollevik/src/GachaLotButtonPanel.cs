@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using App.Model.Master;
 using App.Model.Feature;
-using App.Global;
+using static App.Global;
 using App.Service;
 
 public class GachaLotButtonPanel : MonoBehaviour

@@ -3,7 +3,7 @@ using App.Model;
 using App.Model.Feature;
 using App.Model.Master;
 using App.View.Common;
-using App.Global;
+using static App.Global;
 using App.Util;
 using BattleServer.Shared.Logic;
 using UnityEngine;

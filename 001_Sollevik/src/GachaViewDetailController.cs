@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using App.Global;
+using static App.Global;
 using App.Model.Feature;
 using App.Model.Master;
 using App.Util;

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using App.Controller;
-using App.Global;
+using static App.Global;
 using App.Model.Feature;
 using App.Service;
 using App.Util;

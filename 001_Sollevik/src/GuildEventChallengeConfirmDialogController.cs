@@ -1,7 +1,7 @@
 using System;
 using App.Controller;
 using App.Controller.Guild;
-using App.Global;
+using static App.Global;
 using App.Model;
 using App.Model.Feature;
 using App.Model.Friend;

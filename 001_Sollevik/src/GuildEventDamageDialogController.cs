@@ -1,6 +1,6 @@
 using System.Collections;
 using App.Controller;
-using App.Global;
+using static App.Global;
 using App.Model.Feature;
 using App.Util;
 using App.View.Common;

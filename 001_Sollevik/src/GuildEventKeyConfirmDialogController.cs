@@ -1,6 +1,6 @@
 using App.Controller;
 using App.Controller.Guild;
-using App.Global;
+using static App.Global;
 using App.Model;
 using App.Model.Feature;
 using App.Model.Friend;

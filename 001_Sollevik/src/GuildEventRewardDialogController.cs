@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using App.Controller;
 using App.Controller.Guild;
-using App.Global;
+using static App.Global;
 using App.Model;
 using App.Model.Feature;
 using App.View.Common;

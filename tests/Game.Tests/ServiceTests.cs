@@ -126,6 +126,62 @@ namespace Game.Tests
 			Assert.Contains("POST /skill/learn skill_id=12&job_id=3", server.Requests);
 		}
 
+		const string OwnUser = @"{""user"":{""uid"":41,""cid"":7,""job_id"":2,""avatar"":{""gender"":1},
+			""privacy_data"":{""slot_num"":3,""total_payment"":1000,""pay_orb"":200},
+			""status"":{""jobs"":[{""ji"":2,""jl"":12},{""ji"":5,""jl"":3}]}},
+			""quest_id"":9,""room_id"":""r1"",""guild"":{""id"":4,""leader_cid"":1,""sub_leader_cids"":[7]}}";
+
+		[Fact]
+		public void OwnUserIsLoadedAndKeptWhenTheReplyLacksIt()
+		{
+			App.AppInitialize.InitializeFields();
+			var users = App.Global.UserService;
+			Reply("/user/get", OwnUser);
+			Run(users.RequestOwnUser(false));
+			Assert.Equal(41, users.OwnUser.uid);
+			Assert.Equal(9, users.questId);
+			Assert.False(users.OwnUser.privacyData.addCommandSlot);
+
+			Reply("/user/get", OwnUser.Replace(@"""slot_num"":3", @"""slot_num"":4"));
+			Run(users.RequestOwnUser(false));
+			Assert.True(users.OwnUser.privacyData.addCommandSlot);
+
+			var before = users.OwnUser;
+			Reply("/user/get", @"{""quest_id"":10}");
+			Run(users.RequestOwnUser(false));
+			Assert.Same(before, users.OwnUser);
+			Assert.Equal(9, users.questId);
+		}
+
+		[Fact]
+		public void OrbBalanceAndPushTagsForTheUser()
+		{
+			App.AppInitialize.InitializeFields();
+			var users = App.Global.UserService;
+			Reply("/user/get", OwnUser);
+			Reply("/user/orbbalance", @"{""paid"":30,""free"":12}");
+			Run(users.RequestOwnUser(false));
+			Run(users.RequestOrbBalance());
+			users.SetFixedPushTags();
+			users.SetPushTags();
+
+			Assert.Equal(30, users.PaidOrbs);
+			Assert.Equal(12, users.FreeOrbs);
+			var sent = log.ToString();
+			foreach (var tag in new[] { "UID=41", "AvatarGender=1", "LTV=1000", "TotalPayment=1200", "CurrentJob=2", "JobLevel_2=12", "JobLevel_5=3", "GuildPosition=SubLeader" })
+				Assert.Contains("GrowthPush.SetTag " + tag, sent);
+		}
+
+		[Fact]
+		public void ResetUserRefreshesTheUserArtifactsAndSkills()
+		{
+			App.AppInitialize.InitializeFields();
+			Reply("/user/get", OwnUser);
+			Run(App.Global.UserService.ResetUser());
+			Assert.Equal(new[] { "POST /user/reset data=1", "GET /user/get", "GET /artifact/list", "GET /skill/list" }, server.Requests.ToArray());
+			Assert.Equal(41, App.Global.UserService.OwnUser.uid);
+		}
+
 		[Fact]
 		public void OtherServicesReachTheirPaths()
 		{
