@@ -44,5 +44,31 @@ namespace Game.Tests
 			Assert.Equal(-100f / 1280f * 2f * 16f / 9f, cam.transform.position.x, 3);
 			Assert.Equal(0f, cam.transform.position.y, 3);
 		}
+
+		[Fact]
+		public void BalloonIsKeptAboveAModelByTheModelsHeight()
+		{
+			new GameObject("Camera", typeof(Camera)).transform.position = new Vector3(0f, 0f, -21f);
+			StartTests.StartMain(m => new GameObject("UICamera", typeof(Camera)).transform.SetParent(m.transform, false));
+			var model = new GameObject("Hero", typeof(SkinnedMeshRenderer));
+			var root = new GameObject("UIRoot", typeof(UIRoot));
+			var ui = new GameObject("UICamera", typeof(Camera), typeof(UICamera));
+			ui.transform.SetParent(root.transform, false);
+			var camera = ui.GetComponent<Camera>();
+			camera.orthographic = true;
+			var balloon = new GameObject("Balloon", typeof(UISprite));
+			balloon.transform.SetParent(root.transform, false);
+
+			Func<int, float> above = steps =>
+			{
+				RelatingObjectMGR.Instance.removeAll();
+				RelatingObjectMGR.Instance.add(null, model, balloon, Vector3.zero, (int)alignmentType.up | steps << 16);
+				return camera.WorldToScreenPoint(balloon.transform.position).y;
+			};
+
+			// Each step adds half the model's drawn height: 60 px a unit at 21 units away, 0.6 of it, 0.9 on NGUI.
+			Assert.Equal(60f * 0.6f * 0.9f / 2f, above(2) - above(1), 2);
+			Assert.True(above(1) > camera.WorldToScreenPoint(Vector3.zero).y);
+		}
 	}
 }
