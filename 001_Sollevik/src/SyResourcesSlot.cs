@@ -15,7 +15,7 @@ public class SyResourcesSlot : SySingleton<SyResourcesSlot>
 			return new List<string>(handles.Keys);
 		}
 
-		public void Request(string path, bool flag, System.Action<SyResources.Handle> onLoaded = null)
+		public void Request(string path, bool flag = false, System.Action<SyResources.Handle> onLoaded = null)
 		{
 			SyResources.LoadRequest(path, handle =>
 			{
@@ -34,4 +34,6 @@ public class SyResourcesSlot : SySingleton<SyResourcesSlot>
 	}
 
 	public Group ScenarioGraphics = new Group();
+	public Group SystemSe = new Group();
+	public Group Voice = new Group();
 }

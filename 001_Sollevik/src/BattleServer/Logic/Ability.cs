@@ -12,6 +12,9 @@ namespace BattleServer.Logic
         public StatusType Type;
         public int Value;
         public object Source;
+        public float Timer;
+        [JsonFx.JsonIgnore]
+        public BattleCharacterModel SourceCharacter;
 
         public Ability(StatusType type, int value, object source)
         {
@@ -43,6 +46,22 @@ namespace BattleServer.Logic
         public virtual string NameStringKey
         {
             get { return "StatusType" + Type; }
+        }
+
+        /// <summary>
+        /// A copy for one holder, its timer full, given by the character that sourced it.
+        /// </summary>
+        public virtual Ability Duplicate(BattleCharacterModel sourceCharacter)
+        {
+            var ability = (Ability)MemberwiseClone();
+            ability.Timer = TimeLimit;
+            ability.SourceCharacter = sourceCharacter;
+            return ability;
+        }
+
+        public virtual int OnDamage(int damage, BattleCharacter character, BattleCharacter damageSourceCharacter)
+        {
+            return damage;
         }
 
         public virtual void OnUpdateParam(FinalParameter param)

@@ -40,6 +40,11 @@ namespace Sy.Util
 			Port(ref se, "SyAudioSE").PlayOneShot(Resources.Load<AudioClip>("InBuild/Audio/SystemSE/" + name));
 		}
 
+		public static void PlayBossAppear(string name)
+		{
+			Port(ref se, "SyAudioSE").PlayOneShot(Resources.Load<AudioClip>("audio/boss/" + name));
+		}
+
 		public static void PlayBGM(string name, bool loop)
 		{
 			Play(Port(ref bgm, "SyAudioBGM"), "audio/bgm/" + name, loop);

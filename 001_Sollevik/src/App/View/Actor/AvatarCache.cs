@@ -1,5 +1,8 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 namespace App.View.Actor
 {
@@ -9,6 +12,7 @@ namespace App.View.Actor
 	public class AvatarCache : SySingleton<AvatarCache>
 	{
 		private readonly List<GameObject> avatars = new List<GameObject>();
+		private readonly Dictionary<int, GameObject> avatarsByUid = new Dictionary<int, GameObject>();
 
 		/// <summary>
 		/// Takes the avatars out of the scene, hidden, so that they outlive the next scene change.
@@ -22,6 +26,61 @@ namespace App.View.Actor
 				avatar.SetActive(false);
 				Object.DontDestroyOnLoad(avatar);
 			}
+		}
+
+		/// <summary>
+		/// Puts the user's avatar under the parent, made at the first call and reused after it.
+		/// </summary>
+		public GameObject CreateAndPut(App.Model.Users.UserStatus status, Transform parent, DateTime now)
+		{
+			GameObject avatar;
+			if (!avatarsByUid.TryGetValue(status.uid, out avatar) || avatar == null)
+			{
+				avatar = new GameObject("Avatar" + status.uid);
+				avatars.Add(avatar);
+				avatarsByUid[status.uid] = avatar;
+			}
+			avatar.transform.SetParent(parent, false);
+			avatar.SetActive(true);
+			return avatar;
+		}
+
+		/// <summary>
+		/// Touching the avatar (within radius) sends the message to the target.
+		/// </summary>
+		public void SetTouchEventHandler(int uid, string message, GameObject target, float radius)
+		{
+			GameObject avatar;
+			if (!avatarsByUid.TryGetValue(uid, out avatar) || avatar == null)
+			{
+				return;
+			}
+			var area = avatar.GetComponent<SphereCollider>();
+			if (area == null)
+			{
+				area = avatar.AddComponent<SphereCollider>();
+			}
+			area.radius = radius;
+			var trigger = avatar.GetComponent<UIEventTrigger>();
+			if (trigger == null)
+			{
+				trigger = avatar.AddComponent<UIEventTrigger>();
+			}
+			EventDelegate.Set(trigger.onPress, () => target.SendMessage(message, SendMessageOptions.DontRequireReceiver));
+		}
+
+		public IEnumerator FreeAllAvatar()
+		{
+			foreach (var avatar in avatars)
+			{
+				if (avatar != null)
+				{
+					Object.Destroy(avatar);
+				}
+			}
+			avatars.Clear();
+			avatarsByUid.Clear();
+			yield return null;
 		}
 	}
 }

@@ -1,0 +1,7 @@
+namespace BattleServer.Logic
+{
+    public enum AiType
+    {
+        Default = 0,
+    }
+}
