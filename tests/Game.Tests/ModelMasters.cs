@@ -41,7 +41,9 @@ namespace Game.Tests
 					 {"id":21,"type":"passive","job_ids":[2],"passive_content":{"add":{"guts":0.5}}},
 					 {"id":30,"type":"passive","passive_content":{"change_skills":[
 						{"skill_ids":[10],"element":1,"element_level":2,"damage":1.2},
-						{"skill_ids":[10],"element":1,"element_level":1,"damage":1.3}]}}]
+						{"skill_ids":[10],"element":1,"element_level":1,"damage":1.3}]}},
+					 {"id":40,"name":"Slash","module":[{"hp_damage":{"count":1,"mul":1.5}}]},
+					 {"id":41,"name":"Crush","module":[{"hp_damage":{"count":1,"mul":100}}]}]
 					""");
 				Write("Artifact", """
 					[{"id":100,"name":"Sword","type":"onehand_sword","position":"mainweapon","autoattack_skill_id":10,"passive_skill_ids":[20,21],
@@ -60,7 +62,9 @@ namespace Game.Tests
 					 {"rarity":2,"lupi_evolve":200,"lupi_sell":60,"lupi_synthesis":20}]
 					""");
 				Write("MonsterBase", "[{\"id\":500,\"name\":\"Slime\",\"level\":3,\"level_id\":5003,\"job_id\":1,\"race\":2,\"is_metal\":1,\"size\":2,\"scale\":1.5,"
-					+ "\"skill_ids\":[10],\"bs\":" + bs(900, 120) + ",\"re\":{\"fr\":-0.5,\"rd\":1}}]");
+					+ "\"skill_ids\":[10],\"bs\":" + bs(900, 120) + ",\"re\":{\"fr\":-0.5,\"rd\":1}},"
+					+ "{\"id\":501,\"name\":\"Wolf\",\"level\":1,\"level_id\":5101,\"job_id\":1,\"skill_ids\":[41],\"bs\":" + bs(900, 120) + "}]");
+				Write("Stage", """[{"id":1,"name":"Field","waves":[[5101]]}]""");
 				Write("NpcBase", "[{\"id\":600,\"name\":\"Guard\",\"level\":5,\"bs\":" + bs(800, 150) + "}]");
 				MasterFiles.Folder = folder;
 				written = true;
