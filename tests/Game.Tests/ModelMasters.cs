@@ -43,7 +43,8 @@ namespace Game.Tests
 						{"skill_ids":[10],"element":1,"element_level":2,"damage":1.2},
 						{"skill_ids":[10],"element":1,"element_level":1,"damage":1.3}]}},
 					 {"id":40,"name":"Slash","module":[{"hp_damage":{"count":1,"mul":1.5}}]},
-					 {"id":41,"name":"Crush","module":[{"hp_damage":{"count":1,"mul":100}}]}]
+					 {"id":41,"name":"Crush","module":[{"hp_damage":{"count":1,"mul":100}}]},
+					 {"id":42,"name":"Cure","module":[{"hp_heal":{"add":50}}]}]
 					""");
 				Write("Artifact", """
 					[{"id":100,"name":"Sword","type":"onehand_sword","position":"mainweapon","autoattack_skill_id":10,"passive_skill_ids":[20,21],

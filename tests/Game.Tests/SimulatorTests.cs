@@ -198,6 +198,10 @@ namespace Game.Tests
 			PlayerLoop.Run(2);
 			Assert.Equal(1, Server(Own).Model.Param.Hp);
 			Assert.Equal(1, ClientRoom.PlayerBattleCharacter.Model.Param.Hp);
+			// a heal on the caster: (40 heal + 50) * 1
+			simulator.UseSkill(42);
+			PlayerLoop.Run(2);
+			Assert.Equal(91, ClientRoom.PlayerBattleCharacter.Model.Param.Hp);
 
 			simulator.AutoHeal = true;
 			simulator.UseSkill(40);

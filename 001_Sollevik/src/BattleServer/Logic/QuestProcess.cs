@@ -42,10 +42,11 @@ namespace BattleServer.Logic
             waveIndex++;
             if (stage != null && stage.waves != null && waveIndex < stage.waves.Length)
             {
-                int stand = 0;
-                foreach (int levelId in stage.waves[waveIndex])
+                int[] wave = stage.waves[waveIndex];
+                for (int i = 0; i < wave.Length; i++)
                 {
-                    battleManager.AddMonster(levelId, stand, -(waveIndex * 100 + ++stand), null);
+                    // Wave monsters take negative ids, clear of the users' ids.
+                    battleManager.AddMonster(wave[i], i, -(waveIndex * 100 + i + 1), null);
                 }
             }
             battleManager.Characters.ForEach(a => a.SetAI(battleManager.Characters, AiType.Default));

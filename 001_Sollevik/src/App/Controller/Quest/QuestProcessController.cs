@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using App.Util;
 using App.View.Actor;
 using App.View.Common;
