@@ -1,3 +1,5 @@
+using BattleClient.Logic;
+
 namespace App.Controller.Quest
 {
 	/// <summary>
@@ -5,6 +7,8 @@ namespace App.Controller.Quest
 	/// </summary>
 	public static class QuestProcessWrap
 	{
+		public static QuestProcessController Controller { get; private set; }
+
 		/// <summary>
 		/// The effect the quest camera shows ("GameOver", "Continue"); null for none.
 		/// </summary>
@@ -21,6 +25,20 @@ namespace App.Controller.Quest
 		public static int Orb
 		{
 			get { return Global.UserService.OwnUser.orb; }
+		}
+
+		/// <summary>
+		/// A quest panel starts: the client gets a fresh battle room for it.
+		/// </summary>
+		public static void Initialize(QuestProcessController controller)
+		{
+			Controller = controller;
+			Room.Instance.Clear();
+		}
+
+		public static void Release()
+		{
+			Controller = null;
 		}
 
 		public static void SetCameraEffect(string name)
