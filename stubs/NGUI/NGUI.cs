@@ -80,6 +80,15 @@ public static class NGUITools
 		return c != null ? c : go.AddComponent<T>();
 	}
 
+	/// <summary>The first camera that draws the layer.</summary>
+	public static Camera FindCameraForLayer(int layer)
+	{
+		foreach (var camera in Camera.allCameras)
+			if ((camera.cullingMask & (1 << layer)) != 0)
+				return camera;
+		return null;
+	}
+
 	public static bool GetActive(this GameObject go)
 	{
 		return go != null && go.activeInHierarchy;

@@ -1,7 +1,7 @@
 // Stand-in for NGUI (global namespace): the widgets — they keep their text, colour, alpha, depth and size; nothing is drawn.
 using UnityEngine;
 
-public class UIWidget : MonoBehaviour
+public class UIWidget : UIRect
 {
 	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
 
@@ -34,6 +34,12 @@ public class UIWidget : MonoBehaviour
 			float x0 = -offset.x * width, y0 = -offset.y * height;
 			return new Vector4(x0, y0, x0 + width, y0 + height);
 		}
+	}
+
+	public override void UpdateAnchors()
+	{
+		if (leftAnchor.target != null && rightAnchor.target != null)
+			widgetWidth = Mathf.RoundToInt(AnchorX(rightAnchor) - AnchorX(leftAnchor));
 	}
 
 	public void SetDimensions(int w, int h)

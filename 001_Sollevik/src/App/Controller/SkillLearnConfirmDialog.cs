@@ -3,7 +3,6 @@ using System.Collections;
 using App.Model.Master;
 using App.Service;
 using App.Util;
-using App.View.Battle;
 using App.View.Common;
 using App.View.Common.Button;
 using BattleServer.Shared.Logic;

@@ -6,7 +6,6 @@ using App.Service;
 using App.Util;
 using App.View.Common;
 using App.View.Common.Button;
-using BattleServer.Shared.Sollevik.Models;
 using UnityEngine;
 
 namespace App.Controller.Shop

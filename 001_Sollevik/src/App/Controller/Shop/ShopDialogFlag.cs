@@ -1,14 +1,7 @@
 using UnityEngine;
 using System.Security.Cryptography;
-using System.Xml.Xsl.Runtime;
 
-using Quest;
-using PaymentModel;
 using BriveRel;
-using Party;
-using DungeonMap;
-using Quest.Model;
-using UI;
 
 namespace App.Controller.Shop {
     /// <summary>

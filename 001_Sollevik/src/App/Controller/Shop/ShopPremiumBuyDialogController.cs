@@ -10,8 +10,6 @@ using App.Service;
 using App.Model.Shop;
 using BattleServer.Shared.Logic;
 using App.Model;
-using Sollevik.Platform;
-using BattleServer.Shared.Sollevik.Models;
 using Sollevik;
 using UnityEngine;
 
@@ -227,7 +225,7 @@ namespace App.Controller.Shop
             }
 
             // Direct payment has no status to check; any other buy stops here unless the status is
-            // ok.
+            // success.
             if (!isDirectPaymentItem)
             {
                 ShopService.ShopItemStatusType status = GetResponseStatusType(shopService);
@@ -245,7 +243,7 @@ namespace App.Controller.Shop
                     closeFun();
                     yield break;
                 }
-                else if (status != ShopService.ShopItemStatusType.ok)
+                else if (status != ShopService.ShopItemStatusType.success)
                 {
                     CoroutineWrapper.BeginCoroutine(SySingleton<ConfirmDialogManager>.Instance.ShowDialog("PurchaseError", "Close",
                         null, true), null);

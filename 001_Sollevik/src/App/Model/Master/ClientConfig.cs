@@ -21,6 +21,12 @@ namespace App.Model.Master
 		}
 
 		[Serializable]
+		public class AutoPlaySpeed
+		{
+			public float result = 1;
+		}
+
+		[Serializable]
 		public class DamageCorrect
 		{
 			public float player = 1;
@@ -68,5 +74,8 @@ namespace App.Model.Master
 		public StageCondition stageCondition = new StageCondition();
 		public ArtifactConfig artifactConfig = new ArtifactConfig();
 		public Constant constant = new Constant();
+		public AutoPlaySpeed autoPlaySpeed = new AutoPlaySpeed();
+		public int apPerOrb = 1;
+		public int apRecoverySeconds = 300;
 	}
 }

@@ -87,5 +87,13 @@ namespace App.Model.Master
 			}
 			return false;
 		}
+
+		/// <summary>
+		/// The icon atlas of the name, the skills' own by default.
+		/// </summary>
+		public UIAtlas GetAtlas(string name = null)
+		{
+			return UnityEngine.Resources.Load<UIAtlas>("Atlas/" + (name ?? "Skill"));
+		}
 	}
 }

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using App.Service;
 
 namespace App.Model.Shop
 {
@@ -12,6 +14,9 @@ namespace App.Model.Shop
 		public int addition;
 		public int remain_count;
 		public int buy_limit_quantity;
+		public int orb;
+		public string icon;
+		public DateTime? end_date;
 		public List<BonusContent> package = new List<BonusContent>();
 
 		public override ShopItemType type
@@ -25,6 +30,19 @@ namespace App.Model.Shop
 		public bool IsOver
 		{
 			get { return remain_count <= 0 || buy_limit_quantity <= 0; }
+		}
+
+		/// <summary>
+		/// Past its end date by the server's clock.
+		/// </summary>
+		public bool IsClosed
+		{
+			get { return end_date.HasValue && end_date.Value <= HttpClient.ServerTimeNow; }
+		}
+
+		public void SetIcon(UISprite sprite)
+		{
+			sprite.spriteName = icon;
 		}
 	}
 }

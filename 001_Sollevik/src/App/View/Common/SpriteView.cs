@@ -1,0 +1,6 @@
+namespace App.View.Common
+{
+	public class SpriteView : UISprite
+	{
+	}
+}
