@@ -45,7 +45,15 @@ public sealed class GameServer : IDisposable
 			{
 				return;
 			}
-			Answer(context);
+			try
+			{
+				Answer(context);
+			}
+			catch (Exception) when (!listener.IsListening)
+			{
+				// Closed while answering: the request is dropped.
+				return;
+			}
 		}
 	}
 

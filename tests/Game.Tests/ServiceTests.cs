@@ -20,7 +20,7 @@ namespace Game.Tests
 	public class ServiceTests : IDisposable
 	{
 		readonly string folder = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid().ToString("N"));
-		readonly GameServer server;
+		internal readonly GameServer server;
 		readonly StringWriter log = new StringWriter();
 		readonly TextWriter stdout = Console.Out;
 
@@ -35,6 +35,8 @@ namespace Game.Tests
 			MainSystem.createInstance();
 			MainSystemCore.Instance.httpURL = new[] { "http://127.0.0.1:" + port };
 			MainSystemCore.Instance.usedNumber = 0;
+			// GET replies kept by other tests go.
+			((System.Collections.IDictionary)typeof(HttpClient).GetField("cache", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
 			Console.SetOut(log);
 		}
 

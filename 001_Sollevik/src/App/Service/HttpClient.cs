@@ -29,7 +29,7 @@ namespace App.Service
 
 		/// <summary>
 		/// Sends the request and hands its reply text (null on failure) to onReply. A GET reply is kept
-		/// and given again while useCache is set.
+		/// and given again while useCache is set, until a POST changes what the server holds.
 		/// </summary>
 		internal static IEnumerator Send(string path, Dictionary<string, string> post, bool useCache, Action<string> onReply)
 		{
@@ -44,6 +44,7 @@ namespace App.Service
 			byte[] body = null;
 			if (post != null)
 			{
+				cache.Clear();
 				var fields = new List<string>();
 				foreach (var pair in post)
 				{

@@ -52,11 +52,16 @@ namespace App.Util
 		}
 
 		/// <summary>
-		/// Disables the instance and keeps it for the next GetObject of its prefab.
+		/// Disables the instance and keeps it for the next GetObject of its prefab; one made from no
+		/// prefab (a dialog inside a screen) is only disabled.
 		/// </summary>
 		public void DisableObject(GameObject instance, GameObject prefab)
 		{
 			instance.SetActive(false);
+			if (prefab == null)
+			{
+				return;
+			}
 			List<GameObject> pool;
 			if (!pools.TryGetValue(prefab, out pool))
 			{

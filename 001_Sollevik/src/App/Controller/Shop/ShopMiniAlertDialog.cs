@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using App.Util;
 using App.View.Common;
-using App.View.Common.Button;
 
 namespace App.Controller.Shop
 {
@@ -14,7 +13,7 @@ namespace App.Controller.Shop
     {
         public TextView title;
         public TextView confirm;
-        public ButtonBase yesButton;
+        public TextView yesButtonText;
 
         private Func<IEnumerator> onOk;
 
@@ -22,7 +21,7 @@ namespace App.Controller.Shop
         {
             title.text = request.Get<string>("TitleText");
             confirm.text = request.Get<string>("ConfirmText");
-            yesButton.Text = request.Get<string>("YesButtonText");
+            yesButtonText.text = request.Get<string>("YesButtonText");
             onOk = request.Get<Func<IEnumerator>>("onOk");
             yield break;
         }
