@@ -273,6 +273,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ApComesBackOneEveryRecoveryTimeUpToItsMaximum()
+		{
+			var now = DateTime.Now;
+			var user = new App.Model.User { ap = 20, ap_max = 100, ap_date = now.AddSeconds(-1000) };
+			Assert.Equal(23, user.GetCurrentAp(now));
+			user.ap_date = now.AddDays(-1);
+			Assert.Equal(100, user.GetCurrentAp(now));
+			// AP over the maximum (a restore beyond it) stays until spent.
+			user.ap = 120;
+			Assert.Equal(120, user.GetCurrentAp(now));
+		}
+
+		[Fact]
 		public void SkillIsLearnedThroughTheConfirmDialog()
 		{
 			var dialog = SceneManagerTests.Child(scene, "SkillLearnConfirmDialog").AddComponent<SkillLearnConfirmDialog>();
