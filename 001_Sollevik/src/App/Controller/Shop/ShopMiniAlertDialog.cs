@@ -7,7 +7,7 @@ namespace App.Controller.Shop
 {
     /// <summary>
     /// A short notice of the shop with one button. Reads "TitleText", "ConfirmText",
-    /// "YesButtonText" and "onOk"; without onOk the button closes the dialog.
+    /// "YesButtonText" and "onOk", which the button runs.
     /// </summary>
     public class ShopMiniAlertDialog : DialogController
     {
@@ -28,11 +28,6 @@ namespace App.Controller.Shop
 
         public void OnClickYesButton()
         {
-            if (onOk == null)
-            {
-                Close();
-                return;
-            }
             CoroutineWrapper.BeginCoroutine(onOk(), this);
         }
     }
