@@ -162,8 +162,10 @@ public class Gacha3DController : MonoBehaviour {
 
 		//どのindexの排除コンテンツもなかったらindexを0に戻して終わり
 		if(animaContents == null && armorContents == null && weaponContents == null){
-			index = 0;
-			ChangeContent();
+			if(index != 0){
+				index = 0;
+				ChangeContent();
+			}
 			return;
 		}
 
@@ -246,7 +248,7 @@ public class Gacha3DController : MonoBehaviour {
 		if (FeatureService.featureList == null) return;
 
 		// Uses the first feature of sub type maze, buster or retrieval for the badge image.
-		var featureEp = FeatureService.featureList.First(a => (a.sub_type == "maze" || a.sub_type == "buster" || a.sub_type == "retrieval"));
+		var featureEp = FeatureService.featureList.FirstOrDefault(a => (a.sub_type == "maze" || a.sub_type == "buster" || a.sub_type == "retrieval"));
 		if (featureEp != null) {
 			bonusImage.atlas = new Item().GetAtlas(featureEp.epImage);
 			bonusImage.UpdateSprite(featureEp.epImage);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using App.Model;
 using App.Model.Master;
 using App.Model.Feature;
 using static App.Global;
@@ -41,7 +42,7 @@ public class GachaLotButtonPanel : MonoBehaviour
     {
         if (this.payOrbAmount != null)
         {
-            this.payOrbAmount.text = string.Format(Localization.Get("gacha_payorb_amount"), UserService.OwnUser.privacyData.pay_orb);
+            this.payOrbAmount.text = string.Format(Localization.Get("gacha_payorb_amount"), App.Global.UserService.OwnUser.privacyData.pay_orb);
         }
   
         // The button works only while draws remain; otherwise it is disabled and shows the time

@@ -290,7 +290,9 @@ public class GachaPanelController : MonoBehaviour
 			}
 			indicatorLoop++;
 		}
-		while(contents.Count < 3);
+		while(contents.Count > 0 && contents.Count < 3);
+
+		if (contents.Count == 0) return;
 
 		// Positioning and loadComplete happen 0.3 s later. Until then Update ignores input.
 		Invoke("InvokeScrollPosition", 0.3f);

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using App;
 using App.Controller;
-using App.Controller.Quest;
 using App.Controller.Gacha;
 using App.Util;
 using App.Model;

@@ -2,6 +2,7 @@ using System.Collections;
 using App.Model;
 using App.Model.Feature;
 using App.Model.Master;
+using Skill = App.Model.Master.Skill;
 using App.View.Common;
 using static App.Global;
 using App.Util;

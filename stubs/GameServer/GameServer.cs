@@ -1,5 +1,5 @@
 // Stand-in for the game's server: a small HTTP server on 127.0.0.1 that answers each request path with the JSON
-// file of that path ("/shop/list" -> <folder>/shop/list.json) and prints each request (method, path, form fields).
+// file of that path ("/shop/list" -> <folder>/shop/list.json, else the file named as the path, an image) and prints each request (method, path, form fields).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -61,12 +61,18 @@ public sealed class GameServer : IDisposable
 		Console.WriteLine(line);
 
 		var file = Path.Combine(folder, request.Url.AbsolutePath.Trim('/') + ".json");
+		var asIs = Path.Combine(folder, request.Url.AbsolutePath.Trim('/'));
 		var response = context.Response;
 		byte[] body;
 		if (File.Exists(file))
 		{
 			body = File.ReadAllBytes(file);
 			response.ContentType = "application/json";
+		}
+		else if (File.Exists(asIs))
+		{
+			// Any other file (an image) of the path is served as it is.
+			body = File.ReadAllBytes(asIs);
 		}
 		else
 		{

@@ -98,6 +98,13 @@ namespace UnityEngine
 					copy.SetValue(Remap(copy.GetValue(i), map), i);
 				return copy;
 			}
+			// A serializable struct is copied with its references pointed at the copy too.
+			if (value != null && value.GetType().IsValueType && value.GetType().IsSerializable && !value.GetType().IsPrimitive && !value.GetType().IsEnum)
+			{
+				foreach (var f in value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					f.SetValue(value, Remap(f.GetValue(value), map));
+				return value;
+			}
 			var list = value as IList;
 			if (list != null && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>))
 			{

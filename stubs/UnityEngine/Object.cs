@@ -129,8 +129,11 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName)
 		{
 			var m = PlayerLoop.FindMethod(GetType(), methodName);
-			return StartCoroutine((IEnumerator)m.Invoke(this, null));
+			var co = StartCoroutine((IEnumerator)m.Invoke(this, null));
+			co.methodName = methodName;
+			return co;
 		}
+		public void StopCoroutine(string methodName) { PlayerLoop.StopCoroutine(this, methodName); }
 		public void StopCoroutine(Coroutine routine) { PlayerLoop.StopCoroutine(this, routine); }
 		public void StopCoroutine(IEnumerator routine) { PlayerLoop.StopCoroutine(this, routine); }
 		public void StopAllCoroutines() { PlayerLoop.StopCoroutine(this, null); }

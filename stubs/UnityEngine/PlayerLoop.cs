@@ -165,7 +165,7 @@ namespace UnityEngine
 		internal static void StopCoroutine(MonoBehaviour owner, object which)
 		{
 			foreach (var co in coroutines.ToArray())
-				if (co.owner == owner && (which == null || co == which || co.routine == which))
+				if (co.owner == owner && (which == null || co == which || co.routine == which || co.methodName == (which as string)))
 					co.Stop();
 		}
 
@@ -281,6 +281,8 @@ namespace UnityEngine
 		readonly float seconds;
 		float until = -1f;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
+		// Each yield of the same instance waits anew.
+		internal void Restart() { until = -1f; }
 		internal override bool KeepWaiting(bool endOfFrame)
 		{
 			if (until < 0f)
@@ -315,6 +317,7 @@ namespace UnityEngine
 	{
 		internal readonly MonoBehaviour owner;
 		internal readonly IEnumerator routine;
+		internal string methodName;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		object waitingOn;
 		int advancedFrame;
@@ -362,6 +365,7 @@ namespace UnityEngine
 					continue;
 				}
 				waitingOn = current;
+				(current as WaitForSeconds)?.Restart();
 				if (current is YieldInstruction y && !y.KeepWaiting(false))
 					continue;
 				return;

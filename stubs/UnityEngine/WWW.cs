@@ -1,4 +1,4 @@
-// Stand-in for Unity (UnityEngine): WWW, an HTTP GET (or POST with a body) sent through System.Net.Http; a coroutine yielding it waits until it is done.
+// Stand-in for Unity (UnityEngine): WWW, an HTTP GET (or POST with a body) sent through System.Net.Http; a coroutine yielding it waits until it is done; an image reply reads as a texture.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -7,13 +7,15 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : CustomYieldInstruction
+	public class WWW : CustomYieldInstruction, IDisposable
 	{
 		static readonly HttpClient client = new HttpClient();
 		readonly Task task;
 		byte[] data;
 		string failure;
 		readonly Dictionary<string, string> headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
+		public WWW(string url) : this(url, null, null) { }
 
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
@@ -57,5 +59,18 @@ namespace UnityEngine
 		/// <summary>The reply's headers, names in capitals as Unity gives them.</summary>
 		public Dictionary<string, string> responseHeaders { get { return task.IsCompleted ? headers : new Dictionary<string, string>(); } }
 		public string text { get { return task.IsCompleted && data != null ? Encoding.UTF8.GetString(data) : ""; } }
+
+		/// <summary>The reply read as an image; one that is none gives an 8x8 texture, as Unity's does.</summary>
+		public Texture2D textureNonReadable
+		{
+			get
+			{
+				var texture = new Texture2D(2, 2);
+				texture.LoadImage(task.IsCompleted && data != null ? data : new byte[0]);
+				return texture;
+			}
+		}
+
+		public void Dispose() { }
 	}
 }

@@ -9,6 +9,8 @@ namespace App
 		{
 			Global.SceneManager = new Util.SceneManager();
 			Global.UserService = new Service.UserService();
+			Global.GachaService = new Service.GachaService();
+			Global.FeatureService = new Service.FeatureService();
 			Global.ScenarioManager = new Util.ScenarioManager();
 		}
 	}

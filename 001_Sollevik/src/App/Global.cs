@@ -7,6 +7,8 @@ namespace App
 	{
 		public static Util.SceneManager SceneManager;
 		public static Service.UserService UserService;
+		public static Service.GachaService GachaService;
+		public static Service.FeatureService FeatureService;
 		public static Util.ScenarioManager ScenarioManager;
 	}
 }

@@ -14,6 +14,14 @@ namespace App.Model.Artifact
 		public int artifactMasterId;
 		public int level;
 
+		/// <summary>
+		/// A new artifact of the master row at level 1, as if owned.
+		/// </summary>
+		public static Artifact CopyArtifact(Master.Artifact master)
+		{
+			return new Artifact { artifactMasterId = master.id, level = App.Model.Master.Artifact.DEFAULT_LEVEL };
+		}
+
 		[JsonFx.JsonIgnore]
 		public Master.Artifact Master
 		{

@@ -58,6 +58,10 @@ namespace App.Model.Master
 		public class Constant
 		{
 			public Dictionary<string, float> artifactGrowthExponent = new Dictionary<string, float>();
+			/// <summary>
+			/// Where the active skills' movies are; a movie's name follows it.
+			/// </summary>
+			public string activeSkillMovieUrl;
 		}
 
 		[JsonFx.JsonName(Name = "accuracy")]

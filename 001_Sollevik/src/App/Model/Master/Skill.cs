@@ -63,6 +63,19 @@ namespace App.Model.Master
 			get { return passive_content != null && passive_content.changeSkills != null && passive_content.changeSkills.Length > 0; }
 		}
 
+		/// <summary>
+		/// The icon atlas of the name, by default of the skill's icon, from Resources/Skill/Icon.
+		/// </summary>
+		public UIAtlas GetAtlas(string name = null)
+		{
+			return Array.Find(UnityEngine.Resources.LoadAll<UIAtlas>("Skill/Icon"), a => a.name == (name ?? icon));
+		}
+
+		public string GetResourceFileName()
+		{
+			return icon;
+		}
+
 		public bool CanPassiveSkill(Dictionary<string, App.Model.Artifact.Artifact> artifacts, int jobId)
 		{
 			if (job_ids != null && job_ids.Length > 0 && Array.IndexOf(job_ids, jobId) < 0)
