@@ -1,7 +1,7 @@
 // Stand-in for NGUI (global namespace): the widgets — they keep their text, colour, alpha, depth and size; nothing is drawn.
 using UnityEngine;
 
-public class UIWidget : MonoBehaviour
+public partial class UIWidget : UIRect
 {
 	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
 
@@ -12,7 +12,7 @@ public class UIWidget : MonoBehaviour
 	int widgetHeight = 100;
 
 	public float alpha { get { return color.a; } set { color.a = value; } }
-	public int width { get { return widgetWidth; } set { widgetWidth = value; } }
+	public int width { get { return widgetWidth; } set { widgetWidth = value; MarkAsChanged(); } }
 	public int height { get { return widgetHeight; } set { widgetHeight = value; } }
 
 	/// <summary>Where the pivot sits in the widget, from the bottom-left (0..1).</summary>
@@ -41,6 +41,12 @@ public class UIWidget : MonoBehaviour
 		widgetWidth = w;
 		widgetHeight = h;
 	}
+
+	public virtual void MarkAsChanged() { }
+
+	// Not NGUI's own API; the battle's damage spawner asks for the size this way.
+	public int GetWidth() { return width; }
+	public int GetHeight() { return height; }
 }
 
 public class UIBasicSprite : UIWidget
@@ -48,6 +54,9 @@ public class UIBasicSprite : UIWidget
 	public enum Flip { Nothing, Horizontally, Vertically, Both }
 
 	public Flip flip = Flip.Nothing;
+	float fill = 1f;
+
+	public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
 }
 
 public class UIAtlas : MonoBehaviour
@@ -80,8 +89,15 @@ public static class NGUIText
 
 public class UILabel : UIWidget
 {
+	public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
+
 	public int fontSize = 16;
 	public NGUIText.Alignment alignment = NGUIText.Alignment.Automatic;
+	public Overflow overflowMethod = Overflow.ShrinkContent;
+	public int spacingX;
+	public bool applyGradient;
+	public Color gradientTop = Color.white;
+	public Color gradientBottom = new Color(0.7f, 0.7f, 0.7f);
 	string labelText = "";
 	Vector2 printed;
 
@@ -91,16 +107,32 @@ public class UILabel : UIWidget
 		set { labelText = value ?? ""; ProcessText(); }
 	}
 
-	/// <summary>The size the text takes: half the font size a character, the font size a line.</summary>
+	/// <summary>The size the text takes: half the font size and spacingX a character, the font size a line.
+	/// ResizeHeight wraps the lines at the width and fits the height to them; ResizeFreely fits both.</summary>
 	public Vector2 printedSize { get { return printed; } }
 
 	public void ProcessText()
 	{
 		var lines = labelText.Split('\n');
-		int longest = 0;
+		float advance = fontSize * 0.5f + spacingX;
+		int perLine = overflowMethod == Overflow.ResizeHeight && advance > 0f ? Mathf.Max(1, (int)(width / advance)) : int.MaxValue;
+		int longest = 0, count = 0;
 		foreach (var line in lines)
-			longest = Mathf.Max(longest, line.Length);
-		printed = new Vector2(longest * fontSize * 0.5f, lines.Length * fontSize);
+		{
+			longest = Mathf.Max(longest, Mathf.Min(line.Length, perLine));
+			count += line.Length <= perLine ? 1 : (line.Length + perLine - 1) / perLine;
+		}
+		printed = new Vector2(longest * advance, count * fontSize);
+		if (overflowMethod == Overflow.ResizeFreely)
+			SetDimensions(Mathf.CeilToInt(printed.x), Mathf.CeilToInt(printed.y));
+		else if (overflowMethod == Overflow.ResizeHeight)
+			SetDimensions(width, Mathf.CeilToInt(printed.y));
+	}
+
+	public override void MarkAsChanged()
+	{
+		if (overflowMethod == Overflow.ResizeHeight)
+			ProcessText();
 	}
 
 	public override Vector4 drawingDimensions

@@ -133,12 +133,13 @@ namespace UnityEngine
 				foreach (var co in coroutines.ToArray())
 					if (co.owner != null && co.owner.gameObject != null && co.owner.transform.IsChildOf(go.transform))
 						co.Stop();
-			Walk(go, active);
+			Walk(go, active, true);
 		}
 
-		static void Walk(GameObject go, bool active)
+		// The object switched itself gets the messages whatever its own flag now says; its children only when active themselves.
+		static void Walk(GameObject go, bool active, bool top = false)
 		{
-			if (!go.activeSelf)
+			if (!go.activeSelf && !top)
 				return;
 			foreach (var c in go.components.ToArray())
 			{
@@ -165,7 +166,7 @@ namespace UnityEngine
 		internal static void StopCoroutine(MonoBehaviour owner, object which)
 		{
 			foreach (var co in coroutines.ToArray())
-				if (co.owner == owner && (which == null || co == which || co.routine == which || co.methodName == (which as string)))
+				if (co.owner == owner && (which == null || co == which || co.routine == which || (which is string && co.methodName == (string)which)))
 					co.Stop();
 		}
 
