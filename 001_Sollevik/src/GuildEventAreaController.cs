@@ -5,7 +5,6 @@ using static App.Global;
 using App.Model.Feature;
 using App.Service;
 using App.Util;
-using App.View.Commmnon;
 using App.View.Common;
 using App.View.Common.Button;
 using App.View.Guild;

@@ -121,6 +121,7 @@ public class GuildEventChallengeConfirmDialogController : ControllerBase
 			if (flag2)
 			{
 				boss_rewards[j].UpdateWidget(area.bossRewards[j]);
+				boss_rewards[j].IsBonus = false;
 				num2++;
 			}
 		}
@@ -169,6 +170,6 @@ public class GuildEventChallengeConfirmDialogController : ControllerBase
 
 	public void OnClickGuildEventArea()
 	{
-		CoroutineWrapper.BeginCoroutine(topPanelController.OnClickGuildEventArea(area), this);
+		App.Util.CoroutineWrapper.BeginCoroutine(topPanelController.OnClickGuildEventArea(area), this);
 	}
 }

@@ -110,6 +110,6 @@ public class GuildEventKeyConfirmDialogController : ControllerBase
 
 	public void OnClickGuildEventOpenGate()
 	{
-		CoroutineWrapper.BeginCoroutine(guildEventTopPanelController.RequestGuildEventOpenDate(area, stage), this);
+		App.Util.CoroutineWrapper.BeginCoroutine(guildEventTopPanelController.RequestGuildEventOpenDate(area, stage), this);
 	}
 }

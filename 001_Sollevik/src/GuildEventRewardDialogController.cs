@@ -107,6 +107,7 @@ public class GuildEventRewardDialogController : ControllerBase
 			if (isReward2)
 			{
 				boss_rewards[j].UpdateWidget(area.bossRewards[j]);
+				boss_rewards[j].IsBonus = false;
 				count++;
 			}
 		}

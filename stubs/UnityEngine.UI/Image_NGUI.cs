@@ -5,6 +5,7 @@ public class Image_NGUI : Graphic
 {
 	public UIAtlas atlas;
 	public string spriteName;
+	public UnityEngine.SpriteMeshType meshType;
 
 	public void UpdateSprite(string name)
 	{

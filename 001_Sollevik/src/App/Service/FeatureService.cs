@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using App.Model.Feature;
 
 namespace App.Service
@@ -29,6 +30,54 @@ namespace App.Service
 			var response = client.GetResult();
 			featureList = response.features;
 			boosts = response.boosts;
+		}
+
+		class ResponseEntryStatus
+		{
+			public Model.Friend.Profile[] users;
+		}
+
+		/// <summary>
+		/// The guild event's area in play, and its damage log and entries as last asked for.
+		/// </summary>
+		public GuildEventArea guildEventArea;
+
+		public GuildEventDamageLog guildEventDamageLog;
+
+		public Model.Friend.Profile[] guildEventEntryStatus;
+
+		/// <summary>
+		/// The damage the members of the guild of leaderCid dealt in the area.
+		/// </summary>
+		public IEnumerator RequestGuildEventDamageLog(int leaderCid, int areaId)
+		{
+			var url = "/guildevent/damagelog";
+
+			var client = new HttpClient<GuildEventDamageLog>(url);
+			yield return client.Execute(GuildEventData(leaderCid, areaId));
+
+			guildEventDamageLog = client.GetResult();
+		}
+
+		/// <summary>
+		/// The members of the guild of leaderCid who entered the area.
+		/// </summary>
+		public IEnumerator RequestGuildEventEntryStatus(int leaderCid, int areaId)
+		{
+			var url = "/guildevent/entrystatus";
+
+			var client = new HttpClient<ResponseEntryStatus>(url);
+			yield return client.Execute(GuildEventData(leaderCid, areaId));
+
+			guildEventEntryStatus = client.GetResult().users ?? new Model.Friend.Profile[0];
+		}
+
+		private static Dictionary<string, string> GuildEventData(int leaderCid, int areaId)
+		{
+			var data = new Dictionary<string, string>();
+			data.Add("leader_cid", leaderCid.ToString());
+			data.Add("area_id", areaId.ToString());
+			return data;
 		}
 	}
 }

@@ -1,4 +1,6 @@
+using App.Service;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace App.Util
 {
@@ -14,6 +16,18 @@ namespace App.Util
 				child.SetParent(null);
 				Object.Destroy(child.gameObject);
 			}
+		}
+
+		/// <summary>
+		/// Writes the time left until the date into the label, as hours, minutes and seconds into
+		/// the text of the key, and gives the seconds until the shown second changes.
+		/// </summary>
+		public static float RunningTime(Text label, System.DateTime until, string locKey)
+		{
+			var remain = until - HttpClient.ServerTimeNow;
+			label.text = string.Format(Localization.Get(locKey), (int)remain.TotalHours, remain.Minutes, remain.Seconds);
+			var wait = (float)(remain.TotalSeconds % 1.0);
+			return wait > 0f ? wait : 1f;
 		}
 	}
 }
