@@ -20,7 +20,7 @@ namespace Game.Tests
 	public class ServiceTests : IDisposable
 	{
 		readonly string folder = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid().ToString("N"));
-		readonly GameServer server;
+		internal readonly GameServer server;
 		readonly StringWriter log = new StringWriter();
 		readonly TextWriter stdout = Console.Out;
 

@@ -49,9 +49,12 @@ namespace App.Controller.Guild
 
 		private readonly List<GameObject> roads = new List<GameObject>();
 
+		/// <summary>
+		/// Asks for the own user and guild anew, since who may spend the keys can change, then for the map.
+		/// </summary>
 		public override IEnumerator OnLoad(ControllerRequest request)
 		{
-			yield return CoroutineWrapper.BeginCoroutine(Global.UserService.RequestOwnUser());
+			yield return CoroutineWrapper.BeginCoroutine(Global.UserService.RequestOwnUser(false));
 			yield return CoroutineWrapper.BeginCoroutine(RequestMap(), this);
 		}
 
