@@ -144,6 +144,8 @@ namespace App.Controller.Guild
 					marker.gameObject.SetActive(true);
 					markers.Add(area.id, marker);
 				}
+				// Its countdown starts anew.
+				marker.StopAllCoroutines();
 				marker.AddArea(area);
 			}
 			foreach (var road in roads)
