@@ -282,6 +282,8 @@ namespace UnityEngine
 		readonly float seconds;
 		float until = -1f;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
+		// Each yield of the same instance waits anew.
+		internal void Restart() { until = -1f; }
 		internal override bool KeepWaiting(bool endOfFrame)
 		{
 			if (until < 0f)
@@ -364,6 +366,7 @@ namespace UnityEngine
 					continue;
 				}
 				waitingOn = current;
+				(current as WaitForSeconds)?.Restart();
 				if (current is YieldInstruction y && !y.KeepWaiting(false))
 					continue;
 				return;
