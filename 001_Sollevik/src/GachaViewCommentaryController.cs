@@ -124,13 +124,13 @@ public class GachaViewCommentaryController : MonoBehaviour
 	{
 		// Prefers the pre-evolution entry and falls back to the evolved one when before is null.
 		WeaponGachaContent weaponGachaContent = ((contents.before != null) ? contents.before : contents.after);
-		playMovieButton.GetComponentInChildren<Text>().text = Localization.Get("mysteryMovieButtonLabel");
+		playMovieButton.GetComponentInChildren<Text>(true).text = Localization.Get("mysteryMovieButtonLabel");
 		InitializeSkillContent(weaponGachaContent.artifact_id, weaponGachaContent.movie);
 	}
 
 	public void InitializeSkillContent(AnimaGachaContents contents)
 	{
-		playMovieButton.GetComponentInChildren<Text>().text = Localization.Get("skillMovieButtonLabel");
+		playMovieButton.GetComponentInChildren<Text>(true).text = Localization.Get("skillMovieButtonLabel");
 		InitializeSkillContent(contents.before.artifact_id, contents.before.movie);
 	}
 

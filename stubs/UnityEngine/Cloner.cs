@@ -99,7 +99,7 @@ namespace UnityEngine
 				return copy;
 			}
 			// A serializable struct is copied with its references pointed at the copy too.
-			if (value != null && value.GetType().IsValueType && value.GetType().IsSerializable && !value.GetType().IsPrimitive && !value.GetType().IsEnum)
+			if (value != null && value.GetType().IsValueType && value.GetType().IsDefined(typeof(SerializableAttribute), false) && !value.GetType().IsPrimitive && !value.GetType().IsEnum)
 			{
 				foreach (var f in value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 					f.SetValue(value, Remap(f.GetValue(value), map));

@@ -23,13 +23,16 @@ namespace Game.Tests
 				Directory.CreateDirectory(folder);
 				void Write(string name, string json) => File.WriteAllText(Path.Combine(folder, name + ".json"), json);
 				string bs(int hp, int atk) => "{" + string.Format(Status, hp, atk) + "}";
+				// Growth curves with every stat, as the gacha preview reads them: hp and physical attack from a fifth of their max, the rest 0.
+				string growth(int hp, int atk) => "{\"bs\":{\"h\":{\"min\":" + hp / 5 + ",\"max\":" + hp + "},\"ap\":{\"min\":" + atk / 5 + ",\"max\":" + atk
+					+ "},\"m\":{},\"am\":{},\"dp\":{},\"dm\":{},\"hm\":{},\"s\":{},\"d\":{},\"c\":{},\"ac\":{}}}";
 
 				Write("ClientConfig", """
 					{"accuracy":{"a":0,"n":1,"b":2000},"dodge":{"a":0,"n":1,"b":-1000},
 					 "correctValue":{"crt":1.5,"def":0.5,"heal":1,"dmg":{"player":1,"enemy":1},"elements":[1.2,1.5,2.0],"races":[1.3,1.6],"whole":[1,0.8],"multi":[1,0.9]},
 					 "stageCondition":{"marsh":1.5,"snow":0.5,"thicket":0.1},
 					 "artifactConfig":{"bothHands":["twohand_sword"]},
-					 "constant":{"artifactGrowthExponent":{"l":1,"m":2}}}
+					 "constant":{"artifactGrowthExponent":{"l":1,"m":2},"activeSkillMovieUrl":"https://movies.example/"}}
 					""");
 				Write("Job", """[{"id":1,"name":"Fighter","level_max":3,"hate":20,"role":"TANK"}]""");
 				Write("JobLevel", "[{\"job_id\":1,\"level\":1,\"exp\":0,\"bs\":" + bs(1000, 200) + "},"
@@ -41,15 +44,23 @@ namespace Game.Tests
 					 {"id":21,"type":"passive","job_ids":[2],"passive_content":{"add":{"guts":0.5}}},
 					 {"id":30,"type":"passive","passive_content":{"change_skills":[
 						{"skill_ids":[10],"element":1,"element_level":2,"damage":1.2},
-						{"skill_ids":[10],"element":1,"element_level":1,"damage":1.3}]}}]
+						{"skill_ids":[10],"element":1,"element_level":1,"damage":1.3}]}},
+					 {"id":40,"name":"Flash","description":"Strikes twice","icon":"skill_flash"}]
 					""");
 				Write("Artifact", """
 					[{"id":100,"name":"Sword","type":"onehand_sword","position":"mainweapon","autoattack_skill_id":10,"passive_skill_ids":[20,21],
 					  "growth_type":"l","level_max":11,"series_id":7,
 					  "growth_params":{"bs":{"h":{"min":100,"max":200},"ap":{"min":10,"max":30}},"re":{"fr":{"min":0.1,"max":0.3}}}},
 					 {"id":101,"name":"Helm","type":"clothes","position":"head","growth_type":"m","level_max":11,"series_id":7,
-					  "growth_params":{"bs":{"h":{"min":50,"max":50}}}}]
-					""");
+					  "growth_params":{"bs":{"h":{"min":50,"max":50}}}},
+					 {"id":110,"name":"Blade","female_name":"Blade F","type":"onehand_sword","position":"mainweapon","rarity":4,"level_max":50,
+					  "active_skill_ids":[40],"job_ids":[1],"growth_params":GROWTH(500,80)},
+					 {"id":111,"name":"Blade EX","type":"onehand_sword","position":"mainweapon","rarity":5,"level_max":70,
+					  "active_skill_ids":[40],"job_ids":[1],"growth_params":GROWTH(700,120)},
+					 {"id":120,"name":"Cap","type":"clothes","subtype":"clothes","position":"head","color_num":2,"growth_params":GROWTH(60,0)},
+					 {"id":130,"name":"Wisp","type":"anima","rarity":3,"active_skill_ids":[40],"job_ids":[1],"growth_params":GROWTH(300,40)}]
+					""".Replace("GROWTH(500,80)", growth(500, 80)).Replace("GROWTH(700,120)", growth(700, 120))
+					.Replace("GROWTH(60,0)", growth(60, 0)).Replace("GROWTH(300,40)", growth(300, 40)));
 				Write("ArtifactSeries", """[{"id":7,"name":"Set","contents":[30],"artifacts":[100,101]}]""");
 				Write("ArtifactLevel", """
 					[{"level":1,"lupi_enhance":10,"lupi_sell":5,"lupi_synthesis":1},

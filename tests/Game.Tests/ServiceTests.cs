@@ -27,15 +27,22 @@ namespace Game.Tests
 		public ServiceTests()
 		{
 			PlayerLoop.Reset();
+			server = Serve(folder);
+			Console.SetOut(log);
+		}
+
+		// Starts the game-server stand-in on a free loopback port and points the URL table's entry in use at it.
+		internal static GameServer Serve(string folder)
+		{
 			var listener = new TcpListener(IPAddress.Loopback, 0);
 			listener.Start();
 			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
 			listener.Stop();
-			server = new GameServer(folder, port);
+			var server = new GameServer(folder, port);
 			MainSystem.createInstance();
 			MainSystemCore.Instance.httpURL = new[] { "http://127.0.0.1:" + port };
 			MainSystemCore.Instance.usedNumber = 0;
-			Console.SetOut(log);
+			return server;
 		}
 
 		public void Dispose()
@@ -48,9 +55,14 @@ namespace Game.Tests
 
 		internal void Reply(string path, string json)
 		{
-			var file = Path.Combine(folder, path.Trim('/') + ".json");
+			Reply(folder, path.Trim('/') + ".json", System.Text.Encoding.UTF8.GetBytes(json));
+		}
+
+		internal static void Reply(string folder, string file, byte[] content)
+		{
+			file = Path.Combine(folder, file);
 			Directory.CreateDirectory(Path.GetDirectoryName(file));
-			File.WriteAllText(file, json);
+			File.WriteAllBytes(file, content);
 		}
 
 		// Runs a service call as the game does, through the player loop, until it ends.
