@@ -68,8 +68,9 @@ namespace Game.Tests
 			scenes = App.Global.SceneManager;
 			GameObjectCacher.Instance.Clear();
 			SceneManagerTests.Prefab("DialogBackground").AddComponent<UIPanel>();
-			foreach (var name in new[] { "ConfirmDialog", "ShopDialog", "PremiumBuyConfirmDialog", "WebViewDialog" })
+			foreach (var name in new[] { "ShopDialog", "PremiumBuyConfirmDialog", "WebViewDialog" })
 				Wire(SceneManagerTests.Prefab(name).AddComponent<Dialog>());
+			Wire(SceneManagerTests.Prefab("ConfirmDialog").AddComponent<ConfirmDialogController>());
 			Wire(SceneManagerTests.Prefab("OrbGachaConfirmDialog").AddComponent<OrbGachaConfirmDialogController>());
 			Reply("/user/get", User.Replace("ORB", "100"));
 			Reply("/gacha/list", "{\"gachas\":[" + Blades + "," + Caps + "," + Jobs + "]}");
@@ -310,12 +311,11 @@ namespace Game.Tests
 			var panel = Open();
 			Next(panel);
 			Banners(panel).OnClickStartGachaButton();
-			var confirm = Shown<Dialog>(SceneManager.Prefabs.ConfirmDialog);
-			Assert.Equal("gacha_noorb_error", confirm.request.Get<string>("ConfirmText"));
+			var confirm = Shown<ConfirmDialogController>(SceneManager.Prefabs.ConfirmDialog);
+			Assert.Equal("gacha_noorb_error", confirm.confirm.text);
 			Assert.False(Raycasting(panel));
 
-			confirm.Close(true);
-			CoroutineWrapper.BeginCoroutine(confirm.request.Get<Func<IEnumerator>>("onOk")());
+			confirm.OnClickYesButton();
 			var shop = Shown<Dialog>(SceneManager.Prefabs.ShopDialog);
 			int lists = server.Requests.Count(r => r.StartsWith("POST /gacha/list"));
 			shop.Close(true);

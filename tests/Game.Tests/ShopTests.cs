@@ -209,7 +209,7 @@ namespace Game.Tests
 			ReplyShopList();
 			DialogPrefab<OfferwallBuyConfirmDialog>(SceneManager.Prefabs.OfferwallBuyConfirmDialog);
 			DialogPrefab<ShopMiniAlertDialog>(SceneManager.Prefabs.ShopMiniAlertDialog);
-			DialogPrefab<DialogController>(SceneManager.Prefabs.ConfirmDialog);
+			DialogPrefab<ConfirmDialogController>(SceneManager.Prefabs.ConfirmDialog);
 			services.Reply("/shop/premiumbuy", @"{""status"":""success""}");
 			services.Reply("/user/orbbalance", @"{""paid"":40,""free"":30}");
 			var shop = OpenShop("showPremium", true);
@@ -243,9 +243,9 @@ namespace Game.Tests
 			int shown = stack.Count;
 			buy.OnClickBuyButton();
 			Until(() => stack.Count > shown);
-			var confirm = stack[shown];
-			Assert.Equal("ShopDialogFailedTitle", confirm.Get<string>("TitleText"));
-			CoroutineWrapper.BeginCoroutine(confirm.Get<Func<IEnumerator>>("onOk")());
+			Assert.Equal("ShopDialogFailedTitle", stack[shown].Get<string>("TitleText"));
+			Until(() => Global.SceneManager.DialogIsActive(SceneManager.Prefabs.ConfirmDialog) && !Global.SceneManager.dialogLoading);
+			((ConfirmDialogController)Global.SceneManager.FindDialog(SceneManager.Prefabs.ConfirmDialog)).OnClickYesButton();
 			Until(() => Global.SceneManager.GetCurrentTab(shop) == shop.orbTab && !buy.gameObject.activeSelf && !Global.SceneManager.tabLoading);
 			Assert.DoesNotContain("POST /shop/premiumbuy id=p4&count=1", Requests);
 		}
