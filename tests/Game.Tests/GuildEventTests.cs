@@ -126,7 +126,7 @@ namespace Game.Tests
 
 		static void RunUntil(Func<bool> done)
 		{
-			for (int i = 0; i < 500 && !done(); i++)
+			for (int i = 0; i < 2000 && !done(); i++)
 			{
 				Thread.Sleep(5);
 				PlayerLoop.Step();

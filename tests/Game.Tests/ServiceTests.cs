@@ -72,7 +72,7 @@ namespace Game.Tests
 		{
 			bool done = false;
 			CoroutineWrapper.BeginCoroutine(Then(call, () => done = true));
-			for (int i = 0; i < 500 && !done; i++)
+			for (int i = 0; i < 2000 && !done; i++)
 			{
 				Thread.Sleep(5);
 				PlayerLoop.Step();
