@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Threading;
 using App;
 using App.Controller;
 using App.Controller.Guild;
@@ -96,7 +95,7 @@ namespace Game.Tests
 			PlayerLoop.Step();
 			var scene = new GameObject("Scene");
 			scene.AddComponent<SceneController>().panelPrefabs = new[] { prefab };
-			RunUntil(() => !scenes.loadingPanel);
+			ServiceTests.Until(() => !scenes.loadingPanel);
 			panel = (GuildEventTopPanelController)scenes.GetCurrentPanel();
 		}
 
@@ -122,16 +121,6 @@ namespace Game.Tests
 				""stages"":[{""id"":8,""name"":""Gate"",""key_num"":2,""key_resource_id"":""key_red"",""resource_id"":""door_red""}]," + Rewards + @"},
 				{""id"":2,""name"":""Cave"",""icon_img"":""cave"",""pos_x"":-5,""pos_y"":0,""status"":""locked"",""is_clear"":true,""close_date"":""" + Past + @"""}],
 				""roads"":[{""x"":1,""y"":2,""distance"":40,""angle"":30},{""x"":3,""y"":4,""distance"":60,""angle"":0}]}");
-		}
-
-		static void RunUntil(Func<bool> done)
-		{
-			for (int i = 0; i < 2000 && !done(); i++)
-			{
-				Thread.Sleep(5);
-				PlayerLoop.Step();
-			}
-			Assert.True(done(), "the call did not end");
 		}
 
 		static GameObject Prefab(string path)
@@ -264,7 +253,7 @@ namespace Game.Tests
 
 			Map(4, 3);
 			popup.OnClickGuildEventArea();
-			RunUntil(() => Get<Text>(Marker(1), "challengeNum").text == "4 entries");
+			ServiceTests.Until(() => Get<Text>(Marker(1), "challengeNum").text == "4 entries");
 			Assert.True(Posted("POST /guildevent/challenge leader_cid=11&area_id=1"));
 			Assert.False(popup.gameObject.activeSelf);
 		}
@@ -282,7 +271,7 @@ namespace Game.Tests
 			Assert.Equal("door_red", Part<Image_NGUI>("keyDialog", "iconDoor").spriteName);
 
 			key.OnClickGuildEventOpenGate();
-			RunUntil(() => !key.gameObject.activeSelf);
+			ServiceTests.Until(() => !key.gameObject.activeSelf);
 			Assert.True(Posted("POST /guildevent/opengate leader_cid=11&area_id=1&stage_id=8"));
 
 			forest.keyNum = 1;
@@ -311,13 +300,13 @@ namespace Game.Tests
 
 			panel.OnClickDamageLogButton();
 			var damages = Part<ScrollView>("damageDialog", "listview").grid;
-			RunUntil(() => damages.childCount == 2);
+			ServiceTests.Until(() => damages.childCount == 2);
 			Assert.Equal(500, ((GuildEventDamageLog.Damage)damages.GetChild(0).GetComponent<Row>().value).damage);
 			Assert.True(Posted("POST /guildevent/damagelog leader_cid=11&area_id=1"));
 
 			panel.OnClickEntryStatusButton();
 			var entries = Part<ScrollView>("entryStatusDialog", "listview").grid;
-			RunUntil(() => entries.childCount == 3);
+			ServiceTests.Until(() => entries.childCount == 3);
 			Assert.True(Posted("POST /guildevent/entrystatus leader_cid=11&area_id=1"));
 		}
 

@@ -72,12 +72,18 @@ namespace Game.Tests
 		{
 			bool done = false;
 			CoroutineWrapper.BeginCoroutine(Then(call, () => done = true));
-			for (int i = 0; i < 2000 && !done; i++)
+			Until(() => done);
+		}
+
+		// Steps the player loop, giving the server time to answer, until the condition holds.
+		internal static void Until(Func<bool> done)
+		{
+			for (int i = 0; i < 2000 && !done(); i++)
 			{
 				Thread.Sleep(5);
 				PlayerLoop.Step();
 			}
-			Assert.True(done, "the call did not end");
+			Assert.True(done(), "the call did not end");
 		}
 
 		static IEnumerator Then(IEnumerator call, Action done)

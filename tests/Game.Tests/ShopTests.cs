@@ -85,17 +85,6 @@ namespace Game.Tests
 			return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
 		}
 
-		static void Until(Func<bool> condition)
-		{
-			ServiceTests.Run(Wait(condition));
-		}
-
-		static IEnumerator Wait(Func<bool> condition)
-		{
-			while (!condition())
-				yield return null;
-		}
-
 		// The shop with its four tabs, ticker and child buy dialogs; package rows carry a ShopItemView.
 		static void ShopPrefab()
 		{
@@ -128,7 +117,7 @@ namespace Game.Tests
 			ShopPrefab();
 			new GameObject("UICamera").AddComponent<Camera>();
 			CoroutineWrapper.BeginCoroutine(Global.SceneManager.ShowDialog(SceneManager.Prefabs.ShopDialog, ControllerRequest.Create(request)));
-			Until(() => Requests.Contains("GET /shop/list") && !Global.SceneManager.tabLoading && !Global.SceneManager.dialogLoading);
+			ServiceTests.Until(() => Requests.Contains("GET /shop/list") && !Global.SceneManager.tabLoading && !Global.SceneManager.dialogLoading);
 			return (ShopDialogController)Global.SceneManager.FindDialog(SceneManager.Prefabs.ShopDialog);
 		}
 
@@ -174,7 +163,7 @@ namespace Game.Tests
 			Assert.Equal(0f, shop.tabManager.tabs[0].transform.localPosition.y);
 			Assert.Equal("5", shop.guildTab.guildPoint.text);
 			var marky = (MarkyController)Field(shop, "markyController");
-			Until(() => marky.label.text == "Premium sale");
+			ServiceTests.Until(() => marky.label.text == "Premium sale");
 		}
 
 		[Fact]
@@ -195,7 +184,7 @@ namespace Game.Tests
 
 			ReplyUser(95);
 			ServiceTests.Run(dialog.OnClickBuyButton());
-			Until(() => !dialog.gameObject.activeSelf);
+			ServiceTests.Until(() => !dialog.gameObject.activeSelf);
 
 			Assert.Equal(new[] { "POST /shop/restore ap=50", "GET /user/get" }, Requests.GetRange(Requests.Count - 2, 2).ToArray());
 			Assert.Equal(95, Global.UserService.OwnUser.orb);
@@ -215,17 +204,17 @@ namespace Game.Tests
 			var shop = OpenShop("showPremium", true);
 
 			Rows(shop.premiumTab)[1].SendMessage("OnClick");
-			Until(() => !Global.SceneManager.dialogLoading);
+			ServiceTests.Until(() => !Global.SceneManager.dialogLoading);
 			var buy = shop.premiumBuyDialog;
 			Assert.Equal("Pack", ((TextView)Field(buy, "name")).text);
 			// The package's lupi and its orbs.
 			Assert.Equal(2, ((ScrollView)Field(buy, "package")).grid.childCount);
 
 			buy.OnClickBuyConfirmButton();
-			Until(() => Global.SceneManager.DialogIsActive(SceneManager.Prefabs.OfferwallBuyConfirmDialog) && !Global.SceneManager.dialogLoading);
+			ServiceTests.Until(() => Global.SceneManager.DialogIsActive(SceneManager.Prefabs.OfferwallBuyConfirmDialog) && !Global.SceneManager.dialogLoading);
 			ReplyUser(70);
 			((OfferwallBuyConfirmDialog)Global.SceneManager.FindDialog(SceneManager.Prefabs.OfferwallBuyConfirmDialog)).OnClickOkButton();
-			Until(() => Global.SceneManager.DialogIsActive(SceneManager.Prefabs.ShopMiniAlertDialog) && !buy.gameObject.activeSelf);
+			ServiceTests.Until(() => Global.SceneManager.DialogIsActive(SceneManager.Prefabs.ShopMiniAlertDialog) && !buy.gameObject.activeSelf);
 
 			Assert.Contains("POST /shop/premiumbuy id=p1&count=1", Requests);
 			Assert.Equal(70, Global.UserService.OwnUser.orb);
@@ -233,20 +222,20 @@ namespace Game.Tests
 			var success = (ShopMiniAlertDialog)Global.SceneManager.FindDialog(SceneManager.Prefabs.ShopMiniAlertDialog);
 			Assert.Equal("ShopDialogSuccessNote", success.title.text);
 			success.OnClickYesButton();
-			Until(() => !success.gameObject.activeSelf);
+			ServiceTests.Until(() => !success.gameObject.activeSelf);
 
 			// 500 orbs asked, 70 held: no buy, the confirm offers the orb tab.
-			Until(() => Rows(shop.premiumTab).Count > 0 && !Global.SceneManager.dialogLoading);
+			ServiceTests.Until(() => Rows(shop.premiumTab).Count > 0 && !Global.SceneManager.dialogLoading);
 			Rows(shop.premiumTab)[2].SendMessage("OnClick");
-			Until(() => buy.gameObject.activeSelf && !Global.SceneManager.dialogLoading);
+			ServiceTests.Until(() => buy.gameObject.activeSelf && !Global.SceneManager.dialogLoading);
 			var stack = ConfirmDialogManager.Instance.controllerStack;
 			int shown = stack.Count;
 			buy.OnClickBuyButton();
-			Until(() => stack.Count > shown);
+			ServiceTests.Until(() => stack.Count > shown);
 			Assert.Equal("ShopDialogFailedTitle", stack[shown].Get<string>("TitleText"));
-			Until(() => Global.SceneManager.DialogIsActive(SceneManager.Prefabs.ConfirmDialog) && !Global.SceneManager.dialogLoading);
+			ServiceTests.Until(() => Global.SceneManager.DialogIsActive(SceneManager.Prefabs.ConfirmDialog) && !Global.SceneManager.dialogLoading);
 			((ConfirmDialogController)Global.SceneManager.FindDialog(SceneManager.Prefabs.ConfirmDialog)).OnClickYesButton();
-			Until(() => Global.SceneManager.GetCurrentTab(shop) == shop.orbTab && !buy.gameObject.activeSelf && !Global.SceneManager.tabLoading);
+			ServiceTests.Until(() => Global.SceneManager.GetCurrentTab(shop) == shop.orbTab && !buy.gameObject.activeSelf && !Global.SceneManager.tabLoading);
 			Assert.DoesNotContain("POST /shop/premiumbuy id=p4&count=1", Requests);
 		}
 
@@ -259,9 +248,9 @@ namespace Game.Tests
 			var shop = OpenShop("showPremium", true);
 
 			Rows(shop.premiumTab)[0].SendMessage("OnClick");
-			Until(() => !Global.SceneManager.dialogLoading);
+			ServiceTests.Until(() => !Global.SceneManager.dialogLoading);
 			shop.premiumBuyDialog.OnClickBuyConfirmButton();
-			Until(() => Global.SceneManager.DialogIsActive(SceneManager.Prefabs.OfferwallBuyConfirmDialog) && !Global.SceneManager.dialogLoading);
+			ServiceTests.Until(() => Global.SceneManager.DialogIsActive(SceneManager.Prefabs.OfferwallBuyConfirmDialog) && !Global.SceneManager.dialogLoading);
 			((OfferwallBuyConfirmDialog)Global.SceneManager.FindDialog(SceneManager.Prefabs.OfferwallBuyConfirmDialog)).OnClickOkButton();
 			// The store's wait runs out without an answer.
 			PlayerLoop.Run(400);
@@ -308,7 +297,7 @@ namespace Game.Tests
 
 			services.Reply("/skill/learn", "{}");
 			ServiceTests.Run(dialog.OnClickLearnButton());
-			Until(() => learned != null && !dialog.gameObject.activeSelf);
+			ServiceTests.Until(() => learned != null && !dialog.gameObject.activeSelf);
 
 			Assert.Equal(new[] { "POST /skill/learn skill_id=10&job_id=1", "GET /user/get" }, Requests.GetRange(Requests.Count - 2, 2).ToArray());
 			Assert.Same(node, learned);
