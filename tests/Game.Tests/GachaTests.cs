@@ -100,17 +100,6 @@ namespace Game.Tests
 			Assert.True(done(), "the screen did not get there");
 		}
 
-		static T Field<T>(object owner, string name)
-		{
-			for (var type = owner.GetType(); type != null; type = type.BaseType)
-			{
-				var field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-				if (field != null)
-					return (T)field.GetValue(owner);
-			}
-			throw new ArgumentException(name);
-		}
-
 		static GameObject Child(Transform parent, string name)
 		{
 			var child = SceneManagerTests.Child(parent.gameObject, name);
@@ -178,10 +167,10 @@ namespace Game.Tests
 			var topController = top.AddComponent<GachaTopController>();
 			typeof(GachaTopPanelController).GetField("gachaTopController", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(panel, topController);
 			Wire(topController);
-			var g3d = Field<Gacha3DController>(topController, "gacha3DController");
-			Field<uiBehaviourControlKit>(g3d, "detailControll").gameObject.SetActive(false);
+			var g3d = SceneManagerTests.Field<Gacha3DController>(topController, "gacha3DController");
+			SceneManagerTests.Field<uiBehaviourControlKit>(g3d, "detailControll").gameObject.SetActive(false);
 			foreach (var commentary in new[] { "viewCommentaryController", "viewCommentaryControllerForSkill" })
-				Child(Field<GameObject>(Field<GachaViewCommentaryController>(g3d, commentary), "playMovieButton").transform, "label").AddComponent<Text>();
+				Child(SceneManagerTests.Field<GameObject>(SceneManagerTests.Field<GachaViewCommentaryController>(g3d, commentary), "playMovieButton").transform, "label").AddComponent<Text>();
 
 			CoroutineWrapper.BeginCoroutine(scenes.LoadPanel(SceneManager.Panel.GachaTopPanel));
 			PlayerLoop.Step();
@@ -226,15 +215,15 @@ namespace Game.Tests
 		{
 			var panel = Open();
 			var banners = Banners(panel);
-			var root = Field<GameObject>(banners, "contentRoot").transform;
-			var scrollbar = Field<ScrollRect>(banners, "scrollRect").horizontalScrollbar;
+			var root = SceneManagerTests.Field<GameObject>(banners, "contentRoot").transform;
+			var scrollbar = SceneManagerTests.Field<ScrollRect>(banners, "scrollRect").horizontalScrollbar;
 			GachaBannerController Banner(int id) => root.GetComponentsInChildren<GachaBannerController>().First(b => b.Gacha.id == id);
 
 			Assert.Equal(new[] { 3, 1, 2 }, root.GetComponentsInChildren<GachaBannerController>().Select(b => b.Gacha.id));
 			Assert.Equal(1, banners.GachaContent.id);
-			Until(() => Field<RawImage>(Banner(1), "image").texture != null && Field<RawImage>(Banner(2), "image").texture != null);
-			Assert.Equal(1, Field<RawImage>(Banner(1), "image").texture.width);
-			Assert.Equal(8, Field<RawImage>(Banner(2), "image").texture.width);
+			Until(() => SceneManagerTests.Field<RawImage>(Banner(1), "image").texture != null && SceneManagerTests.Field<RawImage>(Banner(2), "image").texture != null);
+			Assert.Equal(1, SceneManagerTests.Field<RawImage>(Banner(1), "image").texture.width);
+			Assert.Equal(8, SceneManagerTests.Field<RawImage>(Banner(2), "image").texture.width);
 
 			Next(panel);
 			Assert.Equal(2, banners.GachaContent.id);
@@ -251,14 +240,14 @@ namespace Game.Tests
 			Assert.Equal(3, banners.GachaContent.id);
 			Assert.Equal(0.5f, scrollbar.value, 3);
 			Assert.Equal(3, root.GetChild(1).GetComponent<GachaBannerController>().Gacha.id);
-			Assert.True(Field<Transform>(banners, "indicatorParent").GetChild(2).GetChild(0).gameObject.activeSelf);
+			Assert.True(SceneManagerTests.Field<Transform>(banners, "indicatorParent").GetChild(2).GetChild(0).gameObject.activeSelf);
 		}
 
 		[Fact]
 		public void DrawButtonsShowCostMedalsTicketsAndTimes()
 		{
 			var panel = Open();
-			var buttons = Field<GachaLotButtonPanelController>(Banners(panel), "lotButtonPanel");
+			var buttons = SceneManagerTests.Field<GachaLotButtonPanelController>(Banners(panel), "lotButtonPanel");
 
 			Assert.True(buttons.gameObject.activeSelf);
 			Assert.Equal("3", buttons.limited.costText.text);
@@ -275,7 +264,7 @@ namespace Game.Tests
 
 			Next(panel);
 			Next(panel);
-			var job = Field<GachaLotButtonPanelController>(Banners(panel), "lotButtonPanelForJob");
+			var job = SceneManagerTests.Field<GachaLotButtonPanelController>(Banners(panel), "lotButtonPanelForJob");
 			Assert.False(buttons.gameObject.activeSelf);
 			Assert.True(job.direct.gameObject.activeSelf);
 			Assert.Equal("480", job.direct.costText.text);
@@ -289,18 +278,18 @@ namespace Game.Tests
 			Banners(panel).OnClickStartGachaButton();
 			var confirm = Shown<OrbGachaConfirmDialogController>(SceneManager.Prefabs.OrbGachaConfirmDialog);
 			Assert.False(Raycasting(panel));
-			Assert.Equal("Blades", Field<UILabel>(confirm, "title").text);
-			Assert.Equal("4", Field<UILabel>(confirm, "stock").text);
-			Assert.Equal("ticket_blade", Field<UISprite>(confirm, "ticketIcon").spriteName);
+			Assert.Equal("Blades", SceneManagerTests.Field<UILabel>(confirm, "title").text);
+			Assert.Equal("4", SceneManagerTests.Field<UILabel>(confirm, "stock").text);
+			Assert.Equal("ticket_blade", SceneManagerTests.Field<UISprite>(confirm, "ticketIcon").spriteName);
 
 			Reply("/user/get", User.Replace("ORB", "95"));
 			Reply("/gacha/list", "{\"gachas\":[" + Blades + "," + Caps + "]}");
 			confirm.OnClickOkButton();
-			var header = Field<HeaderController>(panel.GachaTopController, "header");
-			Until(() => Field<Text>(header, "orb").text == "95");
+			var header = SceneManagerTests.Field<HeaderController>(panel.GachaTopController, "header");
+			Until(() => SceneManagerTests.Field<Text>(header, "orb").text == "95");
 
 			Assert.Contains("POST /gacha/draw id=1&type=ticket&count=1", server.Requests);
-			Assert.Equal(4, Field<GameObject>(Banners(panel), "contentRoot").transform.childCount);
+			Assert.Equal(4, SceneManagerTests.Field<GameObject>(Banners(panel), "contentRoot").transform.childCount);
 			Until(() => Ready(panel) && Raycasting(panel));
 			Assert.False(scenes.DialogIsActive());
 		}
@@ -352,25 +341,25 @@ namespace Game.Tests
 		public void ThePreviewShowsEachContentAndSwitchesGenderRarityAndItem()
 		{
 			var panel = Open();
-			var g3d = Field<Gacha3DController>(panel.GachaTopController, "gacha3DController");
-			var title = Field<Text>(g3d, "title");
-			var rows = (IList)Field<object>(g3d, "paramContents");
-			string Row(int i, string part) => Field<Text>(rows[i], part).text;
-			GameObject Get(string name) => Field<GameObject>(g3d, name);
-			var artifactView = Field<RotateArtifactView>(g3d, "rotateArtifactView");
+			var g3d = SceneManagerTests.Field<Gacha3DController>(panel.GachaTopController, "gacha3DController");
+			var title = SceneManagerTests.Field<Text>(g3d, "title");
+			var rows = (IList)SceneManagerTests.Field<object>(g3d, "paramContents");
+			string Row(int i, string part) => SceneManagerTests.Field<Text>(rows[i], part).text;
+			GameObject Get(string name) => SceneManagerTests.Field<GameObject>(g3d, name);
+			var artifactView = SceneManagerTests.Field<RotateArtifactView>(g3d, "rotateArtifactView");
 			var avatar = panel.GachaTopController.GetComponentInChildren<App.View.Common.AvatarRenderTexture>().avatar;
 
 			Assert.Equal("Blade", title.text);
 			Assert.Equal(new[] { "HP", "500", "StatusTypeAtkPhyUp", "80" }, new[] { Row(0, "title"), Row(0, "value"), Row(1, "title"), Row(1, "value") });
-			Assert.False(Field<Text>(rows[2], "title").transform.parent.gameObject.activeSelf);
-			Assert.Equal("artifact_type_onehand_sword", Field<Text>(Field<GachaContentTypeNameInitializer>(g3d, "typeName"), "label4").text);
+			Assert.False(SceneManagerTests.Field<Text>(rows[2], "title").transform.parent.gameObject.activeSelf);
+			Assert.Equal("artifact_type_onehand_sword", SceneManagerTests.Field<Text>(SceneManagerTests.Field<GachaContentTypeNameInitializer>(g3d, "typeName"), "label4").text);
 			Assert.True(Get("objIntroductionRarity4").activeSelf);
 			Assert.Equal(110, artifactView.artifact.id);
-			Assert.Equal("ep_maze", Field<Image_NGUI>(g3d, "bonusIconImageWeapon").spriteName);
-			var detail = Field<GachaViewDetailController>(g3d, "viewDetailControllerForWeapon");
-			Assert.Contains(">100</color>", Field<Text>(((IList)Field<object>(detail, "paramContent"))[0], "value").text);
-			Assert.Equal("Fighter", Field<GameObject>(detail, "jobParent").GetComponentInChildren<Text>().text);
-			Assert.Equal("Flash", Field<Text>(Field<GachaViewCommentaryController>(g3d, "viewCommentaryControllerForSkill"), "title").text);
+			Assert.Equal("ep_maze", SceneManagerTests.Field<Image_NGUI>(g3d, "bonusIconImageWeapon").spriteName);
+			var detail = SceneManagerTests.Field<GachaViewDetailController>(g3d, "viewDetailControllerForWeapon");
+			Assert.Contains(">100</color>", SceneManagerTests.Field<Text>(((IList)SceneManagerTests.Field<object>(detail, "paramContent"))[0], "value").text);
+			Assert.Equal("Fighter", SceneManagerTests.Field<GameObject>(detail, "jobParent").GetComponentInChildren<Text>().text);
+			Assert.Equal("Flash", SceneManagerTests.Field<Text>(SceneManagerTests.Field<GachaViewCommentaryController>(g3d, "viewCommentaryControllerForSkill"), "title").text);
 
 			g3d.OnClickGenderButton();
 			Until(() => !g3d.isRunningWait);
@@ -431,19 +420,19 @@ namespace Game.Tests
 			Reply("/gacha/list", @"{""gachas"":[{""id"":5,""type"":""start_dash"",""pay_info"":{""stock_amount"":0},""pay_infos"":[]}]}");
 			Reply("/feature/list", @"{""features"":[{""sub_type"":""guild""}],""boosts"":[{""artifact_id"":110}]}");
 			var panel = Open();
-			Assert.Equal(0, Field<GameObject>(Banners(panel), "contentRoot").transform.childCount);
+			Assert.Equal(0, SceneManagerTests.Field<GameObject>(Banners(panel), "contentRoot").transform.childCount);
 
 			// Contents from index 1 on leave the first place empty; a boost with no event of points shows its badge bare.
-			var g3d = Field<Gacha3DController>(panel.GachaTopController, "gacha3DController");
+			var g3d = SceneManagerTests.Field<Gacha3DController>(panel.GachaTopController, "gacha3DController");
 			var avatar = panel.GachaTopController.GetComponentInChildren<App.View.Common.AvatarRenderTexture>().avatar;
 			var weapon = new WeaponGachaContents { index = 1, before = new WeaponGachaContent { artifact_id = 110, passive = "" } };
 			g3d.InitializeGacha(new Gacha { weapon = new[] { weapon } }, weapon, avatar);
-			Assert.Equal("", Field<Text>(g3d, "title").text);
+			Assert.Equal("", SceneManagerTests.Field<Text>(g3d, "title").text);
 
 			weapon.index = 0;
 			g3d.InitializeGacha(new Gacha { weapon = new[] { weapon } }, weapon, avatar);
-			Assert.Equal("Blade", Field<Text>(g3d, "title").text);
-			var badge = Field<Image_NGUI>(g3d, "bonusIconImageWeapon");
+			Assert.Equal("Blade", SceneManagerTests.Field<Text>(g3d, "title").text);
+			var badge = SceneManagerTests.Field<Image_NGUI>(g3d, "bonusIconImageWeapon");
 			Assert.True(badge.transform.parent.gameObject.activeSelf);
 			Assert.Null(badge.spriteName);
 		}

@@ -75,11 +75,11 @@ namespace Game.Tests
 			var timer = new GameObject("Timer");
 			timer.AddComponent<RectTransform>();
 			timer.transform.SetParent(area.transform, false);
-			Get<Text>(area, "remainTime").transform.SetParent(timer.transform, false);
-			Get<GameObject>(area, "road").AddComponent<RectTransform>();
+			SceneManagerTests.Field<Text>(area, "remainTime").transform.SetParent(timer.transform, false);
+			SceneManagerTests.Field<GameObject>(area, "road").AddComponent<RectTransform>();
 			// The badges are off until an area turns them on.
 			foreach (var badge in new[] { "bossSpawn", "entry", "clear", "road" })
-				Get<GameObject>(area, badge).SetActive(false);
+				SceneManagerTests.Field<GameObject>(area, badge).SetActive(false);
 			Set(top, "areaPrefab", area);
 			Set(top, "challengeDialog", challenge);
 			Set(top, "keyDialog", key);
@@ -87,7 +87,7 @@ namespace Game.Tests
 			foreach (var name in new[] { "damageDialog", "entryStatusDialog" })
 			{
 				var dialog = name == "damageDialog" ? (ControllerBase)Dialog<GuildEventDamageDialogController>(prefab, null, null) : Dialog<GuildEventEntryStatusDialogController>(prefab, null, null);
-				Get<ScrollView>(dialog, "listview").itemPrefab.AddComponent<Row>();
+				SceneManagerTests.Field<ScrollView>(dialog, "listview").itemPrefab.AddComponent<Row>();
 				Set(top, name, dialog);
 			}
 
@@ -182,14 +182,9 @@ namespace Game.Tests
 			target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
 		}
 
-		static T Get<T>(object target, string field)
-		{
-			return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
-		}
-
 		T Part<T>(string controller, string field) where T : class
 		{
-			return Get<T>(Get<object>(panel, controller), field);
+			return SceneManagerTests.Field<T>(SceneManagerTests.Field<object>(panel, controller), field);
 		}
 
 		GuildEventAreaController Marker(int id)
@@ -211,19 +206,19 @@ namespace Game.Tests
 			Assert.True(Posted("POST /guildevent/map leader_cid=11"));
 			Assert.Equal("Content", forest.transform.parent.name);
 			Assert.Equal(new Vector3(10, 20, 0), forest.transform.localPosition);
-			Assert.Equal("Forest", Get<Text>(forest, "areaName").text);
-			Assert.Equal("forest", Get<Image_NGUI>(forest, "areaIcon").spriteName);
-			Assert.Equal(Color.white, Get<Image_NGUI>(forest, "areaIcon").color);
-			Assert.True(Get<GameObject>(forest, "entry").activeSelf);
-			Assert.Equal("3 entries", Get<Text>(forest, "challengeNum").text);
-			Assert.StartsWith("2:15:", Get<Text>(forest, "remainTime").text);
-			Assert.False(Get<GameObject>(forest, "clear").activeSelf);
-			Assert.Equal(128, Get<RawImage>(forest, "raidBossImg").texture.width);
+			Assert.Equal("Forest", SceneManagerTests.Field<Text>(forest, "areaName").text);
+			Assert.Equal("forest", SceneManagerTests.Field<Image_NGUI>(forest, "areaIcon").spriteName);
+			Assert.Equal(Color.white, SceneManagerTests.Field<Image_NGUI>(forest, "areaIcon").color);
+			Assert.True(SceneManagerTests.Field<GameObject>(forest, "entry").activeSelf);
+			Assert.Equal("3 entries", SceneManagerTests.Field<Text>(forest, "challengeNum").text);
+			Assert.StartsWith("2:15:", SceneManagerTests.Field<Text>(forest, "remainTime").text);
+			Assert.False(SceneManagerTests.Field<GameObject>(forest, "clear").activeSelf);
+			Assert.Equal(128, SceneManagerTests.Field<RawImage>(forest, "raidBossImg").texture.width);
 
-			Assert.NotEqual(Color.white, Get<Image_NGUI>(cave, "areaIcon").color);
-			Assert.False(Get<GameObject>(cave, "entry").activeSelf);
-			Assert.True(Get<GameObject>(cave, "clear").activeSelf);
-			Assert.False(Get<Text>(cave, "remainTime").transform.parent.gameObject.activeSelf);
+			Assert.NotEqual(Color.white, SceneManagerTests.Field<Image_NGUI>(cave, "areaIcon").color);
+			Assert.False(SceneManagerTests.Field<GameObject>(cave, "entry").activeSelf);
+			Assert.True(SceneManagerTests.Field<GameObject>(cave, "clear").activeSelf);
+			Assert.False(SceneManagerTests.Field<Text>(cave, "remainTime").transform.parent.gameObject.activeSelf);
 
 			var roads = Array.FindAll(panel.GetComponentsInChildren<RectTransform>(), r => r.name.StartsWith("road"));
 			Assert.Equal(2, roads.Length);
@@ -235,7 +230,7 @@ namespace Game.Tests
 		public void AreaPopupShowsRewardsAndTimesAndItsChallengeEntersTheArea()
 		{
 			Marker(1).OnClickGuildEventAreaPopup();
-			var popup = Get<GuildEventChallengeConfirmDialogController>(panel, "challengeDialog");
+			var popup = SceneManagerTests.Field<GuildEventChallengeConfirmDialogController>(panel, "challengeDialog");
 			var first = Part<GuildEventRewardListItem[]>("challengeDialog", "first_rewards");
 			var boss = Part<GuildEventRewardListItem[]>("challengeDialog", "boss_rewards");
 			Assert.True(popup.gameObject.activeSelf);
@@ -243,17 +238,17 @@ namespace Game.Tests
 			Assert.Equal("Lv7", Part<Text>("challengeDialog", "level").text);
 			Assert.Equal("30/40", Part<Text>("challengeDialog", "contribution").text);
 			Assert.Equal("2h15m", Part<Text>("challengeDialog", "remainTimeText").text);
-			Assert.Equal("guild_coin", Get<Image_NGUI>(first[0], "icon").spriteName);
+			Assert.Equal("guild_coin", SceneManagerTests.Field<Image_NGUI>(first[0], "icon").spriteName);
 			Assert.False(first[1].gameObject.activeSelf);
-			Assert.Equal("item_3", Get<Image_NGUI>(boss[0], "icon").spriteName);
-			Assert.Equal("guild_key", Get<Image_NGUI>(boss[1], "icon").spriteName);
-			Assert.True(Get<GameObject>(boss[1], "bonusIcon").activeSelf);
+			Assert.Equal("item_3", SceneManagerTests.Field<Image_NGUI>(boss[0], "icon").spriteName);
+			Assert.Equal("guild_key", SceneManagerTests.Field<Image_NGUI>(boss[1], "icon").spriteName);
+			Assert.True(SceneManagerTests.Field<GameObject>(boss[1], "bonusIcon").activeSelf);
 			Assert.False(boss[2].gameObject.activeSelf);
 			Assert.True(Part<ButtonBase>("challengeDialog", "button").buttonEnabled);
 
 			Map(4, 3);
 			popup.OnClickGuildEventArea();
-			ServiceTests.Until(() => Get<Text>(Marker(1), "challengeNum").text == "4 entries");
+			ServiceTests.Until(() => SceneManagerTests.Field<Text>(Marker(1), "challengeNum").text == "4 entries");
 			Assert.True(Posted("POST /guildevent/challenge leader_cid=11&area_id=1"));
 			Assert.False(popup.gameObject.activeSelf);
 		}
@@ -261,7 +256,7 @@ namespace Game.Tests
 		[Fact]
 		public void KeyGateOpensOnlyWithTheKeysAndForTheLeaders()
 		{
-			var key = Get<GuildEventKeyConfirmDialogController>(panel, "keyDialog");
+			var key = SceneManagerTests.Field<GuildEventKeyConfirmDialogController>(panel, "keyDialog");
 			var forest = Marker(1).area_info;
 			var button = Part<ButtonBase>("keyDialog", "confirmButton");
 			key.OnClickGuildEventStagePopup(forest, forest.stages[0]);
@@ -294,9 +289,9 @@ namespace Game.Tests
 			service.Reply("/guildevent/entrystatus", @"{""users"":[{},{},{}]}");
 			panel.OnClickSideMenu();
 			panel.OnClickRewardButton();
-			Assert.False(Get<GameObject>(panel, "sideMenu").activeSelf);
+			Assert.False(SceneManagerTests.Field<GameObject>(panel, "sideMenu").activeSelf);
 			Assert.Equal("Forest", Part<Text>("rewardDialog", "stageName").text);
-			Assert.True(Get<GameObject>(Part<GuildEventRewardListItem[]>("rewardDialog", "boss_rewards")[1], "bonusIcon").activeSelf);
+			Assert.True(SceneManagerTests.Field<GameObject>(Part<GuildEventRewardListItem[]>("rewardDialog", "boss_rewards")[1], "bonusIcon").activeSelf);
 
 			panel.OnClickDamageLogButton();
 			var damages = Part<ScrollView>("damageDialog", "listview").grid;
@@ -315,15 +310,15 @@ namespace Game.Tests
 		{
 			var forest = Marker(1).area_info;
 			var plain = new GuildEventArea { name = "Plain", bossRewards = new[] { new BonusContent(), new BonusContent() } };
-			var popup = Get<GuildEventChallengeConfirmDialogController>(panel, "challengeDialog");
+			var popup = SceneManagerTests.Field<GuildEventChallengeConfirmDialogController>(panel, "challengeDialog");
 			popup.OnClickGuildEventAreaPopup(forest, true);
 			popup.OnClickGuildEventAreaPopup(plain, true);
-			Assert.False(Get<GameObject>(Part<GuildEventRewardListItem[]>("challengeDialog", "boss_rewards")[1], "bonusIcon").activeSelf);
+			Assert.False(SceneManagerTests.Field<GameObject>(Part<GuildEventRewardListItem[]>("challengeDialog", "boss_rewards")[1], "bonusIcon").activeSelf);
 
 			panel.OnClickRewardButton();
 			Global.FeatureService.guildEventArea = plain;
 			panel.OnClickRewardButton();
-			Assert.False(Get<GameObject>(Part<GuildEventRewardListItem[]>("rewardDialog", "boss_rewards")[1], "bonusIcon").activeSelf);
+			Assert.False(SceneManagerTests.Field<GameObject>(Part<GuildEventRewardListItem[]>("rewardDialog", "boss_rewards")[1], "bonusIcon").activeSelf);
 		}
 	}
 }

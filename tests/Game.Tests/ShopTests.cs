@@ -80,11 +80,6 @@ namespace Game.Tests
 			return Dialog(SceneManagerTests.Prefab(prefab.ToString()).AddComponent<T>());
 		}
 
-		static object Field(object target, string name)
-		{
-			return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-		}
-
 		// The shop with its four tabs, ticker and child buy dialogs; package rows carry a ShopItemView.
 		static void ShopPrefab()
 		{
@@ -102,10 +97,10 @@ namespace Game.Tests
 				button.tab = tabs[i];
 				shop.tabManager.tabs.Add(button.gameObject);
 			}
-			var marky = (MarkyController)Field(shop, "markyController");
+			var marky = SceneManagerTests.Field<MarkyController>(shop, "markyController");
 			marky.gameObject.AddComponent<UIWidget>().width = 400;
 			Wire(marky);
-			var package = Wire((ScrollView)Field(Dialog(shop.premiumBuyDialog), "package"));
+			var package = Wire(SceneManagerTests.Field<ScrollView>(Dialog(shop.premiumBuyDialog), "package"));
 			package.itemPrefab = SceneManagerTests.Child(package.gameObject, "Row");
 			package.itemPrefab.SetActive(false);
 			foreach (var child in new DialogController[] { shop.buyDialog, shop.premiumBuyDialog, shop.ageVerificationDialog })
@@ -162,7 +157,7 @@ namespace Game.Tests
 			Assert.Equal(10f, shop.tabManager.tabs[2].transform.localPosition.y);
 			Assert.Equal(0f, shop.tabManager.tabs[0].transform.localPosition.y);
 			Assert.Equal("5", shop.guildTab.guildPoint.text);
-			var marky = (MarkyController)Field(shop, "markyController");
+			var marky = SceneManagerTests.Field<MarkyController>(shop, "markyController");
 			ServiceTests.Until(() => marky.label.text == "Premium sale");
 		}
 
@@ -178,9 +173,9 @@ namespace Game.Tests
 			dialog = (ShopConfirmDialogController)Global.SceneManager.FindDialog(SceneManager.Prefabs.OrbConfirmDialog);
 
 			// 80 AP are missing, so filling up is offered at one orb an AP.
-			Assert.True(((UIButton)Field(dialog, "allButton")).gameObject.activeSelf);
-			Assert.Equal("80", ((TextView)Field(dialog, "allOrb")).text);
-			Assert.Equal("100", ((TextView)Field(dialog, "quantity")).text);
+			Assert.True((SceneManagerTests.Field<UIButton>(dialog, "allButton")).gameObject.activeSelf);
+			Assert.Equal("80", (SceneManagerTests.Field<TextView>(dialog, "allOrb")).text);
+			Assert.Equal("100", (SceneManagerTests.Field<TextView>(dialog, "quantity")).text);
 
 			ReplyUser(95);
 			ServiceTests.Run(dialog.OnClickBuyButton());
@@ -206,9 +201,9 @@ namespace Game.Tests
 			Rows(shop.premiumTab)[1].SendMessage("OnClick");
 			ServiceTests.Until(() => !Global.SceneManager.dialogLoading);
 			var buy = shop.premiumBuyDialog;
-			Assert.Equal("Pack", ((TextView)Field(buy, "name")).text);
+			Assert.Equal("Pack", (SceneManagerTests.Field<TextView>(buy, "name")).text);
 			// The package's lupi and its orbs.
-			Assert.Equal(2, ((ScrollView)Field(buy, "package")).grid.childCount);
+			Assert.Equal(2, (SceneManagerTests.Field<ScrollView>(buy, "package")).grid.childCount);
 
 			buy.OnClickBuyConfirmButton();
 			ServiceTests.Until(() => Global.SceneManager.DialogIsActive(SceneManager.Prefabs.OfferwallBuyConfirmDialog) && !Global.SceneManager.dialogLoading);
@@ -289,9 +284,9 @@ namespace Game.Tests
 			Sy.SyPlayerPrefs.SetBool("SkillRead_1_4", true);
 
 			ServiceTests.Run(Global.SceneManager.LoadAndWaitDialog(dialog, ControllerRequest.Create(new object[] { "tree", node, "enable", SkillTree.Enable.can, "jobId", 1 })));
-			Assert.Equal("Attack", ((TextView)Field(dialog, "name")).text);
-			Assert.Equal("3", ((TextView)Field(dialog, "sp")).text);
-			Assert.Equal("SkillLearn", ((TextView)Field(dialog, "buttonText")).text);
+			Assert.Equal("Attack", (SceneManagerTests.Field<TextView>(dialog, "name")).text);
+			Assert.Equal("3", (SceneManagerTests.Field<TextView>(dialog, "sp")).text);
+			Assert.Equal("SkillLearn", (SceneManagerTests.Field<TextView>(dialog, "buttonText")).text);
 			Assert.True(button.GetComponent<ButtonBase>().buttonEnabled);
 			Assert.True(button.GetComponent<UIButtonAnimation>().enabled);
 
