@@ -47,7 +47,7 @@ namespace Game.Tests
 			Global.UserService = new UserService();
 			Global.FeatureService = new FeatureService();
 			GameObjectCacher.Instance.Clear();
-			Prefab("Prefabs/DialogBackground").AddComponent<UIPanel>();
+			SceneManagerTests.PrefabAt("Prefabs/DialogBackground").AddComponent<UIPanel>();
 			Resources.Register("Localization", new TextAsset("KEY,English\nGuildEventChallengeNumLabel,{0} entries\n"
 				+ "GuildEventAreaRemaiTime,{0}:{1:00}:{2:00}\nGuildEventLevelLabel,Lv{0}\nGuildEventContributionLabel,{0}/{1}\n"
 				+ "GuildEventAreaRemainHour,{0}h{1}m\nGuildEventKeyNum,x{0}\nGuildEventKeyButtonNum,{0} keys\n"));
@@ -58,7 +58,7 @@ namespace Game.Tests
 			service.Reply("/guildevent/challenge", "{}");
 			service.Reply("/guildevent/opengate", "{}");
 
-			var prefab = Prefab("GuildEventTopPanel");
+			var prefab = SceneManagerTests.PrefabAt("GuildEventTopPanel");
 			var top = prefab.AddComponent<GuildEventTopPanelController>();
 			var animation = prefab.AddComponent<PanelAnimation>();
 			animation.animationTarget = prefab.AddComponent<UIPanel>();
@@ -121,15 +121,6 @@ namespace Game.Tests
 				""stages"":[{""id"":8,""name"":""Gate"",""key_num"":2,""key_resource_id"":""key_red"",""resource_id"":""door_red""}]," + Rewards + @"},
 				{""id"":2,""name"":""Cave"",""icon_img"":""cave"",""pos_x"":-5,""pos_y"":0,""status"":""locked"",""is_clear"":true,""close_date"":""" + Past + @"""}],
 				""roads"":[{""x"":1,""y"":2,""distance"":40,""angle"":30},{""x"":3,""y"":4,""distance"":60,""angle"":0}]}");
-		}
-
-		static GameObject Prefab(string path)
-		{
-			var prefab = new GameObject(Path.GetFileName(path));
-			prefab.SetActive(false);
-			UnityEngine.Object.DontDestroyOnLoad(prefab);
-			Resources.Register(path, prefab);
-			return prefab;
 		}
 
 		T Dialog<T>(GameObject parent, string panelField, object top) where T : ControllerBase

@@ -41,7 +41,7 @@ namespace Game.Tests
 			PlayerLoop.Reset();
 			Global.SceneManager = new SceneManager();
 			Global.UserService = new OwnUserService(Own);
-			Prefab("Prefabs/DialogBackground").AddComponent<UIPanel>();
+			SceneManagerTests.PrefabAt("Prefabs/DialogBackground").AddComponent<UIPanel>();
 			Locator("camera/omc_inside_sm_001", new Vector3(0, 5, -10), 0f);
 			var scene = new GameObject("Scene");
 			scene.AddComponent<SceneController>().panelPrefabs = new GameObject[0];
@@ -53,44 +53,28 @@ namespace Game.Tests
 			simulator.playerViews = new QuestPlayerView[4];
 			for (int i = 0; i < 4; i++)
 			{
-				simulator.avatars[i] = Child(panel, "Avatar" + i);
-				simulator.playerViews[i] = Child(panel, "PlayerView" + i).AddComponent<QuestPlayerView>();
-				simulator.playerViews[i].targetCursor = Child(simulator.playerViews[i].gameObject, "Cursor");
+				simulator.avatars[i] = SceneManagerTests.Child(panel, "Avatar" + i);
+				simulator.playerViews[i] = SceneManagerTests.Child(panel, "PlayerView" + i).AddComponent<QuestPlayerView>();
+				simulator.playerViews[i].targetCursor = SceneManagerTests.Child(simulator.playerViews[i].gameObject, "Cursor");
 			}
 			simulator.monsterViews = new QuestMonsterView[3];
 			for (int i = 0; i < 3; i++)
 			{
-				simulator.monsterViews[i] = Child(panel, "MonsterView" + i).AddComponent<QuestMonsterView>();
-				simulator.monsterViews[i].status = Child(simulator.monsterViews[i].gameObject, "Status");
+				simulator.monsterViews[i] = SceneManagerTests.Child(panel, "MonsterView" + i).AddComponent<QuestMonsterView>();
+				simulator.monsterViews[i].status = SceneManagerTests.Child(simulator.monsterViews[i].gameObject, "Status");
 			}
-			simulator.ui3DCamera = Child(panel, "Camera").AddComponent<Camera>();
-			simulator.camLocators = Child(panel, "Locators").AddComponent<CameraLocators>();
+			simulator.ui3DCamera = SceneManagerTests.Child(panel, "Camera").AddComponent<Camera>();
+			simulator.camLocators = SceneManagerTests.Child(panel, "Locators").AddComponent<CameraLocators>();
 			simulator.camLocators.target = simulator.ui3DCamera;
-			simulator.playerPositionController = Child(panel, "Positions").AddComponent<PlayerPositionController>();
+			simulator.playerPositionController = SceneManagerTests.Child(panel, "Positions").AddComponent<PlayerPositionController>();
 
 			CoroutineWrapper.BeginCoroutine(Global.SceneManager.LoadPanel(simulator, null));
 			PlayerLoop.Run(3);
 		}
 
-		static GameObject Child(GameObject parent, string name)
-		{
-			var child = new GameObject(name);
-			child.transform.SetParent(parent.transform, false);
-			return child;
-		}
-
-		static GameObject Prefab(string path)
-		{
-			var prefab = new GameObject(System.IO.Path.GetFileName(path));
-			prefab.SetActive(false);
-			Object.DontDestroyOnLoad(prefab);
-			Resources.Register(path, prefab);
-			return prefab;
-		}
-
 		static void Locator(string path, Vector3 position, float length)
 		{
-			var locator = Prefab(path);
+			var locator = SceneManagerTests.PrefabAt(path);
 			locator.transform.position = position;
 			if (length > 0)
 				locator.AddComponent<Animation>().clip = new AnimationClip { name = locator.name, length = length };
@@ -240,9 +224,9 @@ namespace Game.Tests
 			Assert.Equal(new Vector3(0, 5, -10), simulator.ui3DCamera.transform.position);
 			Locator("camera/omc_a", new Vector3(1, 2, 3), 0f);
 			Locator("camera/omc_b", new Vector3(4, 5, 6), 1f);
-			var position = Prefab("position/pos_a");
+			var position = SceneManagerTests.PrefabAt("position/pos_a");
 			for (int i = 0; i < 4; i++)
-				Child(position, "Slot" + i).transform.position = new Vector3(i * 2, 0, 0);
+				SceneManagerTests.Child(position, "Slot" + i).transform.position = new Vector3(i * 2, 0, 0);
 
 			CoroutineWrapper.BeginCoroutine(simulator.ChangeCameraPosition("camera/omc_a.prefab", "position/pos_a.prefab", 2));
 			PlayerLoop.Run(4);
