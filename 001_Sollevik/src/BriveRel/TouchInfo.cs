@@ -21,7 +21,6 @@ namespace BriveRel
 		public Vector2 flickVec = new Vector2();
 		public float flickPow = 0.0f;
 
-		int handle = 0;
 		float judgeTime = 0.1f;
 		int id = -1;
 		int status = -1;
@@ -39,11 +38,11 @@ namespace BriveRel
 		Vector3 hitPoint = new Vector3();
 
 		/// <summary>
-		/// time is how long after its last move a release still counts as a flick.
+		/// time is how long after its last move a release still counts as a flick; the slot's handle
+		/// is not kept, since nothing asks for it.
 		/// </summary>
 		public void start(int handle, float time)
 		{
-			this.handle = handle;
 			judgeTime = time;
 			id = -1;
 			status = -1;
