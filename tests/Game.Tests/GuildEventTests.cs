@@ -273,6 +273,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AStageGateOnItsAreaOpensTheKeyDialogForThem()
+		{
+			Marker(1).GetComponentInChildren<UIButton>().SendMessage("OnClick");
+			Assert.True(SceneManagerTests.Field<GuildEventKeyConfirmDialogController>(panel, "keyDialog").gameObject.activeSelf);
+			Assert.Equal("Forest", Part<Text>("keyDialog", "areaName").text);
+			Assert.Equal("Gate", Part<Text>("keyDialog", "stageName").text);
+		}
+
+		[Fact]
 		public void SideMenuDialogsAreFilledFromTheServerForTheAreaInPlay()
 		{
 			service.Reply("/guildevent/damagelog", @"{""damages"":[{""cid"":11,""name"":""Ann"",""damage"":500},{""cid"":13,""name"":""Bo"",""damage"":20}]}");

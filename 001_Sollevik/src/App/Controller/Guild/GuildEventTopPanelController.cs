@@ -8,9 +8,9 @@ using UnityEngine;
 namespace App.Controller.Guild
 {
 	/// <summary>
-	/// The guild event map of the own guild: a marker per area and the roads between them, the
-	/// challenges and gate openings, and the side menu's reward, damage-log and entry-status dialogs
-	/// for the area in play.
+	/// The guild event map of the own guild: a marker per area with a gate per stage and the roads
+	/// between them, the challenges and gate openings, and the side menu's reward, damage-log and
+	/// entry-status dialogs for the area in play.
 	/// </summary>
 	public class GuildEventTopPanelController : PanelController
 	{
@@ -26,6 +26,9 @@ namespace App.Controller.Guild
 
 		[SerializeField]
 		private GuildEventAreaController areaPrefab;
+
+		[SerializeField]
+		private UIButton gatePrefab;
 
 		[SerializeField]
 		private GameObject sideMenu;
@@ -48,6 +51,8 @@ namespace App.Controller.Guild
 		private readonly Dictionary<int, GuildEventAreaController> markers = new Dictionary<int, GuildEventAreaController>();
 
 		private readonly List<GameObject> roads = new List<GameObject>();
+
+		private readonly List<GameObject> gates = new List<GameObject>();
 
 		/// <summary>
 		/// Asks for the own user and guild anew, since who may spend the keys can change, then for the map.
@@ -126,7 +131,8 @@ namespace App.Controller.Guild
 		}
 
 		/// <summary>
-		/// Places a marker per area, reusing the marker an area already has, and lays the roads anew.
+		/// Places a marker per area, reusing the marker an area already has, and lays the areas' gates
+		/// and the roads anew.
 		/// </summary>
 		private IEnumerator RequestMap()
 		{
@@ -135,6 +141,11 @@ namespace App.Controller.Guild
 
 			var response = client.GetResult();
 			var areas = response.areas ?? new GuildEventArea[0];
+			foreach (var gate in gates)
+			{
+				Destroy(gate);
+			}
+			gates.Clear();
 			foreach (var area in areas)
 			{
 				GuildEventAreaController marker;
@@ -147,6 +158,15 @@ namespace App.Controller.Guild
 				// Its countdown starts anew.
 				marker.StopAllCoroutines();
 				marker.AddArea(area);
+				// A gate per stage on its area's marker, whose press opens the key dialog for them.
+				foreach (var stage in area.stages ?? new GuildEventStage[0])
+				{
+					var gate = Instantiate(gatePrefab);
+					gate.transform.SetParent(marker.transform, false);
+					gate.gameObject.SetActive(true);
+					EventDelegate.Set(gate.onClick, () => keyDialog.OnClickGuildEventStagePopup(area, stage));
+					gates.Add(gate.gameObject);
+				}
 			}
 			foreach (var road in roads)
 			{
