@@ -112,6 +112,7 @@ namespace Game.Tests
 			Assert.True(BattleServerConnectionHandler.LocalBattleServer.ServerRoom.questProcess.IsPaused);
 			// the stage's first wave, and the own character picked on wave start
 			Assert.False(Room.Instance.FindMember(WaveMonster).Model.IsParty);
+			Assert.Same(Room.Instance.FindMember(WaveMonster), simulator.monsterViews[0].GetBattleCharacter());
 			Assert.Same(ClientRoom.PlayerBattleCharacter, simulator.GetPlayerClientCharacter());
 			Assert.True(simulator.playerViews[0].targetCursor.activeSelf);
 

@@ -122,7 +122,8 @@ namespace App.Controller.Quest
 		}
 
 		/// <summary>
-		/// Party member i stands on avatar i with player view i; the rest are hidden.
+		/// Party member i stands on avatar i with player view i, the enemies on the monster views in
+		/// order; the rest are hidden.
 		/// </summary>
 		public void UpdateAvatars()
 		{
@@ -131,6 +132,11 @@ namespace App.Controller.Quest
 			{
 				avatars[i].SetActive(i < party.Count);
 				playerViews[i].SetBattleCharacter(i < party.Count ? party[i] : null);
+			}
+			var monsters = Room.Instance.AllBattleMembers.FindAll(a => !a.Model.IsParty);
+			for (int i = 0; i < monsterViews.Length; i++)
+			{
+				monsterViews[i].SetBattleCharacter(i < monsters.Count ? monsters[i] : null);
 			}
 		}
 
@@ -153,11 +159,6 @@ namespace App.Controller.Quest
 			if (assign)
 			{
 				UpdateAvatars();
-				var monsters = Room.Instance.AllBattleMembers.FindAll(a => !a.Model.IsParty);
-				for (int i = 0; i < monsterViews.Length; i++)
-				{
-					monsterViews[i].SetBattleCharacter(i < monsters.Count ? monsters[i] : null);
-				}
 			}
 			dispatcher.Notify();
 			if (appearMotionId != null)
