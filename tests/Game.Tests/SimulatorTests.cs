@@ -192,6 +192,7 @@ namespace Game.Tests
 			simulator.UseSkill(40);
 			PlayerLoop.Run(2);
 			Assert.Equal(Server(Own).Model.Param.MaxHp, Server(Own).Model.Param.Hp);
+			Assert.Equal(Server(Own).Model.Param.MaxHp, ClientRoom.PlayerBattleCharacter.Model.Param.Hp);
 			Assert.Equal(900 - 225, Server(WaveMonster).Model.Param.Hp);
 		}
 

@@ -88,8 +88,19 @@ namespace BattleServer.Logic
             Room.Instance.ReceiveWaveStart(Snapshot());
         }
 
+        /// <summary>
+        /// Sends the result with what changed before it: the characters' HP as the server holds them.
+        /// </summary>
         public void SendSkillUseResult(int userId, int skillId, SkillModuleErrorType error)
         {
+            foreach (var character in questProcess.battleManager.Characters)
+            {
+                var member = Room.Instance.FindMember(character.Model.Param.UserID);
+                if (member != null)
+                {
+                    member.Model.Param.Hp = character.Model.Param.Hp;
+                }
+            }
             Room.Instance.ReceiveSkillUseResult(userId, skillId, error);
         }
 
