@@ -109,6 +109,7 @@ namespace Game.Tests
 			Assert.Equal(Npc, simulator.playerViews[2].GetBattleCharacter().Model.Param.UserID);
 			Assert.False(simulator.playerViews[3].gameObject.activeSelf);
 			Assert.Equal("Avatar" + Own, simulator.avatars[0].transform.GetChild(0).name);
+			Assert.Equal("v01", simulator.avatars[1].GetComponentInChildren<App.View.Common.Avatar>().look.voice);
 			Assert.True(BattleServerConnectionHandler.LocalBattleServer.ServerRoom.questProcess.IsPaused);
 			// the stage's first wave, and the own character picked on wave start
 			Assert.False(Room.Instance.FindMember(WaveMonster).Model.IsParty);

@@ -47,19 +47,13 @@ namespace App.View.Actor
 		}
 
 		/// <summary>
-		/// Puts the user's avatar under the parent, made at the first call and reused after it.
+		/// Puts the user's avatar, built for battle from the status, under the parent.
 		/// </summary>
 		public GameObject CreateAndPut(App.Model.Users.UserStatus status, Transform parent, DateTime now)
 		{
-			GameObject avatar;
-			if (!avatarsByUid.TryGetValue(status.uid, out avatar) || avatar == null)
-			{
-				avatar = new GameObject("Avatar" + status.uid);
-				avatars.Add(avatar);
-				avatarsByUid[status.uid] = avatar;
-			}
+			var avatar = Create(status, true, now);
+			avatarsByUid[status.uid] = avatar;
 			avatar.transform.SetParent(parent, false);
-			avatar.SetActive(true);
 			return avatar;
 		}
 
