@@ -1,8 +1,10 @@
 // Does Unity's part and no more: sets the data folders, switches the debug output on, creates the
-// GameObject "Main" carrying Main (its Awake runs as it is added) and runs the frames.
+// GameObject "Main" carrying Main (its Awake runs as it is added), has the platform SDK initialise its
+// service (PlatformService.Initialize) and runs the frames.
 using System;
 using System.IO;
 using UnityEngine;
+using Yahoo.GamePlatform;
 
 static class Program
 {
@@ -20,9 +22,12 @@ static class Program
 
 		BriveRel.MainSystemCore.showDebugMessage(true);
 		new GameObject("Main").AddComponent<global::Main>();
+		PlatformService.Initialize();
 		PlayerLoop.Run(frames);
 		var core = BriveRel.MainSystemCore.Instance;
 		Console.WriteLine("initialised: " + core.getInitialize + ", URL in use: " + core.httpURLlabel[core.usedNumber] + " " + core.httpURL[core.usedNumber]);
 		Console.WriteLine("ran " + Time.frameCount + " frames");
+		var service = PlatformService.service_;
+		Console.WriteLine("platform service: " + (service != null ? service.gameObject.name : "none") + ", callbacks still counted: " + PlatformService.queuedCallbackCount_);
 	}
 }
