@@ -252,7 +252,8 @@ namespace Game.Tests
 			Assert.True(buttons.gameObject.activeSelf);
 			Assert.Equal("3", buttons.limited.costText.text);
 			Assert.False(buttons.limited.lotButton.enabled);
-			Assert.Equal("PayOrbGachaOpenPeriodHour", buttons.limited.nextTime.text);
+			Assert.Equal("Opens in 2h", buttons.limited.nextTime.text);
+			Assert.Equal("Paid orbs: 10", buttons.limited.payOrbAmount.text);
 			Assert.True(buttons.medal.gameObject.activeSelf);
 			Assert.False(buttons.single.gameObject.activeSelf);
 			Assert.Equal("1", buttons.medal.costText.text);

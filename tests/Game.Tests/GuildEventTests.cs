@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Reflection;
 using App;
 using App.Controller;
@@ -47,10 +46,7 @@ namespace Game.Tests
 			Global.FeatureService = new FeatureService();
 			GameObjectCacher.Instance.Clear();
 			SceneManagerTests.PrefabAt("Prefabs/DialogBackground").AddComponent<UIPanel>();
-			Resources.Register("Localization", new TextAsset("KEY,English\nGuildEventChallengeNumLabel,{0} entries\n"
-				+ "GuildEventAreaRemaiTime,{0}:{1:00}:{2:00}\nGuildEventLevelLabel,Lv{0}\nGuildEventContributionLabel,{0}/{1}\n"
-				+ "GuildEventAreaRemainHour,{0}h{1}m\nGuildEventKeyNum,x{0}\nGuildEventKeyButtonNum,{0} keys\n"));
-			ClearLocalization();
+			Application.dataPath = SdkTests.Assets;
 
 			service.Reply("/user/get", @"{""user"":{""cid"":11,""status"":{},""privacy_data"":{}},""guild"":{""id"":5,""leader_cid"":11}}");
 			Map(3, 3);
@@ -100,14 +96,7 @@ namespace Game.Tests
 
 		public void Dispose()
 		{
-			ClearLocalization();
 			service.Dispose();
-		}
-
-		// The stand-in reads its table on first use: it is read again with this test's texts.
-		static void ClearLocalization()
-		{
-			((Dictionary<string, string>)typeof(Localization).GetField("texts", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		}
 
 		// Area 1, open with a boss, and area 2, locked, closed and cleared; area 1 is in play.

@@ -215,7 +215,7 @@ namespace Game.Tests
 			Assert.Equal(70, Global.UserService.OwnUser.orb);
 			Assert.Equal(40, Global.UserService.PaidOrbs);
 			var success = (ShopMiniAlertDialog)Global.SceneManager.FindDialog(SceneManager.Prefabs.ShopMiniAlertDialog);
-			Assert.Equal("ShopDialogSuccessNote", success.title.text);
+			Assert.Equal("Bought Pack", success.title.text);
 			success.OnClickYesButton();
 			ServiceTests.Until(() => !success.gameObject.activeSelf);
 
