@@ -13,6 +13,7 @@ namespace App.View.Common.Button
 		public virtual void Awake()
 		{
 			button = GetComponent<UIButton>();
+			buttonEnabled = isEnabled;
 		}
 
 		public bool buttonEnabled
