@@ -43,7 +43,7 @@ namespace UnityEngine
 				{
 					data = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
 					foreach (var header in response.Headers)
-						headers[header.Key.ToUpperInvariant()] = string.Join(", ", header.Value);
+						this.headers[header.Key.ToUpperInvariant()] = string.Join(", ", header.Value);
 					if (!response.IsSuccessStatusCode)
 						failure = (int)response.StatusCode + " " + response.ReasonPhrase;
 				}

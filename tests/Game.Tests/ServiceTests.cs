@@ -203,6 +203,14 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ServerTimeFollowsTheRepliesDate()
+		{
+			Run(new SnsService().RequestSharelist());
+			// The reply's Date holds whole seconds: the server's clock reads up to a second behind the local one.
+			Assert.InRange(DateTime.Now - HttpClient.ServerTimeNow, TimeSpan.FromTicks(1), TimeSpan.FromSeconds(2));
+		}
+
+		[Fact]
 		public void OtherServicesReachTheirPaths()
 		{
 			Reply("/sns/sharelist", @"{""sns_list"":[{},{}]}");
