@@ -112,7 +112,7 @@ namespace JsonFx
 		};
 		internal static readonly JsonSerializer Serializer = JsonSerializer.Create(Settings);
 
-		// Public fields and properties under their JsonName; JsonIgnore leaves a member out.
+		// Public fields and properties under their JsonName; JsonIgnore, or a property without a setter, leaves a member out.
 		class Resolver : DefaultContractResolver
 		{
 			protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
@@ -121,7 +121,7 @@ namespace JsonFx
 				var name = member.GetCustomAttribute<JsonNameAttribute>();
 				if (name != null && !string.IsNullOrEmpty(name.Name))
 					property.PropertyName = name.Name;
-				if (member.GetCustomAttribute<JsonIgnoreAttribute>() != null)
+				if (member.GetCustomAttribute<JsonIgnoreAttribute>() != null || (member as PropertyInfo)?.CanWrite == false)
 					property.Ignored = true;
 				return property;
 			}

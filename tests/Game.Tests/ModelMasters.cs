@@ -77,6 +77,7 @@ namespace Game.Tests
 					+ "\"skill_ids\":[10],\"bs\":" + bs(900, 120) + ",\"re\":{\"fr\":-0.5,\"rd\":1}},"
 					+ "{\"id\":501,\"name\":\"Wolf\",\"level\":1,\"level_id\":5101,\"job_id\":1,\"skill_ids\":[41],\"bs\":" + bs(900, 120) + "}]");
 				Write("Stage", """[{"id":1,"name":"Field","waves":[[5101]]}]""");
+				Write("AvatarColor", """[{"id":4,"parts":"eye","contents":{"color":"#112233"}},{"id":4,"parts":"hair","open_date":"2020-01-01","contents":{"color":"#aa5500"}}]""");
 				Write("NpcBase", "[{\"id\":600,\"name\":\"Guard\",\"level\":5,\"bs\":" + bs(800, 150) + "}]");
 				MasterFiles.Folder = folder;
 				written = true;

@@ -231,6 +231,12 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AvatarColorIsFoundByIdAndPart()
+		{
+			Assert.Equal("#aa5500", AvatarColor.GetMaster<AvatarColor.HairColor>(4, AvatarColor.AvatarColorPart.hair).color);
+		}
+
+		[Fact]
 		public void SkillModuleViewReadsTheEffectTime()
 		{
 			Assert.Equal(1.5f, JsonFx.JsonReader.Deserialize<SkillModuleView.HitEffect>("{\"eff_time\":1.5}").EffectTime);
