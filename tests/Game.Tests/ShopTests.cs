@@ -234,8 +234,8 @@ namespace Game.Tests
 			Assert.DoesNotContain("POST /shop/premiumbuy id=p4&count=1", Requests);
 		}
 
-		[Fact]
-		public void DirectPackageEndsUnpaidAndGrantsNothing()
+		// Opens the shop on its premium tab and buys the direct package through its confirm.
+		void BuyDirectPackage()
 		{
 			ReplyShopList();
 			DialogPrefab<OfferwallBuyConfirmDialog>(SceneManager.Prefabs.OfferwallBuyConfirmDialog);
@@ -247,6 +247,12 @@ namespace Game.Tests
 			shop.premiumBuyDialog.OnClickBuyConfirmButton();
 			ServiceTests.Until(() => Global.SceneManager.DialogIsActive(SceneManager.Prefabs.OfferwallBuyConfirmDialog) && !Global.SceneManager.dialogLoading);
 			((OfferwallBuyConfirmDialog)Global.SceneManager.FindDialog(SceneManager.Prefabs.OfferwallBuyConfirmDialog)).OnClickOkButton();
+		}
+
+		[Fact]
+		public void DirectPackageEndsUnpaidAndGrantsNothing()
+		{
+			BuyDirectPackage();
 			// The store's wait runs out without an answer.
 			PlayerLoop.Run(400);
 
@@ -254,6 +260,15 @@ namespace Game.Tests
 			Assert.DoesNotContain(Requests, request => request.StartsWith("POST"));
 			Assert.False(Global.SceneManager.DialogIsActive(SceneManager.Prefabs.ShopMiniAlertDialog));
 			Assert.Equal(100, Global.UserService.OwnUser.orb);
+		}
+
+		[Fact]
+		public void DirectPackageTheStoreConfirmsIsToldToTheServer()
+		{
+			services.Reply("/shop/directbuy", "{}");
+			new GameObject("PurchaseHandler").AddComponent<Sollevik.PurchaseHandler>();
+			BuyDirectPackage();
+			ServiceTests.Until(() => Requests.Contains("POST /shop/directbuy id=d1"));
 		}
 
 		[Fact]

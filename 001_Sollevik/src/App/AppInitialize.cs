@@ -12,6 +12,7 @@ namespace App
 			Global.GachaService = new Service.GachaService();
 			Global.FeatureService = new Service.FeatureService();
 			Global.ScenarioManager = new Util.ScenarioManager();
+			Util.AdManager.Initialize();
 		}
 	}
 }
