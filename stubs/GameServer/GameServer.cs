@@ -49,10 +49,9 @@ public sealed class GameServer : IDisposable
 			{
 				Answer(context);
 			}
-			catch (Exception) when (!listener.IsListening)
+			catch (Exception)
 			{
-				// Closed while answering: the request is dropped.
-				return;
+				// Closed while answering, or the client went away: the request is dropped.
 			}
 		}
 	}
