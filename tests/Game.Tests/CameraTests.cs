@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Camera control from input: a mouse drag moves the camera against the drag.
+	// Camera control and input: a mouse drag moves the camera against the drag; touches reach the objects under them.
 	[Collection("PlayerLoop")]
 	public class CameraTests : IDisposable
 	{
@@ -19,6 +19,8 @@ namespace Game.Tests
 		public void Dispose()
 		{
 			Input.SetMouseButton(0, false);
+			// MainCameraMGR outlives the test: the hold it puts on the camera after an object touch (0.2 s) runs out.
+			PlayerLoop.Run(6);
 			PlayerLoop.Reset();
 		}
 
@@ -43,6 +45,37 @@ namespace Game.Tests
 			// 100 of 1280 pixels across a view 2 * 16/9 units wide.
 			Assert.Equal(-100f / 1280f * 2f * 16f / 9f, cam.transform.position.x, 3);
 			Assert.Equal(0f, cam.transform.position.y, 3);
+		}
+
+		// A box at the view's centre that reacts to the touches of touchCheck; its rule for the trigger sets param 0 to 1.
+		static OtherObjectAction TouchBox(int touchCheck, ActionTrigger trigger)
+		{
+			new GameObject("Camera", typeof(Camera)).transform.position = new Vector3(0f, 0f, -10f);
+			var box = MessageTests.Scene<OtherObjectAction>("Box", o =>
+			{
+				o.touchCheck = touchCheck;
+				o.addParam(1);
+				int i = MessageTests.Rule(o, 0f, ActionTriggerConditions.None, ActionTriggerAction.SetValue, 0, 1);
+				o.actionTrigger[i] = trigger;
+			});
+			box.gameObject.AddComponent<BoxCollider>();
+			StartTests.StartMain();
+			PlayerLoop.Step();
+			return box;
+		}
+
+		// A click through Input reaches the box under the pointer and fires its TAP rule.
+		[Fact]
+		public void ClickFiresTheTapRuleOfTheObjectUnderThePointer()
+		{
+			var box = TouchBox(1, ActionTrigger.TAP);
+			Input.SetMousePosition(new Vector3(640f, 360f, 0f));
+			Input.SetMouseButton(0, true);
+			PlayerLoop.Step();
+			Input.SetMouseButton(0, false);
+			PlayerLoop.Run(2);
+
+			Assert.Equal(1, box.getParam()[0]);
 		}
 
 		[Fact]

@@ -21,7 +21,7 @@ namespace Game.Tests
 		}
 
 		// A scene object as the Inspector leaves it: its fields are set before its Awake.
-		static T Scene<T>(string name, Action<T> inspector) where T : Component
+		internal static T Scene<T>(string name, Action<T> inspector) where T : Component
 		{
 			var go = new GameObject(name);
 			go.SetActive(false);
@@ -86,7 +86,7 @@ namespace Game.Tests
 		}
 
 		// One rule of the table: a timer counted every frame, the condition "param 0 <cond> 2", the action on param[target].
-		static void Rule(OtherObjectAction o, float time, ActionTriggerConditions cond, ActionTriggerAction act, int target, float value)
+		internal static int Rule(OtherObjectAction o, float time, ActionTriggerConditions cond, ActionTriggerAction act, int target, float value)
 		{
 			int i = o.addActionTrigger(1);
 			o.actionTrigger[i] = ActionTrigger.Touch;
@@ -97,6 +97,7 @@ namespace Game.Tests
 			o.actionTriggerAction[i] = act;
 			o.actionTriggerActionParam[i] = target;
 			o.actionTriggerActionValue[i] = value;
+			return i;
 		}
 
 		// Job 4: a rule table added rule by rule: a 0.2 s timer adds 1 to param 0 while it is below 2,
