@@ -47,8 +47,9 @@ namespace Game.Tests
 			Assert.Equal(0f, cam.transform.position.y, 3);
 		}
 
-		// A box at the view's centre that reacts to the touches of touchCheck; its rule for the trigger sets param 0 to 1.
-		static OtherObjectAction TouchBox(int touchCheck, ActionTrigger trigger)
+		// A box at the view's centre that reacts to the touches of touchCheck (its rule for the trigger sets param 0
+		// to 1), and the mouse pressed at x on the centre line.
+		static OtherObjectAction TouchBox(int touchCheck, ActionTrigger trigger, float x)
 		{
 			new GameObject("Camera", typeof(Camera)).transform.position = new Vector3(0f, 0f, -10f);
 			var box = MessageTests.Scene<OtherObjectAction>("Box", o =>
@@ -61,6 +62,9 @@ namespace Game.Tests
 			box.gameObject.AddComponent<BoxCollider>();
 			StartTests.StartMain();
 			PlayerLoop.Step();
+			Input.SetMousePosition(new Vector3(x, 360f, 0f));
+			Input.SetMouseButton(0, true);
+			PlayerLoop.Step();
 			return box;
 		}
 
@@ -68,11 +72,19 @@ namespace Game.Tests
 		[Fact]
 		public void ClickFiresTheTapRuleOfTheObjectUnderThePointer()
 		{
-			var box = TouchBox(1, ActionTrigger.TAP);
-			Input.SetMousePosition(new Vector3(640f, 360f, 0f));
-			Input.SetMouseButton(0, true);
-			PlayerLoop.Step();
+			var box = TouchBox(1, ActionTrigger.TAP, 640f);
 			Input.SetMouseButton(0, false);
+			PlayerLoop.Run(2);
+
+			Assert.Equal(1, box.getParam()[0]);
+		}
+
+		// A finger pressed beside the box and slid onto it fires its SRIDE rule.
+		[Fact]
+		public void PressBesideAndSlideOntoFiresTheSrideRule()
+		{
+			var box = TouchBox(16, ActionTrigger.SRIDE, 440f);
+			Input.SetMousePosition(new Vector3(640f, 360f, 0f));
 			PlayerLoop.Run(2);
 
 			Assert.Equal(1, box.getParam()[0]);

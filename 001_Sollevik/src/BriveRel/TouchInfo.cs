@@ -4,7 +4,8 @@ namespace BriveRel
 {
 	/// <summary>
 	/// One finger (or the mouse). getStatus gives what happened this frame: -1 nothing, 0 tap,
-	/// 1 double tap, 2 drag, 3 flick, 4 slide, 5 press, 6 release.
+	/// 1 double tap, 2 drag, 3 flick, 4 slide, 5 press, 6 release. A move is a slide while no object
+	/// holds the touch (its lock object), as when the finger slides onto one, and a drag once one does.
 	/// </summary>
 	public class TouchInfo
 	{
@@ -74,7 +75,7 @@ namespace BriveRel
 				flickVec = touchPos - beforePos;
 				beforePos.Set(x, y);
 				moveTime = Time.time;
-				status = 2;
+				status = (lockObject == null) ? 4 : 2;
 				break;
 			case STATUS.RELESE:
 				this.id = -1;
