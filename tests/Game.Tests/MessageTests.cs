@@ -120,6 +120,29 @@ namespace Game.Tests
 			Assert.Equal(new double[] { 2, 7 }, obj.getParam());
 		}
 
+		// Job 4: an HP gauge registered full follows the SetGaugeParam rule its button fires: 30 of 60 draws it half wide.
+		[Fact]
+		public void GaugeRegisteredFullFollowsSetGaugeParamDown()
+		{
+			var gauge = Scene<OtherObjectAction>("Hp", o =>
+			{
+				o.objectKind = GameObjectKind.UI;
+				o.gaugeType = GaugeType.Horizontal;
+				o.gaugeProgress = 1f;
+				o.gameObject.AddComponent<SpriteRenderer>().sprite = Sprite.Create(null, new Rect(0, 0, 200, 20), Vector2.zero);
+				o.addParam(1);
+				o.param[0] = 30;
+				int i = Rule(o, 0f, ActionTriggerConditions.None, ActionTriggerAction.SetGaugeParam, 0, 60);
+				o.actionTrigger[i] = ActionTrigger.NGUI_PRESS;
+				EventDelegate.Add(o.gameObject.AddComponent<UIButton>().onClick, o.onNGUIButton);
+			});
+			PlayerLoop.Run(2);
+			Assert.Equal(1f, gauge.transform.localScale.x);
+			PlayerLoop.Call(gauge.GetComponent<UIButton>(), "OnClick");
+			PlayerLoop.Run(2);
+			Assert.Equal(0.5f, gauge.transform.localScale.x, 3);
+		}
+
 		// Job 4: a zoom pop-up grows the object in; end() shrinks it out, and its close loads the
 		// follow-up object it was handed.
 		[Fact]

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 namespace BriveRel
 {
 	/// <summary>
-	/// The progress (0 to 1) each gauge object shows.
+	/// The progress (0 to 1) each gauge object shows, as outside code sets it through setProgress.
+	/// A gauge registers with 0, no reading, so until then it keeps the progress it is given.
 	/// </summary>
 	public class ProgressControl
 	{
@@ -23,7 +24,7 @@ namespace BriveRel
 		{
 			if (hasObject(obj) != -1) return;
 			gauge.Add(obj);
-			progress.Add(value);
+			progress.Add(0.0f);
 		}
 
 		public int hasObject(OtherObjectActionCore obj)
