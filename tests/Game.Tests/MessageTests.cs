@@ -40,25 +40,36 @@ namespace Game.Tests
 			}
 		}
 
+		// A message system whose window template holds text lines Line0, Line1, … a line height apart.
+		static MessageSystem Messages(int lines, MessageSystemCore.FormFeedType feed, string text)
+		{
+			var window = new GameObject("NormalWindow");
+			window.SetActive(false);
+			for (int i = 0; i < lines; i++)
+			{
+				var line = new GameObject("Line" + i);
+				line.transform.SetParent(window.transform, false);
+				line.transform.localPosition = new Vector3(0f, -i, 0f);
+				line.AddComponent<UILabel>();
+				line.AddComponent<OtherObjectAction>().objectKind = GameObjectKind.TextBox;
+			}
+			return Scene<MessageSystem>("MS", m =>
+			{
+				m.textBoxWindowObjects = new[] { window };
+				m.lineCount = lines;
+				m.formFeed = feed;
+				m.messageObject = new GameObject[1];
+				m.messageFileName = new[] { text };
+			});
+		}
+
 		// Job 3: a message typed into the window's text box page by page; its shake and wait are
 		// queued as message commands that Main runs each frame, and a press on the window skips the shake.
 		[Fact]
 		public void MessageIsTypedPageByPageRunningAndSkippingItsCommands()
 		{
-			var window = new GameObject("NormalWindow");
-			window.SetActive(false);
-			var line = new GameObject("Line0");
-			line.transform.SetParent(window.transform, false);
-			line.AddComponent<UILabel>();
-			line.AddComponent<OtherObjectAction>().objectKind = GameObjectKind.TextBox;
 			const string words = "abcdefghijklmnopqrstuvwxyzabcdefghijklmn";
-			var ms = Scene<MessageSystem>("MS", m =>
-			{
-				m.textBoxWindowObjects = new[] { window };
-				m.formFeed = MessageSystemCore.FormFeedType.CR_LF;
-				m.messageObject = new GameObject[1];
-				m.messageFileName = new[] { "[comm:allSHAKE 0.1 0.1 0 5 ]" + words + "[comm:allWAIT 0.3 ]K\fLM" };
-			});
+			var ms = Messages(1, MessageSystemCore.FormFeedType.CR_LF, "[comm:allSHAKE 0.1 0.1 0 5 ]" + words + "[comm:allWAIT 0.3 ]K\fLM");
 			UILabel label = null;
 			Until(() => (label = ms.GetComponentInChildren<UILabel>()) != null && label.text.Contains("ab"));
 			var box = label.GetComponent<OtherObjectAction>();
@@ -83,6 +94,17 @@ namespace Game.Tests
 			Assert.DoesNotContain("abc", label.text);
 			Until(() => ms == null);
 			Assert.Equal(0, OtherObjectActionCore.getMessageCommandCount);
+		}
+
+		// Job 3: a line break goes on on the window's next line, and the page after it follows.
+		[Fact]
+		public void LineBreakGoesOnOnTheNextLineAndThePageFollows()
+		{
+			var ms = Messages(2, MessageSystemCore.FormFeedType.CR_LF, "ab\ncd\fef");
+			UILabel[] lines = null;
+			Until(() => (lines = ms.GetComponentsInChildren<UILabel>()).Length == 2 && lines[1].text.EndsWith("cd"));
+			Assert.EndsWith("ab", lines[0].text);
+			Until(() => lines[0].text.EndsWith("ef"));
 		}
 
 		// One rule of the table: a timer counted every frame, the condition "param 0 <cond> 2", the action on param[target].

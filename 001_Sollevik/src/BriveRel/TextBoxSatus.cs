@@ -8,7 +8,7 @@ namespace BriveRel
 		PfWait,
 		SkipBlockEnd,
 		WaitCommand,
-		Finish
+		Finish = LfWait
 	}
 
 	public enum TextBoxType
