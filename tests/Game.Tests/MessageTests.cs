@@ -107,6 +107,18 @@ namespace Game.Tests
 			Until(() => lines[0].text.EndsWith("ef"));
 		}
 
+		// Job 3: the Scroll feed, a window's default, scrolls a full window on: its top line box comes back at the
+		// bottom with the next line.
+		[Fact]
+		public void ScrollFeedBringsTheTopLineBackAtTheBottomWithTheNextLine()
+		{
+			var ms = Messages(2, MessageSystemCore.FormFeedType.Scroll, "ab\ncd\nef");
+			UILabel[] lines = null;
+			Until(() => (lines = ms.GetComponentsInChildren<UILabel>()).Length == 2 && lines[0].text.EndsWith("ef"));
+			Assert.Equal(-1f, lines[0].transform.position.y);
+			Assert.EndsWith("cd", lines[1].text);
+		}
+
 		// One rule of the table: a timer counted every frame, the condition "param 0 <cond> 2", the action on param[target].
 		internal static int Rule(OtherObjectAction o, float time, ActionTriggerConditions cond, ActionTriggerAction act, int target, float value)
 		{

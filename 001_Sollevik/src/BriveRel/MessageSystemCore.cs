@@ -839,10 +839,12 @@ public class MessageSystemCore : MonoBehaviour
 			// One slot per line, filled from children named Line0, Line1 and so on. Missing
 			// children leave null slots.
 			textBox = new OtherObjectActionCore[lineCount];
+			basePos = new Vector3[lineCount];
 			for (int i = 0; i < lineCount; i++) {
 				Transform   tc = textWindowObj.transform.Find("Line" + i);
 				if (tc != null) {
 					textBox[i] = tc.GetComponent<OtherObjectActionCore>();
+					basePos[i] = isNGUI ? tc.localPosition : tc.position;
 				}
 			}
 			if (textWindowObj.GetComponent<OtherObjectAction>() != null) {
@@ -1416,10 +1418,12 @@ public class MessageSystemCore : MonoBehaviour
 						var eventTrigger = NGUITools.AddMissingComponent<UIEventTrigger>(textWindowObj);
 						EventDelegate.Set(eventTrigger.onPress, () => _isTextBoxPressed = true);
 						textBox = new OtherObjectActionCore[lineCount];
+						basePos = new Vector3[lineCount];
 						for (int i = 0; i < lineCount; i++) {
 							Transform   tc = textWindowObj.transform.Find("Line" + i);
 							if (tc != null) {
 								textBox[i] = tc.GetComponent<OtherObjectActionCore>();
+								basePos[i] = isNGUI ? tc.localPosition : tc.position;
 							}
 						}
 						
