@@ -21,7 +21,7 @@ namespace Game.Tests
 		}
 
 		// A scene object as the Inspector leaves it: its fields are set before its Awake.
-		static T Scene<T>(string name, Action<T> inspector) where T : Component
+		internal static T Scene<T>(string name, Action<T> inspector) where T : Component
 		{
 			var go = new GameObject(name);
 			go.SetActive(false);
@@ -40,25 +40,36 @@ namespace Game.Tests
 			}
 		}
 
+		// A message system whose window template holds text lines Line0, Line1, … a line height apart.
+		static MessageSystem Messages(int lines, MessageSystemCore.FormFeedType feed, string text)
+		{
+			var window = new GameObject("NormalWindow");
+			window.SetActive(false);
+			for (int i = 0; i < lines; i++)
+			{
+				var line = new GameObject("Line" + i);
+				line.transform.SetParent(window.transform, false);
+				line.transform.localPosition = new Vector3(0f, -i, 0f);
+				line.AddComponent<UILabel>();
+				line.AddComponent<OtherObjectAction>().objectKind = GameObjectKind.TextBox;
+			}
+			return Scene<MessageSystem>("MS", m =>
+			{
+				m.textBoxWindowObjects = new[] { window };
+				m.lineCount = lines;
+				m.formFeed = feed;
+				m.messageObject = new GameObject[1];
+				m.messageFileName = new[] { text };
+			});
+		}
+
 		// Job 3: a message typed into the window's text box page by page; its shake and wait are
 		// queued as message commands that Main runs each frame, and a press on the window skips the shake.
 		[Fact]
 		public void MessageIsTypedPageByPageRunningAndSkippingItsCommands()
 		{
-			var window = new GameObject("NormalWindow");
-			window.SetActive(false);
-			var line = new GameObject("Line0");
-			line.transform.SetParent(window.transform, false);
-			line.AddComponent<UILabel>();
-			line.AddComponent<OtherObjectAction>().objectKind = GameObjectKind.TextBox;
 			const string words = "abcdefghijklmnopqrstuvwxyzabcdefghijklmn";
-			var ms = Scene<MessageSystem>("MS", m =>
-			{
-				m.textBoxWindowObjects = new[] { window };
-				m.formFeed = MessageSystemCore.FormFeedType.CR_LF;
-				m.messageObject = new GameObject[1];
-				m.messageFileName = new[] { "[comm:allSHAKE 0.1 0.1 0 5 ]" + words + "[comm:allWAIT 0.3 ]K\fLM" };
-			});
+			var ms = Messages(1, MessageSystemCore.FormFeedType.CR_LF, "[comm:allSHAKE 0.1 0.1 0 5 ]" + words + "[comm:allWAIT 0.3 ]K\fLM");
 			UILabel label = null;
 			Until(() => (label = ms.GetComponentInChildren<UILabel>()) != null && label.text.Contains("ab"));
 			var box = label.GetComponent<OtherObjectAction>();
@@ -85,8 +96,31 @@ namespace Game.Tests
 			Assert.Equal(0, OtherObjectActionCore.getMessageCommandCount);
 		}
 
+		// Job 3: a line break goes on on the window's next line, and the page after it follows.
+		[Fact]
+		public void LineBreakGoesOnOnTheNextLineAndThePageFollows()
+		{
+			var ms = Messages(2, MessageSystemCore.FormFeedType.CR_LF, "ab\ncd\fef");
+			UILabel[] lines = null;
+			Until(() => (lines = ms.GetComponentsInChildren<UILabel>()).Length == 2 && lines[1].text.EndsWith("cd"));
+			Assert.EndsWith("ab", lines[0].text);
+			Until(() => lines[0].text.EndsWith("ef"));
+		}
+
+		// Job 3: the Scroll feed, a window's default, scrolls a full window on: its top line box comes back at the
+		// bottom with the next line.
+		[Fact]
+		public void ScrollFeedBringsTheTopLineBackAtTheBottomWithTheNextLine()
+		{
+			var ms = Messages(2, MessageSystemCore.FormFeedType.Scroll, "ab\ncd\nef");
+			UILabel[] lines = null;
+			Until(() => (lines = ms.GetComponentsInChildren<UILabel>()).Length == 2 && lines[0].text.EndsWith("ef"));
+			Assert.Equal(-1f, lines[0].transform.position.y);
+			Assert.EndsWith("cd", lines[1].text);
+		}
+
 		// One rule of the table: a timer counted every frame, the condition "param 0 <cond> 2", the action on param[target].
-		static void Rule(OtherObjectAction o, float time, ActionTriggerConditions cond, ActionTriggerAction act, int target, float value)
+		internal static int Rule(OtherObjectAction o, float time, ActionTriggerConditions cond, ActionTriggerAction act, int target, float value)
 		{
 			int i = o.addActionTrigger(1);
 			o.actionTrigger[i] = ActionTrigger.Touch;
@@ -97,6 +131,7 @@ namespace Game.Tests
 			o.actionTriggerAction[i] = act;
 			o.actionTriggerActionParam[i] = target;
 			o.actionTriggerActionValue[i] = value;
+			return i;
 		}
 
 		// Job 4: a rule table added rule by rule: a 0.2 s timer adds 1 to param 0 while it is below 2,
@@ -117,6 +152,29 @@ namespace Game.Tests
 			Until(() => obj.getParam()[1] == 7, 8);
 			PlayerLoop.Run(30);
 			Assert.Equal(new double[] { 2, 7 }, obj.getParam());
+		}
+
+		// Job 4: an HP gauge registered full follows the SetGaugeParam rule its button fires: 30 of 60 draws it half wide.
+		[Fact]
+		public void GaugeRegisteredFullFollowsSetGaugeParamDown()
+		{
+			var gauge = Scene<OtherObjectAction>("Hp", o =>
+			{
+				o.objectKind = GameObjectKind.UI;
+				o.gaugeType = GaugeType.Horizontal;
+				o.gaugeProgress = 1f;
+				o.gameObject.AddComponent<SpriteRenderer>().sprite = Sprite.Create(null, new Rect(0, 0, 200, 20), Vector2.zero);
+				o.addParam(1);
+				o.param[0] = 30;
+				int i = Rule(o, 0f, ActionTriggerConditions.None, ActionTriggerAction.SetGaugeParam, 0, 60);
+				o.actionTrigger[i] = ActionTrigger.NGUI_PRESS;
+				EventDelegate.Add(o.gameObject.AddComponent<UIButton>().onClick, o.onNGUIButton);
+			});
+			PlayerLoop.Run(2);
+			Assert.Equal(1f, gauge.transform.localScale.x);
+			PlayerLoop.Call(gauge.GetComponent<UIButton>(), "OnClick");
+			PlayerLoop.Run(2);
+			Assert.Equal(0.5f, gauge.transform.localScale.x, 3);
 		}
 
 		// Job 4: a zoom pop-up grows the object in; end() shrinks it out, and its close loads the
