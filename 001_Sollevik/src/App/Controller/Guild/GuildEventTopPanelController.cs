@@ -50,9 +50,8 @@ namespace App.Controller.Guild
 
 		private readonly Dictionary<int, GuildEventAreaController> markers = new Dictionary<int, GuildEventAreaController>();
 
-		private readonly List<GameObject> roads = new List<GameObject>();
-
-		private readonly List<GameObject> gates = new List<GameObject>();
+		// The gates and roads of the last map, laid anew with each.
+		private readonly List<GameObject> laid = new List<GameObject>();
 
 		/// <summary>
 		/// Asks for the own user and guild anew, since who may spend the keys can change, then for the map.
@@ -141,11 +140,11 @@ namespace App.Controller.Guild
 
 			var response = client.GetResult();
 			var areas = response.areas ?? new GuildEventArea[0];
-			foreach (var gate in gates)
+			foreach (var laidObject in laid)
 			{
-				Destroy(gate);
+				Destroy(laidObject);
 			}
-			gates.Clear();
+			laid.Clear();
 			foreach (var area in areas)
 			{
 				GuildEventAreaController marker;
@@ -165,17 +164,12 @@ namespace App.Controller.Guild
 					gate.transform.SetParent(marker.transform, false);
 					gate.gameObject.SetActive(true);
 					EventDelegate.Set(gate.onClick, () => keyDialog.OnClickGuildEventStagePopup(area, stage));
-					gates.Add(gate.gameObject);
+					laid.Add(gate.gameObject);
 				}
 			}
-			foreach (var road in roads)
-			{
-				Destroy(road);
-			}
-			roads.Clear();
 			foreach (var point in response.roads ?? new GuildEventRoadPoint[0])
 			{
-				roads.Add(areaPrefab.CreateRoad(point));
+				laid.Add(areaPrefab.CreateRoad(point));
 			}
 			Global.FeatureService.guildEventArea = System.Array.Find(areas, a => a.id == response.area_id);
 		}
