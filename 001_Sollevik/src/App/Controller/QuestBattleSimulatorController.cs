@@ -488,14 +488,18 @@ namespace App.Controller
 
 			if (character.Model.Param.IsPlayer) {
 				// プレイヤーの動作
-				this.GetClientCharacterFromServerCharacter (character).SendEvent (clientSkill, BattleClient.Logic.Event.CharacterEvent.OnSelectCommand);
+				if (clientSkill != null) {
+					this.GetClientCharacterFromServerCharacter (character).SendEvent (clientSkill, BattleClient.Logic.Event.CharacterEvent.OnSelectCommand);
+				}
 
 				character.UseSkill (skill.Model.Data.id, false);
 			} else {
 				// モンスターの動作
 				character.UseSkill (skill.Model.Data.id, false, this.GetServerCharacterFromClientCharacter (this.currentPlayer));
 			}
-			clientSkill.Model.ClearWaitTime ();
+			if (clientSkill != null) {
+				clientSkill.Model.ClearWaitTime ();
+			}
 		}
 
 		public List<BattleServer.Logic.BattleCharacter> GetAllBattleCharacters ()

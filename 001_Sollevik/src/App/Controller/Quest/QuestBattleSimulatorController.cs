@@ -506,7 +506,7 @@ namespace App.Controller.Quest
 				character.UseSkill(skill.Model.Data.id, false, servercharafromclient);
 			}
 			
-			clientSkill.Model.ClearWaitTime();
+			if (clientSkill != null) clientSkill.Model.ClearWaitTime();
 		}
 		
 		public List<BattleServer.Logic.BattleCharacter> GetAllBattleCharacters()
