@@ -234,6 +234,39 @@ namespace Game.Tests
 			Assert.DoesNotContain("POST /shop/premiumbuy id=p4&count=1", Requests);
 		}
 
+		[Fact]
+		public void TooFewOrbsOfferTheShopRestoreNothingAndLeaveTheConfirmUsable()
+		{
+			DialogPrefab<ShopConfirmDialogController>(SceneManager.Prefabs.OrbConfirmDialog);
+			DialogPrefab<ConfirmDialogController>(SceneManager.Prefabs.ConfirmDialog);
+			Func<IEnumerator> process = () => new ArrayList().GetEnumerator();
+			ServiceTests.Run(Global.SceneManager.ShowAndWaitDialog(SceneManager.Prefabs.OrbConfirmDialog, ControllerRequest.Create(new object[]
+				{ "process", process, "point", 50, "orb", 60, "name", "AP" })));
+			var dialog = (ShopConfirmDialogController)Global.SceneManager.FindDialog(SceneManager.Prefabs.OrbConfirmDialog);
+			var stack = ConfirmDialogManager.Instance.controllerStack;
+
+			// 50 orbs for a 60-orb restore: the failure confirm, declined, leaves the dialog open and its buttons on.
+			Global.UserService.OwnUser.orb = 50;
+			DeclineFailure(stack, dialog.OnClickBuyButton());
+			Assert.True(dialog.closeDialogButton.buttonEnabled);
+			Assert.True(dialog.gameObject.activeSelf);
+
+			// 70 orbs pay one restore but not the 80 that fill the AP up.
+			Global.UserService.OwnUser.orb = 70;
+			DeclineFailure(stack, dialog.OnClickAllButton());
+			Assert.DoesNotContain(Requests, request => request.StartsWith("POST /shop/restore"));
+		}
+
+		static void DeclineFailure(List<ControllerRequest> stack, IEnumerator click)
+		{
+			int shown = stack.Count;
+			CoroutineWrapper.BeginCoroutine(click);
+			ServiceTests.Until(() => stack.Count > shown && Global.SceneManager.DialogIsActive(SceneManager.Prefabs.ConfirmDialog) && !Global.SceneManager.dialogLoading);
+			Assert.Equal("ShopDialogFailedTitle", stack[shown].Get<string>("TitleText"));
+			((ConfirmDialogController)Global.SceneManager.FindDialog(SceneManager.Prefabs.ConfirmDialog)).OnClickNoButton();
+			ServiceTests.Until(() => stack.Count == shown);
+		}
+
 		// Opens the shop on its premium tab and buys the direct package through its confirm.
 		void BuyDirectPackage()
 		{

@@ -109,6 +109,7 @@ namespace App.Controller.Shop
             if (Global.UserService.OwnUser.orb < int.Parse(orb.text))
             {
                 yield return CoroutineWrapper.BeginCoroutine(ShowShop(), null);
+                closeDialogButton.buttonEnabled = true;
                 yield break;
             }
             if (typeName == "AP")
@@ -138,7 +139,7 @@ namespace App.Controller.Shop
             }
             closeDialogButton.buttonEnabled = false;
 
-            if (Global.UserService.OwnUser.orb >= int.Parse(orb.text))
+            if (Global.UserService.OwnUser.orb >= int.Parse(allOrb.text))
             {
                 ShopService servise = new ShopService();
                 // The fill-all request passes 0, where a single buy passes point.
