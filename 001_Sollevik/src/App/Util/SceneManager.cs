@@ -346,7 +346,7 @@ namespace App.Util {
 		}
 		
 		protected System.Collections.IEnumerator CallLoadDialog(DialogController controller, App.Controller.ControllerRequest request = null, bool useBackground = true) {
-			if(usingCurrentDialogs){//閉じる時はこっちが走ります
+			while(usingCurrentDialogs){//閉じる時はこっちが走ります
 				yield return 0;
 			}
 
