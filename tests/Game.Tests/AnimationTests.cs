@@ -39,6 +39,12 @@ namespace Game.Tests
 			PlayerLoop.Run(60);
 			Assert.False(player.isPlaying(0));
 			Assert.True(anim.IsPlaying("idle"));
+
+			// Stopped and played again, the clip chosen last comes back.
+			player.play(1);
+			player.stop();
+			player.rePlay();
+			Assert.True(anim.IsPlaying("attack"));
 		}
 
 		[Fact]

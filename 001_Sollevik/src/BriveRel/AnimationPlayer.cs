@@ -119,9 +119,8 @@ namespace BriveRel
             {
                 return;
             }
-            // Play without a clip name plays the Animation's default clip, which need not be the
-            // clip last chosen by play.
-            animation.Play();
+            // Play resumes the clip last chosen by play.
+            animation.Play(animLabel[animCurrent]);
         }
 
         /// <summary>
