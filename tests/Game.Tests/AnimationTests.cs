@@ -69,6 +69,13 @@ namespace Game.Tests
 			PlayerLoop.Run(30);
 			Assert.False(player.isPlaying());
 			Assert.Equal(0.5f, player.getPlayTime(), 2);
+
+			// Labels without forced states: each state is changed to by its label.
+			var plain = new AnimatorPlayer();
+			plain.setStateLabel(new[] { "Idle", "Attack" });
+			Assert.True(plain.initialize(owner));
+			plain.check();
+			Assert.Equal(0, plain.isCurrent());
 		}
 	}
 }

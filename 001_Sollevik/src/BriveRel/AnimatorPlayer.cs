@@ -297,7 +297,7 @@ namespace BriveRel
                 {
                     if (currentAnimatorStateNumber >= 0 && currentAnimatorStateNumber < animatorStateLabel.Length)
                     {
-                        flag = forcedState[currentAnimatorStateNumber];
+                        flag = forcedState != null && currentAnimatorStateNumber < forcedState.Length && forcedState[currentAnimatorStateNumber];
                     }
                 }
             }
@@ -451,7 +451,7 @@ namespace BriveRel
                 {
                     if (currentAnimatorStateNumber >= 0 && currentAnimatorStateNumber < animatorStateLabel.Length)
                     {
-                        flag = forcedState[currentAnimatorStateNumber];
+                        flag = forcedState != null && currentAnimatorStateNumber < forcedState.Length && forcedState[currentAnimatorStateNumber];
                     }
                 }
             }
@@ -495,7 +495,7 @@ namespace BriveRel
                 {
                     if (currentAnimatorStateNumber >= 0 && currentAnimatorStateNumber < animatorStateLabel.Length)
                     {
-                        flag = forcedState[currentAnimatorStateNumber];
+                        flag = forcedState != null && currentAnimatorStateNumber < forcedState.Length && forcedState[currentAnimatorStateNumber];
                     }
                 }
             }
@@ -589,7 +589,7 @@ namespace BriveRel
                         }
 
                     }
-                    else if (lengthTimeBak != stateInfoCurrent.length)
+                    else
                     {
                         currentAnimatorStateNumberBak = currentAnimatorStateNumber;
                         lengthTimeBak = stateInfoCurrent.length;
@@ -664,6 +664,11 @@ namespace BriveRel
                 return -1;
             }
             if (animatorLayerName == null)
+            {
+                return -1;
+            }
+
+            if (animatorStateLabelHash == null)
             {
                 return -1;
             }
@@ -780,7 +785,7 @@ namespace BriveRel
                 {
                     if (currentAnimatorStateNumber >= 0 && currentAnimatorStateNumber < animatorStateLabel.Length)
                     {
-                        flag = forcedState[currentAnimatorStateNumber];
+                        flag = forcedState != null && currentAnimatorStateNumber < forcedState.Length && forcedState[currentAnimatorStateNumber];
                     }
                 }
             }
@@ -836,7 +841,7 @@ namespace BriveRel
                 {
                     if (currentAnimatorStateNumber >= 0 && currentAnimatorStateNumber < animatorStateLabel.Length)
                     {
-                        flag = forcedState[currentAnimatorStateNumber];
+                        flag = forcedState != null && currentAnimatorStateNumber < forcedState.Length && forcedState[currentAnimatorStateNumber];
                     }
                 }
             }
