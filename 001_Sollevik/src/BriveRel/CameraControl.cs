@@ -1537,6 +1537,12 @@ namespace BriveRel
 				{
 					if (processNumber == 0)
 					{
+						if (touch == null)
+						{
+							fActive = false;
+							processNumber = 0;
+							return;
+						}
 						float val1 = 0.0f;
 						float val2 = 0.0f;
 						if (flickRollDistance > 0.0f)
