@@ -827,7 +827,7 @@ public class FileSystem
 			//PC環境でのみデバック用に取得するファイルが存在する可能性を持たせる
 			string fileroot = getDevelopDataFolderPath;
 			if((UnityEngine.Application.isEditor == true) || (DeviceInfo.Instance.getOSType == OSType.WINDOWS) || (DeviceInfo.Instance.getOSType == OSType.WIN64) || (DeviceInfo.Instance.getOSType == OSType.MAC)) {
-				fileroot = fileroot + "Scenario/Script";
+				fileroot = fileroot + "Scenario/Script/";
 				createFolder(fileroot, PathType.Direct);
 			}
 			return fileroot;
