@@ -63,6 +63,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AUrlTableEndingInANewlineStartsAlike()
+		{
+			var resources = Path.Combine(persistent, "Assets", "BriveRel", "Menu", "Resources");
+			Directory.CreateDirectory(resources);
+			File.WriteAllText(Path.Combine(resources, "httpURL.txt"), "api,http://127.0.0.1:18080,\n");
+			Application.dataPath = Path.Combine(persistent, "Assets");
+			StartMain();
+			PlayerLoop.Run(3);
+
+			Assert.True(MainSystemCore.Instance.getInitialize);
+			Assert.Equal(new[] { "http://127.0.0.1:18080" }, MainSystemCore.Instance.httpURL);
+		}
+
+		[Fact]
 		public void FirstLoadingSpawnsOneObjectAFrameShowsTheLoadingViewThenFadesIn()
 		{
 			var fade = Child(new GameObject("FadeNGUI"), "Fade").AddComponent<SpriteRenderer>();

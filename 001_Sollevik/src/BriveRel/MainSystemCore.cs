@@ -201,6 +201,10 @@ namespace BriveRel
 
                 for (int i = 0; i < ch.Length; i++)
                 {
+                    if (num / 2 >= httpURLSize)
+                    {
+                        break;
+                    }
                     if (ch[i] == ',')
                     {
                         // A field written as the literal NULL is stored as null. The check runs
@@ -862,7 +866,7 @@ namespace BriveRel
         }
 
         /// <summary>
-        /// Decodes image bytes and pads the result to power-of-two sizes between 16 and 2048.
+        /// Decodes image bytes and pads the result to power-of-two sizes of at least 16.
         /// Example: 300x100 becomes 512x128. Null or empty input gives null and a zero native size.
         /// </summary>
         public Texture2D createTexture(byte[] buff)
@@ -890,8 +894,8 @@ namespace BriveRel
             textureNativeSize.x = texture.width;
             textureNativeSize.y = texture.height;
 
-            int w = 100;
-            int h = 100;
+            int w = Mathf.NextPowerOfTwo(texture.width);
+            int h = Mathf.NextPowerOfTwo(texture.height);
 
             for (int i = 4; i < 12; i++)
             {
@@ -1027,7 +1031,10 @@ namespace BriveRel
                     fadeVec.z -= 0.1f;
                     splashObj.transform.position = fadeVec;
                     tra = mainObject.transform.FindChild(UI_CAMERA_NAME);
-                    GameObjectMGR.Instance.setParentObject(splashObj, tra.gameObject);
+                    if (tra != null)
+                    {
+                        GameObjectMGR.Instance.setParentObject(splashObj, tra.gameObject);
+                    }
                 }
                 else
                 {
@@ -1112,7 +1119,10 @@ namespace BriveRel
                                 fadeVec.z -= 0.1f;
                                 splashObj.transform.position = fadeVec;
                                 Transform tra = mainObject.transform.FindChild(UI_CAMERA_NAME);
-                                GameObjectMGR.Instance.setParentObject(splashObj, tra.gameObject);
+                                if (tra != null)
+                                {
+                                    GameObjectMGR.Instance.setParentObject(splashObj, tra.gameObject);
+                                }
                             }
                             else
                             {
