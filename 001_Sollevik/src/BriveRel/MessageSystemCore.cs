@@ -1087,10 +1087,24 @@ public class MessageSystemCore : MonoBehaviour
       objAction.setColor(color);
     }
 
+    int next = count + (objAction != null ? 1 : 0);
     for (int i = 0; i < obj.transform.childCount; ++i)
     {
-      setColorFade(obj.transform.GetChild(i).gameObject, list, magni, count + 1);
+      GameObject child = obj.transform.GetChild(i).gameObject;
+      setColorFade(child, list, magni, next);
+      next += countColorFade(child);
     }
+  }
+
+	private int countColorFade(GameObject obj)
+  {
+    if (obj == null) return 0;
+    int n = obj.GetComponent<OtherObjectAction>() != null ? 1 : 0;
+    for (int i = 0; i < obj.transform.childCount; ++i)
+    {
+      n += countColorFade(obj.transform.GetChild(i).gameObject);
+    }
+    return n;
   }
 
 	bool _isTextBoxPressed;
@@ -1760,6 +1774,7 @@ public class MessageSystemCore : MonoBehaviour
 					if (textAuto) {
 						textAutoFormFeedATime += Time.deltaTime;
 						if (textAutoFormFeedATime >= textAutoFormFeedTime) {
+							textAutoFormFeedATime = 0;
 							process = 4;
 						}
 					} else if (fAutoMode) {
