@@ -682,6 +682,9 @@ namespace BriveRel {
 							// Time since the last colour switch.
 							param[9] = 0.0f;
 
+							// Total blink time.
+							param[10] = 0.0f;
+
 							processNum++;
 						// 処理
 						} else if( processNum == 1 ) {
@@ -722,9 +725,9 @@ namespace BriveRel {
 							} // if
 
 							// 点滅時間加算
-							param[3] += Time.deltaTime;
+							param[10] += Time.deltaTime;
 							// 規定時間が終了したのでブリンク終了
-							if( param[3] >= time ) {
+							if( param[10] >= time ) {
 								// 元の色に変更
 								if( procObj != null ) {
 									procObj.setObjectColor( obj, new Color( param[4], param[5], param[6], param[7] ) );
