@@ -135,23 +135,24 @@ namespace Game.Tests
 		}
 
 		// Job 4: a rule table added rule by rule: a 0.2 s timer adds 1 to param 0 while it is below 2,
-		// and a second rule sets param 1 to 7 once param 0 equals 2.
+		// a second rule sets param 1 to 7 once param 0 equals 2, and a third copies param 1 into param 2 then.
 		[Fact]
 		public void TimerRuleActsWhileItsConditionHolds()
 		{
 			var obj = Scene<OtherObjectAction>("Counter", o =>
 			{
-				o.addParam(2);
+				o.addParam(3);
 				Rule(o, 0.2f, ActionTriggerConditions.Less, ActionTriggerAction.AddValue, 0, 1);
 				Rule(o, 0f, ActionTriggerConditions.Equal, ActionTriggerAction.SetValue, 1, 7);
+				Rule(o, 0f, ActionTriggerConditions.Equal, ActionTriggerAction.SetParam, 2, 1);
 			});
 			PlayerLoop.Run(4);
-			Assert.Equal(new double[] { 0, 0 }, obj.getParam());
+			Assert.Equal(new double[] { 0, 0, 0 }, obj.getParam());
 			Until(() => obj.getParam()[0] == 1, 5);
 			Assert.Equal(0, obj.getParam()[1]);
 			Until(() => obj.getParam()[1] == 7, 8);
 			PlayerLoop.Run(30);
-			Assert.Equal(new double[] { 2, 7 }, obj.getParam());
+			Assert.Equal(new double[] { 2, 7, 7 }, obj.getParam());
 		}
 
 		// Job 4: an HP gauge registered full follows the SetGaugeParam rule its button fires: 30 of 60 draws it half wide.

@@ -441,14 +441,14 @@ public partial class OtherObjectActionCore : MonoBehaviour
 					break;
 				case ActionTriggerAction.SetParam:
 					// The value must be a valid parameter index other than the target. The
-					// truncated index number itself is what gets stored.
+					// value stored at the truncated index is what gets copied.
 					if ((int)actionTriggerActionValue[i] < 0 || (int)actionTriggerActionValue[i] >= paramSize) {
 						break;
 					}
 					if ((int)actionTriggerActionValue[i] == actionTriggerActionParam[i]) {
 						break;
 					}
-					param[actionTriggerActionParam[i]] = (int)actionTriggerActionValue[i];
+					param[actionTriggerActionParam[i]] = param[(int)actionTriggerActionValue[i]];
 					break;
 				case ActionTriggerAction.SetDataMap:
 					break;
