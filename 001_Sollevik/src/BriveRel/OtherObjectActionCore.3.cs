@@ -452,6 +452,8 @@ namespace BriveRel
                     createSize.x = tex.width;
                     createSize.y = tex.height;
                 }
+                createSize.x = Mathf.Min(createSize.x, tex.width);
+                createSize.y = Mathf.Min(createSize.y, tex.height);
 
                 base.gameObject.GetComponent<SpriteRenderer>().sprite =
                     Sprite.Create(tex, new Rect(0, 0, createSize.x, createSize.y), new Vector2(0.5f, 0.5f), OtherObjectActionCore.PIXEL_TO_UNIT);
