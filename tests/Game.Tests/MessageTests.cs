@@ -119,6 +119,14 @@ namespace Game.Tests
 			Assert.EndsWith("cd", lines[1].text);
 		}
 
+		// Job 3: a log command closing the text is run, and the message ends.
+		[Fact]
+		public void ALogCommandClosingTheTextEndsTheMessage()
+		{
+			var ms = Messages(1, MessageSystemCore.FormFeedType.CR_LF, "ab[comm:mesLOG ]");
+			Until(() => ms == null);
+		}
+
 		// One rule of the table: a timer counted every frame, the condition "param 0 <cond> 2", the action on param[target].
 		internal static int Rule(OtherObjectAction o, float time, ActionTriggerConditions cond, ActionTriggerAction act, int target, float value)
 		{

@@ -2281,6 +2281,7 @@ public partial class OtherObjectActionCore : MonoBehaviour
 											loop = false;
 										}else break;
 										i = getResultOffset();
+										Sy.Util.SyAudio.PlaySE(seStr);
 									}
 									break;
 								}
@@ -2495,7 +2496,7 @@ public partial class OtherObjectActionCore : MonoBehaviour
 							// skipped, so the logged text starts on the next line.
 							if(fLog == true){
 								/*改行文字の場合はスキップしておく*/
-								if(str[textBoxOffset + textBoxStrCount] == '\n'){
+								if(textBoxOffset + textBoxStrCount < str.Length && str[textBoxOffset + textBoxStrCount] == '\n'){
 									setMessageLogOffset(null, textBoxStrCount + 1);
 								}else{
 									setMessageLogOffset(null, textBoxStrCount);
