@@ -517,17 +517,19 @@ namespace BriveRel {
                 if (popupAnimSequenceNumber == null || popupAnimSequenceNumber.Length == 0) {
                     break;
                 }
-                animSequenceCurrent = 0;
+                popupAnimSequenceCurrent = 0;
                 int play = popupAnimSequenceNumber[popupAnimSequenceCurrent++];
                 // Leading entries outside the clip range are stepped over until one fits or the
                 // list ends.
                 while (play < 0 || play >= animationPlayer.getCount()) {
-                    play = popupAnimSequenceNumber[popupAnimSequenceCurrent++];
                     if (popupAnimSequenceCurrent >= popupAnimSequenceNumber.Length) {
                         break;
                     }
+                    play = popupAnimSequenceNumber[popupAnimSequenceCurrent++];
                 }
-                animationPlayer.play(play, 1.0f);
+                if (play >= 0 && play < animationPlayer.getCount()) {
+                    animationPlayer.play(play, 1.0f);
+                }
                 break;
             case ExecutePopUpAction.Animator:
                 if (animPlayer == null || 
