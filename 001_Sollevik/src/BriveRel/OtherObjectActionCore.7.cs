@@ -187,7 +187,7 @@ namespace BriveRel
 				}
 				// 小数点が存在しない場合.
 				if(strDigit[1] == 0) {
-					str = ((int)param).ToString();
+					str = ((int)double.Parse(str)).ToString();
 				}
 				if(strDigit[0] > dispDigit[0]) {
 					str.Substring(0, strDigit[0] - dispDigit[0]);
@@ -438,15 +438,21 @@ namespace BriveRel
 					if(workProcessNumber != -1) break;
 					if(animationPlayer == null) break;
 					if(animationPlayer.isPlaying()) break;
+					if(animSequenceNumber == null || animSequenceNumber.Length == 0) break;
 					workProcessNumber = 0;
 					animSequenceCurrent = 0;
 					int playNumber = animSequenceNumber[animSequenceCurrent++];
 					while(playNumber < 0 || playNumber >= animationPlayer.getCount()) {
+						if(animSequenceCurrent >= animSequenceNumber.Length) break;
 						playNumber = animSequenceNumber[animSequenceCurrent++];
 						if(animSequenceCurrent >= animSequenceNumber.Length) {
 							workProcessNumber++;
 							break;
 						}
+					}
+					if(playNumber < 0 || playNumber >= animationPlayer.getCount()) {
+						workProcessNumber = -1;
+						break;
 					}
 					animationPlayer.play(playNumber, 1.0F);
 					GameObjectMGR.Instance.setTouchObject(true);
@@ -556,7 +562,7 @@ namespace BriveRel
 			if(tr != null && tr.Length > 0) {
 				return tr[0].color;
 			}
-			if(obj.transform.GetComponent<Renderer>().material != null) {
+			if(obj.transform.GetComponent<Renderer>() != null && obj.transform.GetComponent<Renderer>().material != null) {
 				return obj.transform.GetComponent<Renderer>().material.color;
 			}
 			return Color.white;
@@ -572,7 +578,7 @@ namespace BriveRel
 				TextMesh[] tr = obj.GetComponents<TextMesh>();
 				if (tr != null && tr.Length > 0) {
 					tr[0].color = col;
-				} else if (obj.transform.GetComponent<Renderer>().material != null) {
+				} else if (obj.transform.GetComponent<Renderer>() != null && obj.transform.GetComponent<Renderer>().material != null) {
 					obj.transform.GetComponent<Renderer>().material.color = col;
 				}
 			}
