@@ -464,11 +464,12 @@ namespace BriveRel
                         } else {
                             int n = popupAnimSequenceNumber[popupAnimSequenceCurrent++];
                             while ( n < 0 || n >= animationPlayer.getCount() ) {
-                                n = popupAnimSequenceNumber[popupAnimSequenceCurrent++];
                                 if ( popupAnimSequenceCurrent >= popupAnimSequenceNumber.Length )
                                     break;
+                                n = popupAnimSequenceNumber[popupAnimSequenceCurrent++];
                             }
-                            animationPlayer.play(n);
+                            if ( n >= 0 && n < animationPlayer.getCount() )
+                                animationPlayer.play(n);
                         }
                     }
                     break;
@@ -756,11 +757,12 @@ namespace BriveRel
                             }
                             int n = popupAnimSequenceNumber[popupAnimSequenceCurrent--];
                             while ( n < 0 || n >= animationPlayer.getCount() ) {
-                                n = popupAnimSequenceNumber[popupAnimSequenceCurrent--];
                                 if ( popupAnimSequenceCurrent < 0 )
                                     break;
+                                n = popupAnimSequenceNumber[popupAnimSequenceCurrent--];
                             }
-                            animationPlayer.play(n);
+                            if ( n >= 0 && n < animationPlayer.getCount() )
+                                animationPlayer.play(n);
                         } else {
                             close();
                         }
@@ -870,7 +872,7 @@ namespace BriveRel
                                 px = (int)ps.x;
                                 break;
                             case ScreenAnchor.Right:
-                                px = (int)ps.x - spriteRenderWidth / 2;
+                                px = (int)ps.x + spriteRenderWidth / 2;
                                 break;
                             }
                             int spx = (int)(textPos.x / FONT_PIXEL_TO_UNIT / UICameraMGR.Instance.getProjectionSizeWidth() * SafeScreen.width);
@@ -1542,13 +1544,14 @@ namespace BriveRel
                             // fires next frame.
                             int n = animSequenceNumber[animSequenceCurrent++];
                             while ( n < 0 || n >= animationPlayer.getCount() ) {
-                                n = animSequenceNumber[animSequenceCurrent++];
                                 if ( animSequenceCurrent >= animSequenceNumber.Length ) {
                                     workProcessNumber++;
                                     break;
                                 }
+                                n = animSequenceNumber[animSequenceCurrent++];
                             }
-                            animationPlayer.play(n);
+                            if ( n >= 0 && n < animationPlayer.getCount() )
+                                animationPlayer.play(n);
                             GameObjectMGR.Instance.setTouchObject(true);
                             touchStatusNum = info.getStatus();
                             fSound = true;
@@ -1685,13 +1688,13 @@ namespace BriveRel
                     case TouchControl.ActionSrideMoveV:
                     case TouchControl.ActionSrideMoveHV:
                         // Phase 0 picks the axis that decides when the glide slows and stops:
-                        // horizontal when work[6] is 0, vertical when it is 1. The choice is a
-                        // signed comparison, work[0] < work[3]. work[7] and work[8] keep the
+                        // horizontal when work[6] is 0, vertical when it is 1. The choice compares
+                        // magnitudes, |work[0]| < |work[3]|. work[7] and work[8] keep the
                         // starting velocity signs.
                         switch ( workProcessNumber ) {
                         case 0:
                             work[6] = 0.0f;
-                            if ( work[0] < work[3] ) {
+                            if ( Mathf.Abs(work[0]) < Mathf.Abs(work[3]) ) {
                                 work[6] = 1.0f;
                             }
                             work[7] = work[0];
@@ -1778,13 +1781,14 @@ namespace BriveRel
                             } else {
                                 int n2 = animSequenceNumber[animSequenceCurrent++];
                                 while ( n2 < 0 || n2 >= animationPlayer.getCount() ) {
-                                    n2 = animSequenceNumber[animSequenceCurrent++];
                                     if ( animSequenceCurrent >= animSequenceNumber.Length ) {
                                         workProcessNumber++;
                                         break;
                                     }
+                                    n2 = animSequenceNumber[animSequenceCurrent++];
                                 }
-                                animationPlayer.play(n2);
+                                if ( n2 >= 0 && n2 < animationPlayer.getCount() )
+                                    animationPlayer.play(n2);
                             }
                             break;
                         case 1:
