@@ -291,7 +291,7 @@ namespace BriveRel
 
 						case 14:
 	                        {
-	                            if (obj == null)
+	                            if (vec == null || obj == null)
 	                            {
 	                                return;
 	                            }
