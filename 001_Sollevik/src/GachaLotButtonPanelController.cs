@@ -56,6 +56,8 @@ public class GachaLotButtonPanelController : MonoBehaviour
     /// </summary>
     public void InitializeContents(Gacha gacha)
     {
+        this.limited.gameObject.SetActive(false);
+
         if (gacha.IsWeaponGacha)
         {
             this.InitializeWeaponOrArmor(gacha);
@@ -109,7 +111,7 @@ public class GachaLotButtonPanelController : MonoBehaviour
             }
         }
 
-        // Only weapon and armor gachas set the limited panel; other kinds leave it as it was.
+        // Only weapon and armor gachas set the limited panel; other kinds keep it hidden.
         if (orbPayInfo == null)
         {
             this.limited.gameObject.SetActive(false);
