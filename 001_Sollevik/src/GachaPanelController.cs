@@ -224,10 +224,10 @@ public class GachaPanelController : MonoBehaviour
 	{
 		foreach (var responseGacha in Global.GachaService.gachas)
 		{
-			var item = contents.FirstOrDefault(a => a.Gacha.id == responseGacha.id);
-			if (item == null) continue;
+			var items = contents.Where(a => a.Gacha.id == responseGacha.id).ToList();
+			if (items.Count == 0) continue;
 
-			item.Initialize(this, responseGacha);
+			foreach (var item in items) item.Initialize(this, responseGacha);
 
 			if (responseGacha.id == this.gacha.id)
 			{
@@ -558,7 +558,7 @@ public class GachaPanelController : MonoBehaviour
 	{
 		if (!ClickEnabled) return;
 
-		var index = 0;
+		var index = 1;
 		// Relies on the selected banner not being the first or last child, or the index runs off
 		// the ends. The Rotate in OnComplete moves the selected banner back to its previous child
 		// index, which keeps that true.

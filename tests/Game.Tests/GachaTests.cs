@@ -244,6 +244,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void OneDrawRepeatedTurnsBothWays()
+		{
+			Reply("/gacha/list", "{\"gachas\":[" + Blades + "]}");
+			var panel = Open();
+			Assert.Equal(3, SceneManagerTests.Field<GameObject>(Banners(panel), "contentRoot").transform.childCount);
+
+			Banners(panel).OnClickRotateGachaBannerButton(false);
+			PlayerLoop.Step();
+			Next(panel);
+			Assert.Equal(1, Banners(panel).GachaContent.id);
+		}
+
+		[Fact]
 		public void DrawButtonsShowCostMedalsTicketsAndTimes()
 		{
 			var panel = Open();
