@@ -1110,7 +1110,7 @@ public class MainSystem : MainSystemCore
 			for (int j=0; j<dict.Keys.Count; ++j)
 			{
 				path = save_path;
-				if (!key.StartsWith(path + p[j]))
+				if (dict[p[j]] == null || !key.StartsWith(path + p[j]))
 				{
 					continue;
 				}
@@ -1430,6 +1430,10 @@ public class MainSystem : MainSystemCore
 			{
 				//データの加算
 				object objData = getDictionaryKeyValue(dict, objkey);
+				if (objData == null)
+				{
+					break;
+				}
 				// Adding requires a numeric value even for a string target, where the value is
 				// appended. Stored 5 with "3" gives 8; stored "ab" with "3" gives "ab3". A stored
 				// type not listed here is left unchanged.
@@ -1558,6 +1562,10 @@ public class MainSystem : MainSystemCore
 			{
 				//データの加算
 				object objData = getJsonValue(dict, objkey);
+				if (objData == null)
+				{
+					break;
+				}
 				if (fAdd)
 				{
 					if (checkNumericalValueString(value))
@@ -1836,8 +1844,8 @@ public class MainSystem : MainSystemCore
 		string result = string.Empty;
 		
 		// '+', '-' and '*' each take their own slot, and every run of other characters takes one
-		// slot. So "10+2" splits into "10", "+", "2". The array has 20 slots in all.
-		string[] writestr = new string[20];
+		// slot. So "10+2" splits into "10", "+", "2". The array has one slot per character.
+		string[] writestr = new string[key.Length];
 		int calinum = 0;
 		char[] str = key.ToCharArray();
 		bool calNum = false;

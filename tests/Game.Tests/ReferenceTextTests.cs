@@ -12,6 +12,7 @@ namespace Game.Tests
 		readonly Dictionary<string, object> data = new Dictionary<string, object>
 		{
 			{ "name", "Rein" },
+			{ "title", null },
 			{ "gold", 120L },
 			{ "party", new List<object> { new Dictionary<string, object> { { "hp", 35L } }, new Dictionary<string, object> { { "hp", 8L } } } },
 		};
@@ -29,6 +30,8 @@ namespace Game.Tests
 			Assert.Equal("8", core.convertReferenceText(data, "*JL(party[1].hp)"));
 			Assert.Equal("86", core.convertReferenceText(data, "*JL(party[0].hp)+8*2"));
 			Assert.Equal("left ", core.convertReferenceText(data, "left *J(missing)"));
+			Assert.Equal("left ", core.convertReferenceText(data, "left *JL(title)"));
+			Assert.Equal("12", core.convertReferenceText(data, "1+1+1+1+1+1+1+1+1+1+1+1"));
 		}
 
 		[Fact]
@@ -41,6 +44,10 @@ namespace Game.Tests
 
 			core.setReferenceObject(data, "*J(gold)", "5", true);
 			Assert.Equal("125", core.convertReferenceText(data, "*J(gold)"));
+			// Nothing is written where a reference finds nothing.
+			core.setReferenceObject(data, "*J(missing)", "5", true);
+			core.setReferenceObject(data, "*JL(party[2].hp)", "5", false);
+			Assert.False(data.ContainsKey("missing"));
 		}
 	}
 }
