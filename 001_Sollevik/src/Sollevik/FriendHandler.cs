@@ -119,7 +119,7 @@ public class FriendHandler : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Failure clears events through RemoveAllDelegates, which leaves didGetEvent subscribed.
+	/// Failure clears events through RemoveAllDelegates.
 	/// </summary>
 	public void DidFail(string json) {
 		if (didFailEvent == null)
@@ -157,11 +157,12 @@ public class FriendHandler : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// didGetEvent is not in this list, so only the DidGet path itself clears it.
+	/// Clears every event subscription.
 	/// </summary>
 	protected void RemoveAllDelegates()
 	{
 		didAddEvent = null;
+		didGetEvent = null;
 		didRemoveEvent = null;
 		didGetListEvent = null;
 		didFailEvent = null;
