@@ -151,7 +151,7 @@ public class RmsHandler : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Unlike the other handlers, failure here does not clear any events.
+	/// Like the other handlers, failure here clears the events after reporting.
 	/// </summary>
 	public void DidFail(string json) {
 		if (didFailEvent == null)
@@ -169,6 +169,8 @@ public class RmsHandler : MonoBehaviour {
 		{
 			didFailEvent(new Error(ex));
 		}
+
+		RemoveAllDelegates();
 	}
 
 	/// <summary>
