@@ -17,6 +17,8 @@ namespace UnityEngine
 
 		public WWW(string url) : this(url, null, null) { }
 
+		public static string EscapeURL(string s) => System.Net.WebUtility.UrlEncode(s);
+
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			task = Send(url, postData, headers);

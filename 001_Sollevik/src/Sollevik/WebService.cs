@@ -194,7 +194,7 @@ namespace Sollevik
       {
         builder.Append(pair.Key);
         builder.Append("=");
-        builder.Append(pair.Value);
+        builder.Append(WWW.EscapeURL(Convert.ToString(pair.Value)));
         builder.Append("&");
       }
       // The list is never empty after the fixed keys are added, so there is always a trailing "&"
