@@ -97,51 +97,51 @@ public class GuildEventChallengeConfirmDialogController : ControllerBase
 			raidBossImg.texture = texture;
 		}
 		iconNew.SetActive(area.isNew);
-		int num = 0;
+		int firstRewardCount = 0;
 		// Each slot shows the reward at its own index. Unused slots are hidden, and rewards beyond
 		// the slot count are not shown.
 		for (int i = 0; i < first_rewards.Length; i++)
 		{
-			bool flag = area.firstRewards != null && area.firstRewards.Length > i;
-			first_rewards[i].gameObject.SetActive(flag);
-			if (flag)
+			bool hasFirstReward = area.firstRewards != null && area.firstRewards.Length > i;
+			first_rewards[i].gameObject.SetActive(hasFirstReward);
+			if (hasFirstReward)
 			{
 				first_rewards[i].UpdateWidget(area.firstRewards[i]);
-				num++;
+				firstRewardCount++;
 			}
 		}
 		// The first-clear heading appears only when at least one first reward is shown.
-		firstClaerText.SetActive(num > 0);
-		int num2 = 0;
-		int num3 = boss_rewards.Length;
-		for (int j = 0; j < num3; j++)
+		firstClaerText.SetActive(firstRewardCount > 0);
+		int bossSlot = 0;
+		int bossSlotCount = boss_rewards.Length;
+		for (int j = 0; j < bossSlotCount; j++)
 		{
-			bool flag2 = area.bossRewards != null && area.bossRewards.Length > j;
-			boss_rewards[j].gameObject.SetActive(flag2);
-			if (flag2)
+			bool hasBossReward = area.bossRewards != null && area.bossRewards.Length > j;
+			boss_rewards[j].gameObject.SetActive(hasBossReward);
+			if (hasBossReward)
 			{
 				boss_rewards[j].UpdateWidget(area.bossRewards[j]);
 				boss_rewards[j].IsBonus = false;
-				num2++;
+				bossSlot++;
 			}
 		}
 		// Bonus rewards fill the slots after the regular boss rewards. For example, with 5 slots
 		// and 2 boss rewards, bonus 0 to 2 go into slots 2 to 4, and any of those slots without a
 		// bonus are hidden.
-		for (int k = 0; k < num3; k++)
+		for (int k = 0; k < bossSlotCount; k++)
 		{
-			if (num2 >= num3)
+			if (bossSlot >= bossSlotCount)
 			{
 				continue;
 			}
-			bool flag3 = area.bossBonusRewards != null && area.bossBonusRewards.Length > k;
-			boss_rewards[num2].gameObject.SetActive(flag3);
-			if (flag3)
+			bool hasBonusReward = area.bossBonusRewards != null && area.bossBonusRewards.Length > k;
+			boss_rewards[bossSlot].gameObject.SetActive(hasBonusReward);
+			if (hasBonusReward)
 			{
-				boss_rewards[num2].UpdateWidget(area.bossBonusRewards[k]);
-				boss_rewards[num2].IsBonus = true;
+				boss_rewards[bossSlot].UpdateWidget(area.bossBonusRewards[k]);
+				boss_rewards[bossSlot].IsBonus = true;
 			}
-			num2++;
+			bossSlot++;
 		}
 		double remainMinutes = area.RemainMinutes;
 		// The timer hides only at exactly zero minutes.

@@ -87,11 +87,11 @@ public class GuildEventKeyConfirmDialogController : ControllerBase
 			openKeyImg.UpdateSprite(stage.keyResourceId);
 			ngKeyImg.UpdateSprite(stage.keyResourceId);
 			// Enabled only when the stage can open for this area and the panel is not read-only.
-			bool flag = stage.canOpen(area) && !guildEventTopPanelController.IsReadOnly();
-			confirmButton.buttonEnabled = flag;
+			bool openable = stage.canOpen(area) && !guildEventTopPanelController.IsReadOnly();
+			confirmButton.buttonEnabled = openable;
 			// Only the label matching the button's state is updated. The other keeps its earlier
 			// text.
-			if (flag)
+			if (openable)
 			{
 				openButtonKeyLabel.text = string.Format(Localization.Get("GuildEventKeyButtonNum"), stage.keyNum);
 			}
