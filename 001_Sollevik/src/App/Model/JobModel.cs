@@ -189,18 +189,18 @@ namespace App.Model
 			// At max level there is no next threshold, so the bar reads 0 (empty), not full.
 			if (this.isMaxLevel)
 				return 0f;
-			JobLevel level1 = ArrayMasterCacher<JobLevelCacher, JobLevel>.Instance().FindFromJobIdAndLevel(this.id, jobLevel + 1);
-			JobLevel level2 = ArrayMasterCacher<JobLevelCacher, JobLevel>.Instance().FindFromJobIdAndLevel(this.id, jobLevel);
-			if (level1 == null || level2 == null)
+			JobLevel nextLevel = ArrayMasterCacher<JobLevelCacher, JobLevel>.Instance().FindFromJobIdAndLevel(this.id, jobLevel + 1);
+			JobLevel currentLevel = ArrayMasterCacher<JobLevelCacher, JobLevel>.Instance().FindFromJobIdAndLevel(this.id, jobLevel);
+			if (nextLevel == null || currentLevel == null)
 			{
 				DebugWrap.LogError("CalculateJobExpBar Error id:" + this.id + ", jobLevel=" + jobLevel);
 				return 0f;
 			}
 			// This is progress within the current level. With thresholds 100 and 250 and exp 160,
 			// the result is 60 / 150 = 0.4.
-			int num1 = this.job_exp - level2.exp;
-			int num2 = level1.exp - level2.exp;
-			return (float)num1 / (float)num2;
+			int expInLevel = this.job_exp - currentLevel.exp;
+			int levelExpSpan = nextLevel.exp - currentLevel.exp;
+			return (float)expInLevel / levelExpSpan;
 		}
 
 		public bool isMaxLevel
@@ -216,12 +216,12 @@ namespace App.Model
 			int jobLevel = this.job_level;
 			if (this.isMaxLevel)
 				return 0;
-			JobLevel level1 = ArrayMasterCacher<JobLevelCacher, JobLevel>.Instance().FindFromJobIdAndLevel(this.id, jobLevel + 1);
-			JobLevel level2 = ArrayMasterCacher<JobLevelCacher, JobLevel>.Instance().FindFromJobIdAndLevel(this.id, jobLevel);
-			int num1 = this.job_exp - level2.exp;
-			int num2 = level1.exp - level2.exp;
+			JobLevel nextLevel = ArrayMasterCacher<JobLevelCacher, JobLevel>.Instance().FindFromJobIdAndLevel(this.id, jobLevel + 1);
+			JobLevel currentLevel = ArrayMasterCacher<JobLevelCacher, JobLevel>.Instance().FindFromJobIdAndLevel(this.id, jobLevel);
+			int expInLevel = this.job_exp - currentLevel.exp;
+			int levelExpSpan = nextLevel.exp - currentLevel.exp;
 			// This is the exp left to the next threshold. With the same numbers, 150 - 60 = 90.
-			return num2 - num1;
+			return levelExpSpan - expInLevel;
 		}
 
 		public Skill[] SpecialSkills
