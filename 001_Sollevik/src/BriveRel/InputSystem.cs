@@ -493,16 +493,16 @@ namespace BriveRel
                             for (int no = 0; no < GameObjectMGR.Instance.getGameObjectCount(GameObjectKind.UICamera); ++no)
                             {
 
-                                GameObject obj1 = GameObjectMGR.Instance.getGameObject(GameObjectKind.UICamera, no, true);
-                                if (obj1 == null) continue;
-                                if (obj1.activeSelf == false) continue;
-                                if (obj1.GetComponent<Camera>() == null) continue;
+                                GameObject uiCamera = GameObjectMGR.Instance.getGameObject(GameObjectKind.UICamera, no, true);
+                                if (uiCamera == null) continue;
+                                if (uiCamera.activeSelf == false) continue;
+                                if (uiCamera.GetComponent<Camera>() == null) continue;
 
-                                ray = obj1.GetComponent<Camera>().ScreenPointToRay(pos);
+                                ray = uiCamera.GetComponent<Camera>().ScreenPointToRay(pos);
                                 if (Physics.Raycast(ray, out hit, distance) == true)
                                 {
 
-                                    inf.setCamera(obj1.GetComponent<Camera>());
+                                    inf.setCamera(uiCamera.GetComponent<Camera>());
                                     inf.setTouchObjectHandle(hit.collider.gameObject);
                                     inf.setHitPoint(hit.point);
 
@@ -511,10 +511,10 @@ namespace BriveRel
                                 }
                                 else
                                 {
-                                    RaycastHit2D hit2 = Physics2D.Raycast(obj1.GetComponent<Camera>().ScreenToWorldPoint(pos), -Vector2.up);
+                                    RaycastHit2D hit2 = Physics2D.Raycast(uiCamera.GetComponent<Camera>().ScreenToWorldPoint(pos), -Vector2.up);
                                     if (hit2)
                                     {
-                                        inf.setCamera(obj1.GetComponent<Camera>());
+                                        inf.setCamera(uiCamera.GetComponent<Camera>());
                                         inf.setTouchObjectHandle(hit2.collider.gameObject);
                                         inf.setHitPoint(hit2.point);
 
@@ -631,15 +631,15 @@ namespace BriveRel
                                 for (int no = 0; no < GameObjectMGR.Instance.getGameObjectCount(GameObjectKind.UICamera); ++no)
                                 {
 
-                                    GameObject obj1 = GameObjectMGR.Instance.getGameObject(GameObjectKind.UICamera, no, true);
-                                    if (obj1 == null || obj1.GetComponent<Camera>() == null) continue;
-                                    if (obj1.activeSelf == false) continue;
+                                    GameObject uiCamera = GameObjectMGR.Instance.getGameObject(GameObjectKind.UICamera, no, true);
+                                    if (uiCamera == null || uiCamera.GetComponent<Camera>() == null) continue;
+                                    if (uiCamera.activeSelf == false) continue;
 
-                                    ray = obj1.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition);
+                                    ray = uiCamera.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition);
                                     if (Physics.Raycast(ray, out hit, distance) == true)
                                     {
 
-                                        getTouchInfo(0).setCamera(obj1.GetComponent<Camera>());
+                                        getTouchInfo(0).setCamera(uiCamera.GetComponent<Camera>());
                                         getTouchInfo(0).setTouchObjectHandle(hit.collider.gameObject);
                                         getTouchInfo(0).setHitPoint(hit.point);
 
@@ -648,10 +648,10 @@ namespace BriveRel
                                     }
                                     else
                                     {
-                                        RaycastHit2D hit2 = Physics2D.Raycast(obj1.GetComponent<Camera>().ScreenToWorldPoint(Input.mousePosition), -Vector2.up);
+                                        RaycastHit2D hit2 = Physics2D.Raycast(uiCamera.GetComponent<Camera>().ScreenToWorldPoint(Input.mousePosition), -Vector2.up);
                                         if (hit2)
                                         {
-                                            getTouchInfo(0).setCamera(obj1.GetComponent<Camera>());
+                                            getTouchInfo(0).setCamera(uiCamera.GetComponent<Camera>());
                                             getTouchInfo(0).setTouchObjectHandle(hit2.collider.gameObject);
                                             getTouchInfo(0).setHitPoint(hit2.point);
 

@@ -263,7 +263,7 @@ namespace BriveRel
 						continue;
 					}
 
-					for(int j = 0; j < 11; j++)
+					for(int j = 0; j < InputSystem.TOUCH_EVENT_COUNT; j++)
 					{
 						TouchInfo tInfo = InputSystem.Instance.getTouchInfo(j);
 						if(tInfo == null)

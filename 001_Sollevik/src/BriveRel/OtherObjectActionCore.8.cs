@@ -1148,7 +1148,7 @@ namespace BriveRel
             // Touches are scanned only when touchCheck has bits set or the icon is a Source.
             if ( touchCheck != 0 || iconType == IconMoveAndSetType.Source ) {
                 // タッチ制御が指定されているのでタッチ状態を検出する
-                for ( int i = 0; i < 11; ++i ) {
+                for ( int i = 0; i < InputSystem.TOUCH_EVENT_COUNT; ++i ) {
                     TouchInfo info = InputSystem.Instance.getTouchInfo(i);
                     if ( info == null )
                         continue;
@@ -1855,21 +1855,21 @@ namespace BriveRel
                 // released number is removed and the later ones shift left, so entries 0 and 1 are
                 // always the two oldest touches still down.
                 bool fInputFrame = false;
-                for ( int i = 0; i < 11; ++i ) {
+                for ( int i = 0; i < InputSystem.TOUCH_EVENT_COUNT; ++i ) {
                     TouchInfo info = InputSystem.Instance.getTouchInfo(i);
                     if ( info == null )
                         continue;
                     if ( !info.isTouch() ) {
                         // 先着からタッチしている物を消していく
-                        int num1 = -1;
+                        int releasedSlot = -1;
                         for ( int j = 0; j < pressMultiTouchCount; j++ ) {
                             if ( pressMultiTouchNumber[j] == i ) {
-                                num1 = j;
+                                releasedSlot = j;
                                 break;
                             }
                         }
-                        if ( num1 != -1 ) {
-                            for ( int j = num1; j < pressMultiTouchCount - 1; j++ ) {
+                        if ( releasedSlot != -1 ) {
+                            for ( int j = releasedSlot; j < pressMultiTouchCount - 1; j++ ) {
                                 pressMultiTouchNumber[j] = pressMultiTouchNumber[j + 1];
                             }
                             pressMultiTouchCount--;
