@@ -63,7 +63,7 @@ namespace Game.Tests
 			});
 		}
 
-		// Job 3: a message typed into the window's text box page by page; its shake and wait are
+		// A message typed into the window's text box page by page; its shake and wait are
 		// queued as message commands that Main runs each frame, and a press on the window skips the shake.
 		[Fact]
 		public void MessageIsTypedPageByPageRunningAndSkippingItsCommands()
@@ -96,7 +96,7 @@ namespace Game.Tests
 			Assert.Equal(0, OtherObjectActionCore.getMessageCommandCount);
 		}
 
-		// Job 3: a line break goes on on the window's next line, and the page after it follows.
+		// A line break goes on on the window's next line, and the page after it follows.
 		[Fact]
 		public void LineBreakGoesOnOnTheNextLineAndThePageFollows()
 		{
@@ -107,7 +107,7 @@ namespace Game.Tests
 			Until(() => lines[0].text.EndsWith("ef"));
 		}
 
-		// Job 3: the Scroll feed, a window's default, scrolls a full window on: its top line box comes back at the
+		// The Scroll feed, a window's default, scrolls a full window on: its top line box comes back at the
 		// bottom with the next line.
 		[Fact]
 		public void ScrollFeedBringsTheTopLineBackAtTheBottomWithTheNextLine()
@@ -119,7 +119,7 @@ namespace Game.Tests
 			Assert.EndsWith("cd", lines[1].text);
 		}
 
-		// Job 3: a log command closing the text is run, and the message ends.
+		// A log command closing the text is run, and the message ends.
 		[Fact]
 		public void ALogCommandClosingTheTextEndsTheMessage()
 		{
@@ -142,7 +142,7 @@ namespace Game.Tests
 			return i;
 		}
 
-		// Job 4: a rule table added rule by rule: a 0.2 s timer adds 1 to param 0 while it is below 2,
+		// A rule table added rule by rule: a 0.2 s timer adds 1 to param 0 while it is below 2,
 		// a second rule sets param 1 to 7 once param 0 equals 2, and a third copies param 1 into param 2 then.
 		[Fact]
 		public void TimerRuleActsWhileItsConditionHolds()
@@ -163,7 +163,7 @@ namespace Game.Tests
 			Assert.Equal(new double[] { 2, 7, 7 }, obj.getParam());
 		}
 
-		// Job 4: an HP gauge registered full follows the SetGaugeParam rule its button fires: 30 of 60 draws it half wide.
+		// An HP gauge registered full follows the SetGaugeParam rule its button fires: 30 of 60 draws it half wide.
 		[Fact]
 		public void GaugeRegisteredFullFollowsSetGaugeParamDown()
 		{
@@ -186,7 +186,7 @@ namespace Game.Tests
 			Assert.Equal(0.5f, gauge.transform.localScale.x, 3);
 		}
 
-		// Job 4: a zoom pop-up grows the object in; end() shrinks it out, and its close loads the
+		// A zoom pop-up grows the object in; end() shrinks it out, and its close loads the
 		// follow-up object it was handed.
 		[Fact]
 		public void PopUpZoomsInThenOutAndLoadsTheFollowUp()
