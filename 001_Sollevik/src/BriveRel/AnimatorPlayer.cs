@@ -567,8 +567,8 @@ namespace BriveRel
                     }
 
                     // The first looping pass records the state number and clip length. A changed
-                    // length is treated as a different state even when the number is the same, and
-                    // the record is refreshed instead of testing for completion.
+                    // number or length is treated as a different state, and the record is
+                    // refreshed instead of testing for completion.
                     if (currentAnimatorStateNumberBak == -1)
                     {
                         currentAnimatorStateNumberBak = currentAnimatorStateNumber;
