@@ -527,9 +527,7 @@ namespace BriveRel {
                     }
                     play = popupAnimSequenceNumber[popupAnimSequenceCurrent++];
                 }
-                if (play >= 0 && play < animationPlayer.getCount()) {
-                    animationPlayer.play(play, 1.0f);
-                }
+                animationPlayer.play(play, 1.0f);
                 break;
             case ExecutePopUpAction.Animator:
                 if (animPlayer == null || 

@@ -468,8 +468,7 @@ namespace BriveRel
                                     break;
                                 n = popupAnimSequenceNumber[popupAnimSequenceCurrent++];
                             }
-                            if ( n >= 0 && n < animationPlayer.getCount() )
-                                animationPlayer.play(n);
+                            animationPlayer.play(n);
                         }
                     }
                     break;
@@ -761,8 +760,7 @@ namespace BriveRel
                                     break;
                                 n = popupAnimSequenceNumber[popupAnimSequenceCurrent--];
                             }
-                            if ( n >= 0 && n < animationPlayer.getCount() )
-                                animationPlayer.play(n);
+                            animationPlayer.play(n);
                         } else {
                             close();
                         }
@@ -1550,8 +1548,7 @@ namespace BriveRel
                                 }
                                 n = animSequenceNumber[animSequenceCurrent++];
                             }
-                            if ( n >= 0 && n < animationPlayer.getCount() )
-                                animationPlayer.play(n);
+                            animationPlayer.play(n);
                             GameObjectMGR.Instance.setTouchObject(true);
                             touchStatusNum = info.getStatus();
                             fSound = true;
@@ -1787,8 +1784,7 @@ namespace BriveRel
                                     }
                                     n2 = animSequenceNumber[animSequenceCurrent++];
                                 }
-                                if ( n2 >= 0 && n2 < animationPlayer.getCount() )
-                                    animationPlayer.play(n2);
+                                animationPlayer.play(n2);
                             }
                             break;
                         case 1:
