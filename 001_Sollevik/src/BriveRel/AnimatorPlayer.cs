@@ -297,7 +297,7 @@ namespace BriveRel
                 {
                     if (currentAnimatorStateNumber >= 0 && currentAnimatorStateNumber < animatorStateLabel.Length)
                     {
-                        flag = forcedState != null && currentAnimatorStateNumber < forcedState.Length && forcedState[currentAnimatorStateNumber];
+                        flag = forcedState[currentAnimatorStateNumber];
                     }
                 }
             }
@@ -412,6 +412,11 @@ namespace BriveRel
             // setStateLabel must be called before initialize, or no hashes are built.
             if (animatorStateLabel != null && animatorStateLabel.Length > 0)
             {
+                // A state without a forced flag (none set, or fewer than the labels) is not forced.
+                if (forcedState == null || forcedState.Length < animatorStateLabel.Length)
+                {
+                    System.Array.Resize(ref forcedState, animatorStateLabel.Length);
+                }
                 animatorStateLabelHash = new int[animator.layerCount][];
                 for (int i = 0; i < animator.layerCount; i++)
                 {
@@ -451,7 +456,7 @@ namespace BriveRel
                 {
                     if (currentAnimatorStateNumber >= 0 && currentAnimatorStateNumber < animatorStateLabel.Length)
                     {
-                        flag = forcedState != null && currentAnimatorStateNumber < forcedState.Length && forcedState[currentAnimatorStateNumber];
+                        flag = forcedState[currentAnimatorStateNumber];
                     }
                 }
             }
@@ -495,7 +500,7 @@ namespace BriveRel
                 {
                     if (currentAnimatorStateNumber >= 0 && currentAnimatorStateNumber < animatorStateLabel.Length)
                     {
-                        flag = forcedState != null && currentAnimatorStateNumber < forcedState.Length && forcedState[currentAnimatorStateNumber];
+                        flag = forcedState[currentAnimatorStateNumber];
                     }
                 }
             }
@@ -785,7 +790,7 @@ namespace BriveRel
                 {
                     if (currentAnimatorStateNumber >= 0 && currentAnimatorStateNumber < animatorStateLabel.Length)
                     {
-                        flag = forcedState != null && currentAnimatorStateNumber < forcedState.Length && forcedState[currentAnimatorStateNumber];
+                        flag = forcedState[currentAnimatorStateNumber];
                     }
                 }
             }
@@ -841,7 +846,7 @@ namespace BriveRel
                 {
                     if (currentAnimatorStateNumber >= 0 && currentAnimatorStateNumber < animatorStateLabel.Length)
                     {
-                        flag = forcedState != null && currentAnimatorStateNumber < forcedState.Length && forcedState[currentAnimatorStateNumber];
+                        flag = forcedState[currentAnimatorStateNumber];
                     }
                 }
             }
