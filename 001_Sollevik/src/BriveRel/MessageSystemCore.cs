@@ -1074,10 +1074,14 @@ public class MessageSystemCore : MonoBehaviour
     }
   }
 	
-	private void setColorFade(GameObject obj, List<Color> list, float magni, int count = 0)
+	/// <summary>
+	/// Colours obj and its children in the order prepColorFade stored them, and returns the index
+	/// after the last one used.
+	/// </summary>
+	private int setColorFade(GameObject obj, List<Color> list, float magni, int count = 0)
   {
     // Recursion stops once count runs past the stored colors.
-    if (obj == null || list == null || count >= list.Count) return;
+    if (obj == null || list == null || count >= list.Count) return count;
 
     var objAction = obj.GetComponent<OtherObjectAction>();
     if (objAction != null) {
@@ -1085,26 +1089,14 @@ public class MessageSystemCore : MonoBehaviour
       Color color = list[count] * magni;
       color.a = list[count].a;
       objAction.setColor(color);
+      count++;
     }
 
-    int next = count + (objAction != null ? 1 : 0);
     for (int i = 0; i < obj.transform.childCount; ++i)
     {
-      GameObject child = obj.transform.GetChild(i).gameObject;
-      setColorFade(child, list, magni, next);
-      next += countColorFade(child);
+      count = setColorFade(obj.transform.GetChild(i).gameObject, list, magni, count);
     }
-  }
-
-	private int countColorFade(GameObject obj)
-  {
-    if (obj == null) return 0;
-    int n = obj.GetComponent<OtherObjectAction>() != null ? 1 : 0;
-    for (int i = 0; i < obj.transform.childCount; ++i)
-    {
-      n += countColorFade(obj.transform.GetChild(i).gameObject);
-    }
-    return n;
+    return count;
   }
 
 	bool _isTextBoxPressed;
