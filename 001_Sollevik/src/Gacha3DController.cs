@@ -144,7 +144,7 @@ public class Gacha3DController : MonoBehaviour {
 	/// item.
 	/// </summary>
 	private IEnumerator ContentRotateRoutine(){
-		yield return avatar.WaitForBuildEnd();
+		if(avatar != null)yield return avatar.WaitForBuildEnd();
 		yield return wait;
 		ChangeContent();
 	}
@@ -344,6 +344,10 @@ public class Gacha3DController : MonoBehaviour {
 
 		//アバター武具の取得
 		var armorContents = contents as ArmorGachaContents;
+		// An armour without an evolved form shows its base form, as a weapon does.
+		if(isEvolved && string.IsNullOrEmpty(armorContents.after.text)){
+			isEvolved = false;
+		}
 
 		viewCommentaryController.InitializeArmorContents(armorContents,isEvolved);
 

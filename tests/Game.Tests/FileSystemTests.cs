@@ -59,7 +59,7 @@ namespace Game.Tests
 			string secret = files.EnCrypt(key, "The quick brown fox jumps over the lazy dog");
 			Assert.Equal(32 + 64, Convert.FromBase64String(secret).Length);
 			Assert.NotEqual(secret, files.EnCrypt(key, "The quick brown fox jumps over the lazy dog"));
-			Assert.Equal("The quick brown fox jumps over the lazy dog", files.Decrypt(key, secret).TrimEnd('\0'));
+			Assert.Equal("The quick brown fox jumps over the lazy dog", files.Decrypt(key, secret));
 
 			byte[] ecb = files.EnCrypt(key, new byte[] { 1, 2, 3 }, CipherMode.ECB);
 			Assert.Equal(new byte[] { 1, 2, 3 }, files.Decrypt(key, null, ecb, CipherMode.ECB).AsSpan(0, 3).ToArray());

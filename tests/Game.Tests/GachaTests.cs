@@ -410,6 +410,17 @@ namespace Game.Tests
 			PlayerLoop.Run(310);
 			Until(() => !g3d.isRunningWait);
 			Assert.Equal("Cap", title.text);
+
+			// With no avatar, the evolved form chosen on the blade leaves the next armour set, which has none, in its base form.
+			var blades = Banners(panel).GachaContent;
+			g3d.InitializeGacha(blades, blades.weapon[0], null);
+			Until(() => !g3d.isRunningWait);
+			g3d.OnClickChangeRarityButton();
+			Until(() => !g3d.isRunningWait);
+			g3d.OnClickRenderTexture();
+			Until(() => !g3d.isRunningWait);
+			Assert.Equal("Cap", title.text);
+			Assert.True(Get("objIntroductionRarity4").activeSelf);
 		}
 
 		[Fact]

@@ -187,7 +187,7 @@ namespace Game.Tests
 		}
 
 		// A zoom pop-up grows the object in; end() shrinks it out, and its close loads the
-		// follow-up object it was handed.
+		// follow-up object it was handed and runs its dispose rule once.
 		[Fact]
 		public void PopUpZoomsInThenOutAndLoadsTheFollowUp()
 		{
@@ -197,6 +197,9 @@ namespace Game.Tests
 				o.objectKind = GameObjectKind.UI;
 				o.objectPopUp = ExecutePopUpAction.Zoom;
 				o.popupSpeed = 0.25f;
+				o.addParam(1);
+				int rule = Rule(o, 0f, ActionTriggerConditions.None, ActionTriggerAction.AddValue, 0, 1);
+				o.actionTrigger[rule] = ActionTrigger.ObjectDispose;
 			});
 			PlayerLoop.Step();
 			Assert.InRange(box.transform.localScale.x, 0.01f, 0.5f);
@@ -208,6 +211,7 @@ namespace Game.Tests
 			Assert.InRange(box.transform.localScale.x, 0.01f, 0.99f);
 			Until(() => box == null, 8);
 			Until(() => GameObject.Find("Next(Clone)") != null, 4);
+			Assert.Equal(1, box.getParam()[0]);
 		}
 	}
 }

@@ -207,6 +207,16 @@ namespace Game.Tests
 			Assert.NotNull(One<RmsResult>((ok, err) => rms.JoinTo("ch", ok, err)));
 			Assert.NotNull(One<RmsResult>((ok, err) => rms.LeaveFrom("ch", ok, err)));
 			Assert.NotNull(One<RmsResult>((ok, err) => rms.RegisterEvent("ch", "ev", ok, err, h => { })));
+
+			// As the native side answers: a join answered while a leave waits still lets the leave's failure through.
+			var handler = new GameObject("RmsHandler").AddComponent<RmsHandler>();
+			var errors = new List<Error>();
+			RmsHandler.didJoinToEvent += r => { };
+			RmsHandler.didLeaveFromEvent += r => Assert.Fail("left");
+			RmsHandler.didFailEvent += errors.Add;
+			handler.DidJoinTo("{\"result\":true}");
+			handler.DidLeaveFrom("{\"result\":false}");
+			Assert.Single(errors);
 		}
 
 		[Fact]

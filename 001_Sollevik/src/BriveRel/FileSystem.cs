@@ -210,8 +210,8 @@ public class FileSystem
 		// to exactly that many UTF-8 bytes.
 		aes.BlockSize = cryptographyKeySize << 3;
 		aes.KeySize = cryptographyKeySize << 3;
-		// With zero padding, the output is a multiple of the block size, and decryption keeps the
-		// trailing zero bytes.
+		// With zero padding, the output is a multiple of the block size, and binary decryption keeps
+		// the trailing zero bytes.
 		aes.Padding = PaddingMode.Zeros;
 		aes.Mode = mode;
 		aes.Key = Encoding.UTF8.GetBytes(key);
@@ -276,13 +276,13 @@ public class FileSystem
 		}
 		
 		ICryptoTransform decryptor = aes.CreateDecryptor();
-		// The buffer is as long as the whole input, IV included. Bytes not filled by decryption
-		// stay zero, so the returned string ends in '\0' characters.
+		// The buffer is as long as the whole input, IV included. Only the bytes read are decoded, and
+		// the zero padding is trimmed off.
 		byte[] decryptData = new byte[encrypted.Length];
 		CryptoStream cs = new CryptoStream(decryptStream, decryptor, CryptoStreamMode.Read);
-		cs.Read(decryptData, 0, decryptData.Length);
+		int length = cs.Read(decryptData, 0, decryptData.Length);
 	
-		return System.Text.Encoding.UTF8.GetString(decryptData, 0, decryptData.Length);
+		return System.Text.Encoding.UTF8.GetString(decryptData, 0, length).TrimEnd('\0');
 	}
 
 	/// @brief 指定テキストを復号化する.

@@ -536,7 +536,10 @@ namespace BriveRel
 		}
 
 		void OnDestroy()
-		{	executeActionTrigger(ActionTrigger.ObjectDispose, null);
+		{	// close() has already run the dispose trigger.
+			if (fPopUp != (int)PopUpMode.Closing) {
+				executeActionTrigger(ActionTrigger.ObjectDispose, null);
+			}
 			AnimatorPlayerMGR.Instance.resume(animPlayer);
 			GameObjectMGR.Instance.removeGameObject(this);
 			if (callObject != null) {

@@ -99,7 +99,8 @@ public class RmsHandler : MonoBehaviour {
 		}
 
 		didJoinToEvent = null;
-		didFailEvent = null;
+		// Another request still waiting keeps the error subscribers.
+		if (didLeaveFromEvent == null && didRegisterEvent == null) didFailEvent = null;
 	}
 
 	public void DidLeaveFrom(string json) {
@@ -123,7 +124,7 @@ public class RmsHandler : MonoBehaviour {
 		}
 
 		didLeaveFromEvent = null;
-		didFailEvent = null;
+		if (didJoinToEvent == null && didRegisterEvent == null) didFailEvent = null;
 	}
 
 	public void DidRegisterEvent(string json) {
@@ -147,7 +148,7 @@ public class RmsHandler : MonoBehaviour {
 		}
 
 		didRegisterEvent = null;
-		didFailEvent = null;
+		if (didJoinToEvent == null && didLeaveFromEvent == null) didFailEvent = null;
 	}
 
 	/// <summary>
